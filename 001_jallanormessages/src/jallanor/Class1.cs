@@ -1,0 +1,8 @@
+namespace jallanor {
+
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class Class1 {
+    }
+}

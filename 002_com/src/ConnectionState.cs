@@ -1,0 +1,11 @@
+/// <summary>
+/// States of the network connection.
+/// </summary>
+public enum ConnectionState
+{
+    Disconnected,
+    Connecting,
+    Connected,
+    Disconnecting,
+    InitializingApplication,
+}

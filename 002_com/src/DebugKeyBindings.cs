@@ -1,0 +1,13 @@
+using TorviNex.Common;
+using TorviNex.JBConsole;
+using UnityEngine;
+using TorviNex.Runtime;
+
+/// <summary>
+/// Empty on purpose as shown; it is constructed once when the console starts so key bindings can
+/// hang off it.
+/// </summary>
+public class DebugKeyBindings
+{
+
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// Channel names passed to the channel logging calls.
+/// </summary>
+public class LogChannels
+{
+	public const string 
+		Config = "config",
+		UI = "UI",
+		World = "World",
+		Comms = "comms",
+		Multiplayer = "Multiplayer",
+		Matchmaking = "Matchmaking",
+		Apetesso = "Apetesso",
+		Assets = "Assets",
+		Resources = "Resources",
+		DeviceNotifications = "Notifications";
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Selects how login begins.
+/// </summary>
+public enum LoginStartMode
+{
+    Online,
+    DevLogin,
+    Offline,
+    Mock,
+}

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+
+using UnityEngine;
+
+public static class OrcaGameObjectExtensions
+{
+    public static void DisableRenderers(this GameObject go)
+    {
+        // The default overload includes the object itself but skips inactive children.
+        foreach( Renderer r in go.GetComponentsInChildren<Renderer>() )
+        {
+            r.enabled = false;
+        }
+    }
+
+    /// <summary>
+    /// Not an extension method. It sets the layer on t itself, then recurses depth-first through
+    /// every descendant.
+    /// </summary>
+    public static void SetLayerToChildren(Transform t, int layer)
+    {
+        t.gameObject.layer = layer;
+        for(int i = t.childCount - 1; i >= 0; i--)
+        {            
+            SetLayerToChildren(t.GetChild(i), layer);
+        }
+    }
+
+
+    // Iterate over parent GameObjects of a given GameObject.
+    public static IEnumerable<GameObject> GetParents(this GameObject go)
+    {
+        var loop_transform = go.transform.parent;
+
+        while (loop_transform != null)
+        {
+            yield return loop_transform.gameObject;
+            loop_transform = loop_transform.parent;
+        }
+    }
+
+    // Iterate over a given GameObject and its parent GameObjects.
+    public static IEnumerable<GameObject> GetParentsInclusive(this GameObject go)
+    {
+        var loop_transform = go.transform;
+
+        while (loop_transform != null)
+        {
+            yield return loop_transform.gameObject;
+            loop_transform = loop_transform.parent;
+        }
+    }
+
+    /// <summary>
+    /// Returns the first child whose name matches exactly, or null.
+    /// </summary>
+    public static GameObject ExistsInChildren(this GameObject go, string name)
+    {
+        var children = go.GetChildren();
+        foreach (var child in children)
+        {
+            if (child.name == name)
+            {
+                return child;
+            }
+        }
+        return null;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Run has no body.
+/// </summary>
+public class PerformanceStressMonitor : MonoBehaviour
+{
+	public static void Run()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Bit flags; None means nothing prevents a restart.
+/// </summary>
+[Flags]
+public enum PreventRestartOnErrorReasons
+{
+    None = 0,
+    Editor = 1
+}

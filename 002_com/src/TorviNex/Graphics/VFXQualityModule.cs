@@ -1,0 +1,65 @@
+using raksha = com.torvinex.raksha;
+using config = com.torvinex.orca.config;
+
+using rakshaAssets = com.torvinex.assets;
+
+namespace TorviNex.Graphics
+{
+    /// <summary>
+    /// Switches effect LOD, the asset loader's LOD and colour correction per quality level.
+    /// </summary>
+    public class VFXQualityModule : QualityLevelModule
+    {
+        private bool[] LowLodEffect = new bool[QualityLevel.Count];
+		private bool[] EnableColourCorrection = new bool[QualityLevel.Count];
+
+        public VFXQualityModule()
+        {
+            LowLodEffect[(int)QualityLevel.Ultra] = false;
+		    LowLodEffect[(int)QualityLevel.High] = false;
+			LowLodEffect[(int)QualityLevel.Medium] = true;
+			LowLodEffect[(int)QualityLevel.Low] = true;
+
+			EnableColourCorrection[(int)QualityLevel.Ultra] = true;
+			EnableColourCorrection[(int)QualityLevel.High] = true;
+			EnableColourCorrection[(int)QualityLevel.Medium] = false;
+			EnableColourCorrection[(int)QualityLevel.Low] = false;
+			
+        }
+
+        public override void InitialiseLevel(raksha.RakshaItem settings, int level)
+        {
+            config.VFXScalingModule settingsPackage = settings as config.VFXScalingModule;
+            if (settingsPackage != null)
+            {
+                // Both flags are overwritten by the package, including when set to false.
+                LowLodEffect[level] = settingsPackage.LowLodEffects;
+				EnableColourCorrection[level] = settingsPackage.ColourCorrection;
+			}
+        }
+
+        public override void SetQualityLevel(int level)
+        {
+            if (LowLodEffect[level])
+            {
+                EffectLOD.Instance.EffectLevel = EffectLOD.LOD.Low;
+                // Low effects also make the asset loader pick low-LOD assets; otherwise it uses
+                // None.
+                rakshaAssets.RakshaAssetLoader.ActiveLOD = rakshaAssets.RakshaAsset.LODs.Low;
+
+            }
+            else
+            {
+                EffectLOD.Instance.EffectLevel = EffectLOD.LOD.High;
+                rakshaAssets.RakshaAssetLoader.ActiveLOD = rakshaAssets.RakshaAsset.LODs.None;
+            }
+
+			ColourCorrection.EnabledByDeviceScaling = EnableColourCorrection[level];
+		}
+
+        public override System.Type GetRakshaType()
+        {
+            return typeof(config.VFXScalingModule);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using com.torvinex.common.log;
+
+namespace com.torvinex.log
+{
+}

@@ -1,0 +1,34 @@
+using System.ComponentModel;
+using raksha;
+using com.torvinex.orca.model;
+using com.torvinex.orca.config;
+
+namespace com.torvinex.orca.commands
+{
+	/// <summary>
+	/// Returns the reconciled profile. A null player is omitted, and a reader then keeps null.
+	/// </summary>
+	public class ReconcileOfflinePlayResp : ProtoItem
+	{
+		[DefaultValue(null)] public UserProfileTO player;
+
+		protected override void ReadKey (int _key, ProtoInput _input)
+		{
+			switch (_key) {
+			case 1:
+				player = (UserProfileTO) _input.ReadObject (typeof(UserProfileTO));
+				break;
+			default:
+				_input.Skip();
+				break;
+			}
+		}
+
+		public override void Write (ProtoOutput _output)
+		{
+			if (player != null) {
+				_output.Write (1, player, true);
+			}
+		}
+	}
+}

@@ -1,0 +1,3 @@
+namespace com.torvinex.unityui
+{
+}
