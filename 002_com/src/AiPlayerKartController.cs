@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Logger = TorviNex.Common.InternalLogger;
 using System;
 using System.Collections.Generic;
 

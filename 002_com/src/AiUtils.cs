@@ -8,7 +8,6 @@ using System.Linq;
 using com.torvinex.orca.config;
 using ErikTools;
 using TorviNex.NetworkLayer;
-using TorviNex.OrcaLogging;
 using UnityEngine.EventSystems;
 using com.torvinex.orca.model;
 using TorviNex.Parsing.Json;

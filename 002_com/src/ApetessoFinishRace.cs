@@ -2,7 +2,7 @@ using System;
 
 using jallanor.messages;
 
-public class ApetessoFinishRace : com.torvinex.apelink.ApeLinkCommand<ApetessoFinishRaceInput, ApetessoFinishRaceResult>
+public class ApetessoFinishRace : com.torvinex.apelink.ApeLinkCommand<TalmeniaFinishRaceInput, TalmeniaFinishRaceResult>
 {
     public override string GetID()
     {
@@ -13,10 +13,10 @@ public class ApetessoFinishRace : com.torvinex.apelink.ApeLinkCommand<ApetessoFi
     /// Always reports success once the debug finish call returns; it does not check that a race is
     /// running, and WorldView.Current must be set or this throws.
     /// </summary>
-    protected override void Execute(ApetessoFinishRaceInput parameters, Action<ApetessoFinishRaceResult> onResponse)
+    protected override void Execute(TalmeniaFinishRaceInput parameters, Action<TalmeniaFinishRaceResult> onResponse)
     {
         Logger.DebugCh("Apetesso", "Finishing race", parameters.position);
         WorldView.Current.DebugFinishRaceWithPlayerPosition(parameters.position);
-        onResponse(new ApetessoFinishRaceResult() { success = true });
+        onResponse(new TalmeniaFinishRaceResult() { success = true });
     }
 }

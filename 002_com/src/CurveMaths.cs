@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using Object=UnityEngine.Object;
 
-using Logger=TorviNex.OrcaLogging.Logger;
 using Fabric.Core;
 using com.torvinex.orca.config;
 using DateTime=System.DateTime;

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 using com.torvinex.orca.config;
 
-using Logger = logger.Logger;
 using System.Collections;
 
 /// <summary>

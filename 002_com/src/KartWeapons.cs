@@ -1,7 +1,6 @@
 using com.torvinex.orca;
 using com.torvinex.orca.config;
 using UnityEngine;
-using Logger = com.torvinex.logger.Logger;
 
 
 /// <summary>

@@ -66,4 +66,36 @@ public static class OrcaGameObjectExtensions
         }
         return null;
     }
+    /// <summary>
+    /// Returns the component of type T on go, adding one first when there is none.
+    /// </summary>
+    public static T AddMissingComponent<T>(this GameObject go) where T : Component
+    {
+        var component = go.GetComponent<T>();
+        return component ? component : go.AddComponent<T>();
+    }
+
+    // The direct children of go, in sibling order.
+    public static List<GameObject> GetChildren(this GameObject go)
+    {
+        var children = new List<GameObject>();
+        foreach (Transform child in go.transform)
+        {
+            children.Add(child.gameObject);
+        }
+        return children;
+    }
+
+    /// <summary>
+    /// The names from the root down to go, joined by "/", e.g. "Canvas/Menu/Play".
+    /// </summary>
+    public static string GetHierarchicalPath(this GameObject go)
+    {
+        var path = go.name;
+        foreach (var parent in go.GetParents())
+        {
+            path = parent.name + "/" + path;
+        }
+        return path;
+    }
 }

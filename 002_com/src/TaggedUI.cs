@@ -9,7 +9,7 @@ using jallanor.messages;
 public class TaggedUI : MonoBehaviour, ITaggedUI
 {
 	[SerializeField] public string UITagId;
-	[SerializeField] public ApetessoUIElementType UIType;
+	[SerializeField] public TalmeniaUIElementType UIType;
 
 	public string TagId
 	{

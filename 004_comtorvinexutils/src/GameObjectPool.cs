@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Logger = com.torvinex.utils.Logger;
 using Object = System.Object;
 using UnityEngine;
 

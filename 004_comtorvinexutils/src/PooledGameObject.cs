@@ -1,7 +1,6 @@
 using System;
 using com.torvinex.utils;
 using UnityEngine;
-using Logger = com.torvinex.utils.Logger;
 using Object = System.Object;
 
 namespace com.torvinex.utils

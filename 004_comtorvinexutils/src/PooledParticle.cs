@@ -1,5 +1,4 @@
 using UnityEngine;
-using Logger = com.torvinex.utils.Logger;
 
 namespace com.torvinex.utils
 {

@@ -64,6 +64,13 @@ public static class Logger
 		}
     }
 	
+	/// <summary>
+	/// Error calls without a code pass the hash of their text as the code.
+	/// </summary>
+	public static void Error(params object[] objects) {
+		Error(CreateErrorHash(GetStringOf(objects)), objects);
+	}
+	
 	public static void Error(int error, params object[] objects) {
 		for(int i = 0, len = loggers.Length; i < len; i++) {
         	loggers[i].Error(error, objects);
@@ -94,6 +101,10 @@ public static class Logger
         	loggers[i].WarnCh(channel, objects);
 		}
     }
+	
+	public static void ErrorCh(string channel, params object[] objects) {
+		ErrorCh(channel, CreateErrorHash(GetStringOf(objects)), objects);
+	}
 	
 	public static void ErrorCh(string channel, int errorCode, params object[] objects) {
 		for(int i = 0, len = loggers.Length; i < len; i++) {

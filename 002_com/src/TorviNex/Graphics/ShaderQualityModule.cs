@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using raksha = com.torvinex.raksha;
 using config = com.torvinex.orca.config;
 
 namespace TorviNex.Graphics

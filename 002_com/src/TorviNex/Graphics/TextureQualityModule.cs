@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using raksha = com.torvinex.raksha;
 using config = com.torvinex.orca.config;
 
 namespace TorviNex.Graphics

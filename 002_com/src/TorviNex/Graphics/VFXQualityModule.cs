@@ -1,4 +1,3 @@
-using raksha = com.torvinex.raksha;
 using config = com.torvinex.orca.config;
 
 using rakshaAssets = com.torvinex.assets;

@@ -5,7 +5,7 @@ using jallanor.messages;
 
 namespace Assets.Scripts.apetesso
 {
-	public class ApetessoButtonClick : com.torvinex.apelink.ApeLinkCommand<ApetessoButtonClickInput, ApetessoButtonClickResult>
+	public class ApetessoButtonClick : com.torvinex.apelink.ApeLinkCommand<TalmeniaButtonClickInput, TalmeniaButtonClickResult>
 	{
 		public override string GetID()
 		{
@@ -24,14 +24,14 @@ namespace Assets.Scripts.apetesso
 			return ArrayUtils.Find(RootUI.Instance.GetComponentsInChildren<ITaggedUI>(), (ITaggedUI tagged) => { return tagged.TagId == tag; }) as MonoBehaviour;
 		}
 
-		protected override void Execute(ApetessoButtonClickInput input, Action<ApetessoButtonClickResult> onResponse)
+		protected override void Execute(TalmeniaButtonClickInput input, Action<TalmeniaButtonClickResult> onResponse)
 		{
 			MonoBehaviour taggedUI = GetTagged(input.tag);
 
 			// The failure message reports input.path, while the lookup used input.tag.
 			if (taggedUI == null)
 			{
-				onResponse(ApetessoButtonClickResult.Fail(string.Format("Button {0} not found", input.path)));
+				onResponse(TalmeniaButtonClickResult.Fail(string.Format("Button {0} not found", input.path)));
 				return;
 			}
 
@@ -43,11 +43,11 @@ namespace Assets.Scripts.apetesso
 				// raycasts, so the element does not need to be visible or on top.
 				var ped = new PointerEventData(EventSystem.current);
 				clickable.OnPointerClick(ped);
-				onResponse(ApetessoButtonClickResult.Success);
+				onResponse(TalmeniaButtonClickResult.Success);
 				return;
 			}
 
-			onResponse(ApetessoButtonClickResult.Fail(string.Format("No Clickable Component On {0}", input.path)));
+			onResponse(TalmeniaButtonClickResult.Fail(string.Format("No Clickable Component On {0}", input.path)));
 		}
 	}
 }
