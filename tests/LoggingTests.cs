@@ -57,7 +57,7 @@ public class LoggingTests : IDisposable
     }
 
     [Fact]
-    public void LogstashSenderDeliversAJsonLineToItsListener()
+    public async System.Threading.Tasks.Task LogstashSenderDeliversAJsonLineToItsListener()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -67,9 +67,7 @@ public class LoggingTests : IDisposable
 
             sender.Send("race crashed", new Dictionary<string, object> { { "errorCode", 7 } });
 
-            var accept = listener.AcceptTcpClientAsync();
-            Assert.True(accept.Wait(TimeSpan.FromSeconds(10)));
-            using (var client = accept.Result) {
+            using (var client = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10))) {
                 client.ReceiveTimeout = 10000;
                 var line = new StreamReader(client.GetStream()).ReadLine();
                 var json = new JsonFx.Json.JsonReader(line).Deserialize<Dictionary<string, object>>();
