@@ -1,17 +1,10 @@
 using System;
 using System.Collections.Generic;
-using JBSerialization.Utils;
-using TorviNex.CommonSocial;
-using TorviNex.Parsing;
 using UnityEngine;
 using System.Linq;
 using com.torvinex.orca.config;
-using ErikTools;
-using TorviNex.NetworkLayer;
 using UnityEngine.EventSystems;
 using com.torvinex.orca.model;
-using TorviNex.Parsing.Json;
-using WeaponUtils;
 
 /// <summary>
 /// Builds computer-controlled opponents matched to a skill rating. All members are static, so the

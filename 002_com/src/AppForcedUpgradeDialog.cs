@@ -1,4 +1,3 @@
-using casino;
 
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using TorviNex.Parsing;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -7,10 +6,7 @@ using Object=UnityEngine.Object;
 using System.Collections.Generic;
 using System.Linq;
 
-using Fabric.Core;
 using DateTime=System.DateTime;
-using Level=OrcaLogging.LogLevel;
-using OrcaLogging;
 using com.torvinex.orca;
 using com.torvinex.orca.config;
 

@@ -1,4 +1,3 @@
-using kart.resource;
 using com.torvinex.orca.config;
 using com.torvinex.orca.commands;
 using raksha;

@@ -1,4 +1,3 @@
-using apetesso.rpc.userserviceproxy;
 using com.torvinex.network.proto;
 public class CintaProvider : AuthTokenProvider
 {

@@ -1,8 +1,6 @@
 using System;
-using Eppy;
 using UnityEngine;
 using UnityEngine.Assertions;
-using apetestgame;
 
 public class ConfirmSpendResourceFailure : RequirementFailure
 {

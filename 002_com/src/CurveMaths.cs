@@ -1,13 +1,9 @@
-using TorviNex.Parsing;
 using System;
 using UnityEngine;
 using Object=UnityEngine.Object;
 
-using Fabric.Core;
 using com.torvinex.orca.config;
 using DateTime=System.DateTime;
-using Level=OrcaLogging.LogLevel;
-using OrcaLogging;
 
 public static class CurveMaths
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using com.torvinex.orca;
 using com.torvinex.unityui;
-using OrcaLogging;
 using UnityEngine;
 using Environment = System.Environment;
 

@@ -1,5 +1,4 @@
 using System;
-using Fabric;
 using UnityEngine;
 
 /// <summary>

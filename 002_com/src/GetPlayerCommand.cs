@@ -1,4 +1,3 @@
-using kart.resource;
 using com.torvinex.rpc;
 using com.torvinex.orca.commands;
 using raksha;

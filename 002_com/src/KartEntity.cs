@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using com.torvinex.orca.api;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
 using TorviNex.JBConsole;

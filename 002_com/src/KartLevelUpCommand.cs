@@ -1,4 +1,3 @@
-using kart.resource;
 using com.torvinex.orca.commands;
 using raksha;
 using com.torvinex.orca.model;

@@ -1,5 +1,4 @@
 using com.torvinex.orca.config;
-using casino.util;
 using UnityEngine;
 
 

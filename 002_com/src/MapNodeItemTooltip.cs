@@ -1,4 +1,3 @@
-using casino.util;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using casino.util;
 using com.torvinex.orca.config;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using kart.net;
 using System;
 using com.torvinex.sharedlang;
 

@@ -2,7 +2,6 @@ using com.torvinex.orca.config;
 using UnityEngine;
 using com.torvinex.assets;
 using TorviNex.AssetManagement;
-using com.torvinex.common;
 
 public static class OrcaConfigUtils
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ICSharpCode.SharpZipLib.GZip;
 
 
 public static class OrcaLogger

@@ -2,7 +2,6 @@ using System;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
 using System.Collections.Generic;
-using com.torvinex.name;
 using com.torvinex.rpc;
 
 public class PlayerProfile

@@ -1,6 +1,5 @@
 using UnityEngine;
 using com.torvinex.orca.model;
-using com.torvinex.orca.configViewer;
 using JsonFx.Json;
 using System.Collections.Generic;
 using com.torvinex.orca.config;

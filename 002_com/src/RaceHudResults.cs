@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using com.torvinex.orca.config;
-using com.torvinex.orca.messages.requests;
 using UnityEngine;
 
 /// <summary>

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using com.torvinex.orca.config;
-using com.torvinex.orca.messages.requests;
 
 /// <summary>
 /// Reward list shown after a race: arena rewards with running totals, plus session goal progress

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using com.torvinex.orca.config;
-using com.torvinex.orca.messages.requests;
 
 /// <summary>
 /// Shows the daily challenge name, difficulty and the reward earned for the player's finishing

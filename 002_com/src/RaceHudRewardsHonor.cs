@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using com.torvinex.orca.config;
-using com.torvinex.orca.messages.requests;
 
 /// <summary>
 /// Animates coin and honor totals from their pre-race values to their post-race values, and the

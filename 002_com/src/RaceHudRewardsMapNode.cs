@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 using com.torvinex.orca.config;
-using com.torvinex.orca.messages.requests;
 
 /// <summary>
 /// Shows the win or loss panel for a map node race, judged by the player's position against

@@ -8,7 +8,6 @@ using com.torvinex.unityui;
 using DG.Tweening;
 
 using JsonFx.Json;
-using OrcaAnalytics.Events.Values;
 
 using System;
 using System.Collections;

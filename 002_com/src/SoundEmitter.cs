@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Events;
-using Fabric;
 
 // A simple utility for playing a sound while the object is enabled.
 public class SoundEmitter : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using raksha;
-using raksha.Validation;
 using com.torvinex.assets;
 
 namespace com.torvinex.assets {

@@ -1,4 +1,3 @@
-using com.torvinex.common.log;
 
 namespace com.torvinex.log
 {

@@ -3,9 +3,6 @@ using System.Collections;
 using System.Timers;
 
 /// FOR SERIALIZATION USING THRIFT
-using Thrift;
-using Thrift.Protocol;
-using Thrift.Transport;
 
 using raksha;
 using com.torvinex.network;

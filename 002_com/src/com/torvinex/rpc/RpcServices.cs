@@ -1,9 +1,6 @@
 using UnityEngine;
 
-using Thrift;
-using Thrift.Protocol;
 
-using com.torvinex.cintaemulator;
 using com.torvinex.network;
 using com.torvinex.network.proto;
 using com.torvinex.rpc.diagnostic;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using raksha;
-using raksha.Validation;
 using com.torvinex.cms.model;
 
 namespace com.torvinex.cms.model {

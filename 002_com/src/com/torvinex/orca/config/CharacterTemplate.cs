@@ -1,5 +1,4 @@
 using System;
-using Fabric.Core;
 using UnityEngine;
 using System.ComponentModel;
 using raksha;

@@ -1,4 +1,3 @@
-using Fabric.Core;
 using UnityEngine;
 using System.ComponentModel;
 using raksha;

@@ -1,4 +1,3 @@
-using com.torvinex.orca.shared;
 using System.ComponentModel;
 
 namespace com.torvinex.orca.config

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using com.torvinex.orca.shared;
 
 namespace com.torvinex.orca.config
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using JsonFx.Json;
-using Fabric;
 using raksha;
 
 namespace com.torvinex.orca.config

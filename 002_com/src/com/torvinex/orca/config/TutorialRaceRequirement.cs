@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using JsonFx.Json;
-using Fabric;
 using raksha;
 
 namespace com.torvinex.orca.config

@@ -4,9 +4,7 @@ namespace com.torvinex.orca.config
 	using JsonFx.Json;
 	using raksha;
 	using com.torvinex.orca;
-	using com.torvinex.testdata;
 	using com.torvinex.sharedlang;
-	using com.torvinex.apelink;
 	using com.torvinex.assets;
 
 	/// <summary>

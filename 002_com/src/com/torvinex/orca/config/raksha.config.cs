@@ -440,17 +440,6 @@ namespace com.torvinex.orca.config {
 
 
 	}
-	/// <summary>
-	/// Stored by ordinal, so members must not be reordered or inserted before existing ones. Off is
-	/// 0 and is the omitted default.
-	/// </summary>
-	public enum AASampleCount
-	{
-		Off,
-		_2,
-		_4,
-		_8,
-	}
 
 
 

@@ -1,0 +1,58 @@
+using com.torvinex.orca.config;
+using com.torvinex.sharedlang;
+using raksha;
+
+/// <summary>
+/// The game's config: GameConfig and LangConfig, loaded from their baked copies on first use.
+/// </summary>
+public static class Config
+{
+	public static readonly RakshaRoot Root = new RakshaRoot();
+	public static readonly RakshaRoot BakedRoot = new RakshaRoot();
+
+	private static ConfigHandle<GameConfig> gameHandle;
+	private static ConfigHandle<LangConfig> langHandle;
+
+	public static ConfigHandle<GameConfig> GameHandle
+	{
+		get
+		{
+			if (gameHandle == null)
+			{
+				var handle = new ConfigHandle<GameConfig>(Root, BakedRoot);
+				handle.LoadBaked();
+				gameHandle = handle;
+			}
+			return gameHandle;
+		}
+	}
+
+	public static ConfigHandle<LangConfig> LangHandle
+	{
+		get
+		{
+			if (langHandle == null)
+			{
+				var handle = new LangConfigHandle(Root, BakedRoot);
+				handle.LoadBaked();
+				langHandle = handle;
+			}
+			return langHandle;
+		}
+	}
+
+	public static GameConfig Shared
+	{
+		get { return GameHandle.Data; }
+	}
+
+	public static GameConfig SharedBaked
+	{
+		get { return GameHandle.Baked; }
+	}
+
+	public static LangConfig LangConfig
+	{
+		get { return LangHandle.Data; }
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Settings of this device, kept in PlayerPrefs.
+/// </summary>
+public static class DeviceSettings
+{
+	/// <summary>
+	/// The language key that translations are looked up by; the fallback language until one is set.
+	/// </summary>
+	public static string Language
+	{
+		get { return PlayerPrefs.GetString("Language", Lang.FallbackLanguage); }
+		set { PlayerPrefs.SetString("Language", value); }
+	}
+}
