@@ -16,6 +16,7 @@ public class ConfigTests
         Assert.NotSame(config, Config.SharedBaked);
         Assert.Equal(config.KartDatabase.Length, Config.SharedBaked.KartDatabase.Length);
         Assert.Equal("Starter", Lang.Tran("kart_starter"));
+        Assert.Equal("ui/GenericDialog", config.Settings.UI.genericDialog.name);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using com.torvinex.assets;
 using com.torvinex.orca.config;
 using com.torvinex.sharedlang;
 using raksha;
@@ -12,6 +13,7 @@ public static class Config
 
 	private static ConfigHandle<GameConfig> gameHandle;
 	private static ConfigHandle<LangConfig> langHandle;
+	private static ConfigHandle<AssetsConfig> assetsHandle;
 
 	public static ConfigHandle<GameConfig> GameHandle
 	{
@@ -19,11 +21,25 @@ public static class Config
 		{
 			if (gameHandle == null)
 			{
+				LoadAssets();
 				var handle = new ConfigHandle<GameConfig>(Root, BakedRoot);
 				handle.LoadBaked();
 				gameHandle = handle;
 			}
 			return gameHandle;
+		}
+	}
+
+	/// <summary>
+	/// The assets that config items name (views, prefabs) resolve in the same roots.
+	/// </summary>
+	private static void LoadAssets()
+	{
+		if (assetsHandle == null)
+		{
+			var handle = new ConfigHandle<AssetsConfig>(Root, BakedRoot);
+			handle.LoadBaked();
+			assetsHandle = handle;
 		}
 	}
 
