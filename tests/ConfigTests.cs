@@ -17,6 +17,7 @@ public class ConfigTests
         Assert.Equal(config.KartDatabase.Length, Config.SharedBaked.KartDatabase.Length);
         Assert.Equal("Starter", Lang.Tran("kart_starter"));
         Assert.Equal("ui/GenericDialog", config.Settings.UI.genericDialog.name);
+        Assert.Equal("driver_ann", config.Settings.UI.appQuitDialog.character_id);
     }
 
     [Fact]
