@@ -26,9 +26,6 @@ namespace UnityEngine
         /// <summary>The fixed step each frame advances Time by.</summary>
         public static float FrameStep = 1f / 30f;
 
-        /// <summary>Called in each frame's OnGUI pass, after the behaviours' own OnGUI.</summary>
-        public static event Action GuiPass;
-
         internal static MethodInfo Method(Type type, string name)
         {
             lock (methods) {
@@ -197,7 +194,6 @@ namespace UnityEngine
             StepCoroutines(false);
             RunPhase("LateUpdate");
             RunPhase("OnGUI");
-            GuiPass?.Invoke();
             StepCoroutines(true);
             foreach (var due in destroyQueue.Where(d => d.at <= Time.time).ToArray()) {
                 destroyQueue.Remove(due);
@@ -205,34 +201,6 @@ namespace UnityEngine
                     due.target.DestroyNow();
                 }
             }
-        }
-
-        public static void RunFrames(int count)
-        {
-            for (int i = 0; i < count; i++) {
-                RunFrame();
-            }
-        }
-
-        /// <summary>Runs frames until the given number of game seconds has passed.</summary>
-        public static void RunSeconds(float seconds)
-        {
-            var until = Time.time + seconds;
-            while (Time.time < until - FrameStep * 0.5f) {
-                RunFrame();
-            }
-        }
-
-        /// <summary>Runs frames until the condition holds or the frame budget is spent.</summary>
-        public static bool RunUntil(Func<bool> condition, int maxFrames = 1000)
-        {
-            for (int i = 0; i < maxFrames; i++) {
-                if (condition()) {
-                    return true;
-                }
-                RunFrame();
-            }
-            return condition();
         }
 
         private static void RunPhase(string message)
