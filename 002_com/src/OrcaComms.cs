@@ -1,8 +1,6 @@
 using System;
 using com.torvinex.network;
-using com.torvinex.network.generic;
 using com.torvinex.network.proto;
-using com.torvinex.network.util;
 using com.torvinex.rpc;
 using raksha;
 using UnityEngine;

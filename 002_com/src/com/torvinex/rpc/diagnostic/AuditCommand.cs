@@ -7,7 +7,6 @@ using raksha;
 
 using JsonFx.Json;
 
-using df2 = com.torvinex.device.sharded.df2;
 
 namespace com.torvinex.rpc.diagnostic
 {

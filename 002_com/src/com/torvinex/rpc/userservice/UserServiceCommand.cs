@@ -4,7 +4,6 @@ using com.torvinex.rpc.userservice;
 
 using raksha;
 
-using df2 = com.torvinex.device.sharded.df2;
 
 namespace com.torvinex.rpc.userservice
 {
