@@ -1,0 +1,266 @@
+// Stand-in for the game's server. It is not the real server: it listens on 127.0.0.1, reads the
+// client's own messages (the gateway headers, the user-service envelopes and the batches of
+// com.torvinex.rpc, in the framing of com.torvinex.network.NetworkClient), keeps players in
+// memory, and answers login and each command with what that command needs. It can be told to
+// answer maintenance or a new version for every message.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using com.torvinex.cms;
+using com.torvinex.network;
+using com.torvinex.network.proto;
+using com.torvinex.orca.commands;
+using com.torvinex.orca.config;
+using com.torvinex.orca.model;
+using com.torvinex.rpc;
+using com.torvinex.rpc.userservice;
+using raksha;
+
+public class GameServer
+{
+    private class Player
+    {
+        public string cinta;
+        public string ticket;
+        public UserProfileTO profile;
+    }
+
+    private readonly TcpListener listener;
+    private readonly object gate = new object();
+    private readonly List<Player> players = new List<Player>();
+    private readonly Random random = new Random();
+    private GatewayStatus status = GatewayStatus.OK;
+    private VersionInfoTO newVersion;
+
+    public GameServer(int port)
+    {
+        listener = new TcpListener(IPAddress.Loopback, port);
+    }
+
+    public int Port
+    {
+        get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
+    }
+
+    public void Start()
+    {
+        listener.Start();
+        new Thread(AcceptLoop) { IsBackground = true }.Start();
+    }
+
+    public void Stop()
+    {
+        listener.Stop();
+    }
+
+    /// <summary>
+    /// What the gateway answers from now on; an upgrade carries the store address as a forced
+    /// new version.
+    /// </summary>
+    public void Answer(GatewayStatus answer, string upgradeUrl = "")
+    {
+        lock (gate)
+        {
+            status = answer;
+            newVersion = answer == GatewayStatus.UPGRADE ? new VersionInfoTO { appleUpgradeUrl = upgradeUrl, androidUpgradeUrl = upgradeUrl, forcedUpgrade = true } : null;
+        }
+    }
+
+    private void AcceptLoop()
+    {
+        try
+        {
+            while (true)
+            {
+                TcpClient client = listener.AcceptTcpClient();
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
+            }
+        }
+        catch (SocketException)
+        {
+        }
+        catch (ObjectDisposedException)
+        {
+        }
+    }
+
+    private void Serve(TcpClient client)
+    {
+        using (client)
+        {
+            Stream stream = client.GetStream();
+            try
+            {
+                byte[] headerBytes, payload;
+                while (NetworkClient.ReadMessage(stream, out headerBytes, out payload))
+                {
+                    var header = ProtoInput.FromBytes<ClientServerMessageHeader>(headerBytes);
+                    var reply = new ServerClientMessageHeader { id = header.id };
+                    byte[] answer = null;
+                    lock (gate)
+                    {
+                        reply.status = status;
+                        reply.newversion = newVersion;
+                        if (status == GatewayStatus.OK)
+                        {
+                            answer = header.service == "userservice" ? UserService(payload) : Batch(header.service, payload);
+                        }
+                    }
+                    byte[] frame = NetworkClient.Frame(reply, answer);
+                    stream.Write(frame, 0, frame.Length);
+                }
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+
+    private byte[] UserService(byte[] payload)
+    {
+        var request = ProtoInput.FromBytes<BaseReq>(payload);
+        var response = new BaseResp { id = request.id, type = request.type, status = ReqRepStatus.NOT_FOUND };
+        if (request.type == ReqRepType.AllInOneLogin && request.reqAllInOneLogin != null)
+        {
+            Player player = Login(request.reqAllInOneLogin);
+            response.status = ReqRepStatus.OK;
+            response.respAllInOneLogin = new RespAllInOneLogin { cinta = player.cinta, clide = player.profile.clide, authenticationTicket = player.ticket };
+        }
+        return response.ToBytes();
+    }
+
+    /// <summary>
+    /// The player of the device's cinta, else of the username, else a new one.
+    /// </summary>
+    private Player Login(ReqAllInOneLogin login)
+    {
+        Player player = players.FirstOrDefault(p => !string.IsNullOrEmpty(login.cinta) && p.cinta == login.cinta)
+            ?? players.FirstOrDefault(p => !string.IsNullOrEmpty(login.username) && p.profile.username == login.username);
+        if (player == null)
+        {
+            player = new Player { cinta = Guid.NewGuid().ToString("N"), profile = new UserProfileTO { clide = Guid.NewGuid().ToString("N") } };
+            players.Add(player);
+        }
+        player.ticket = Guid.NewGuid().ToString("N");
+        return player;
+    }
+
+    private byte[] Batch(string service, byte[] payload)
+    {
+        var batch = ProtoInput.FromBytes<BatchRequest>(payload);
+        var response = new BatchResponse { id = batch.id, serverTime = (long)(DateTime.UtcNow - RakshaConstants.Epoch).TotalMilliseconds };
+        Player player = players.FirstOrDefault(p => !string.IsNullOrEmpty(batch.authenticationTicket) && p.ticket == batch.authenticationTicket);
+        if (player == null)
+        {
+            response.error = new RpcError { code = 403, message = "not authorised" };
+            return response.ToBytes();
+        }
+        response.responses = batch.requests.Select(request =>
+        {
+            var answer = new Response { id = request.id, rpcType = request.rpcType };
+            try
+            {
+                ProtoItem body = service == "cms" ? Content(request) : Game(player, request);
+                answer.body = body == null ? null : body.ToBytes();
+            }
+            catch (Exception e)
+            {
+                answer.error = new RpcError { code = 404, message = e.Message };
+            }
+            return answer;
+        }).ToArray();
+        return response.ToBytes();
+    }
+
+    private ProtoItem Content(Request request)
+    {
+        switch ((CMSType)request.rpcType)
+        {
+            case CMSType.GetABTests:
+                return new GetABTestsResp();
+            case CMSType.AllocateABTests:
+                return null;
+            default:
+                throw new InvalidOperationException("unknown cms type " + request.rpcType);
+        }
+    }
+
+    /// <summary>
+    /// Audits need no answer: the resources that the client sends beside each one are kept as the
+    /// player's.
+    /// </summary>
+    private ProtoItem Game(Player player, Request request)
+    {
+        switch ((RpcType)request.rpcType)
+        {
+            case RpcType.GetPlayer:
+                string clide = ProtoInput.FromBytes<GetPlayerReq>(request.body).clide;
+                Player found = players.FirstOrDefault(p => p.profile.clide == clide);
+                if (found == null)
+                {
+                    throw new InvalidOperationException("no player " + clide);
+                }
+                return new GetPlayerResp { player = found.profile };
+            case RpcType.SyncPlayer:
+                string name = ProtoInput.FromBytes<SyncReq>(request.body).newPlayerName;
+                if (!string.IsNullOrEmpty(name))
+                {
+                    player.profile.username = name;
+                }
+                return new SyncResp { player = player.profile };
+            case RpcType.ReconcileOfflinePlay:
+                UserProfileTO offline = ProtoInput.FromBytes<ReconcileOfflinePlayReq>(request.body).player;
+                offline.clide = player.profile.clide;
+                player.profile = offline;
+                return new ReconcileOfflinePlayResp { player = offline };
+            case RpcType.SaveRaceResult:
+                return new SaveRaceResultResp { power = player.profile.power };
+            case RpcType.OpenGacha:
+                return new OpenGachaResp { rewards = Gacha(ProtoInput.FromBytes<OpenGachaReq>(request.body).gachaBoxId) };
+            case RpcType.NA:
+                throw new InvalidOperationException("unknown rpc type " + request.rpcType);
+            default:
+                var header = request.header == null ? null : ProtoInput.FromBytes<com.torvinex.orca.commands.RequestHeader>(request.header);
+                if (header != null && header.lockStepResourcesValidation.Length > 0)
+                {
+                    player.profile.resources = header.lockStepResourcesValidation;
+                }
+                return null;
+        }
+    }
+
+    /// <summary>
+    /// Each unit of each output of the box draws one prize of its set, by weight.
+    /// </summary>
+    private RewardTO[] Gacha(uint boxId)
+    {
+        var box = Config.Shared.GetGachaBoxById(boxId);
+        if (box == null)
+        {
+            throw new InvalidOperationException("no gacha box " + boxId);
+        }
+        var currencies = Config.Shared.Settings.Currencies;
+        var rewards = new List<RewardTO>();
+        foreach (var output in box.outputs)
+        {
+            var prizes = Config.Shared.GachaPrize.Where(p => p.gachaSetId == output.gachaSetId && p.weight > 0).ToList();
+            for (int i = 0; i < output.quantity && prizes.Count > 0; i++)
+            {
+                int roll = random.Next(prizes.Sum(p => p.weight));
+                var prize = prizes.First(p => (roll -= p.weight) < 0);
+                rewards.Add(new RewardTO
+                {
+                    resources = new[] { new Resource { type = currencies.soft.id, amount = prize.soft }, new Resource { type = currencies.premium.id, amount = prize.premium } }.Where(r => r.amount > 0).ToArray(),
+                    characterIds = prize.character == null ? new string[0] : new[] { prize.character.id },
+                    kartSkinIds = prize.kartSkin == null ? new uint[0] : new[] { prize.kartSkin.id },
+                    kartTintIds = prize.kartTint == null ? new uint[0] : new[] { prize.kartTint.id },
+                });
+            }
+        }
+        return rewards.ToArray();
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for the game's server: starts it on 127.0.0.1 at the port given on the command line
+// (7450 when none is), then takes one command a line on standard input:
+//   ok | maintenance | upgrade [URL]   what the gateway answers from then on
+//   quit
+using System;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        int port = args.Length > 0 ? int.Parse(args[0]) : 7450;
+        var server = new GameServer(port);
+        server.Start();
+        Console.WriteLine("game server stand-in listening on 127.0.0.1:" + server.Port);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                continue;
+            }
+            switch (words[0])
+            {
+                case "ok":
+                    server.Answer(com.torvinex.network.proto.GatewayStatus.OK);
+                    break;
+                case "maintenance":
+                    server.Answer(com.torvinex.network.proto.GatewayStatus.MAINTENANCE);
+                    break;
+                case "upgrade":
+                    server.Answer(com.torvinex.network.proto.GatewayStatus.UPGRADE, words.Length > 1 ? words[1] : string.Empty);
+                    break;
+                case "quit":
+                    server.Stop();
+                    return;
+                default:
+                    Console.WriteLine("commands: ok, maintenance, upgrade [URL], quit");
+                    continue;
+            }
+            Console.WriteLine("gateway answers " + words[0]);
+        }
+        server.Stop();
+    }
+}

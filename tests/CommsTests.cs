@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using com.torvinex.network;
+using com.torvinex.network.proto;
+using com.torvinex.rpc;
+using com.torvinex.rpc.userservice;
+using UnityEngine;
+using Xunit;
+
+public class CommsTests : IDisposable
+{
+    private class Handler : IRpcServicesHandler
+    {
+        public bool Connected;
+        public List<GatewayStatus> Statuses = new List<GatewayStatus>();
+        public List<RpcError> Unhandled = new List<RpcError>();
+        public List<NetworkErrorType> NetworkErrors = new List<NetworkErrorType>();
+
+        public string AppVersion { get { return "test"; } }
+        public void OnNetworkConnected() { Connected = true; }
+        public void OnNetworkDisconnected() { Connected = false; }
+        public void PopulateClientServerHeader(ClientServerMessageHeader header) { }
+        public bool ReceiveServerClientHeader(ServerClientMessageHeader header) { Statuses.Add(header.status); return header.status == GatewayStatus.OK; }
+        public void ReceivedUnhandledError(RpcError error) { Unhandled.Add(error); }
+        public void OnNetworkError(NetworkErrorType error) { NetworkErrors.Add(error); }
+    }
+
+    private readonly GameServer server = new GameServer(0);
+    private readonly Handler handler = new Handler();
+    private readonly RpcServices services;
+    private readonly UserService userService = new UserService();
+    private readonly CMSService cmsService = new CMSService();
+
+    public CommsTests()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        server.Start();
+        // The environment setting names the host; the test's server takes any free port.
+        var login = AppConfig.EnvLogins.DefaultLogin;
+        var config = new RpcServicesConfig { NetConfig = new NetworkConfiguration { host = login.host, useSsl = login.useSsl, port = server.Port, responseTimeout = 5000 } };
+        services = RpcServices.Create(config, handler, new GameObject("Session"));
+        services.Register(userService);
+        services.Register(cmsService);
+        services.Connect();
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+    }
+
+    private void RunUntil(Func<bool> done)
+    {
+        var until = DateTime.UtcNow.AddSeconds(10);
+        while (!done() && DateTime.UtcNow < until)
+        {
+            Engine.RunFrame();
+            System.Threading.Thread.Sleep(2);
+        }
+        Assert.True(done(), "timed out");
+    }
+
+    private AuthResult Login()
+    {
+        AuthResult result = null;
+        var logins = new LoginManager(null, null, userService);
+        services.StartCoroutine(logins.Authenticate(LoginBy.CINTA, r => result = r));
+        RunUntil(() => result != null);
+        return result;
+    }
+
+    [Fact]
+    public void LoginOverLoopbackReturnsAPlayerAndKeepsTheDevice()
+    {
+        var first = Login();
+        Assert.Equal(AuthResult.Code.Ok, first.code);
+        Assert.False(string.IsNullOrEmpty(first.clide));
+        Assert.Equal(first.cinta, EnvironmentPrefs.GetString("CINTA"));
+        Assert.True(handler.Connected);
+
+        var again = Login();
+        Assert.Equal(first.clide, again.clide);
+        Assert.Equal(first.clide, services.Authentication.Clide);
+    }
+
+    [Fact]
+    public void BatchCommandGetsItsResponseOnceLoggedIn()
+    {
+        Login();
+        var cmd = new GetAbTestsCommand();
+        var done = false;
+        services.StartCoroutine(Run(cmsService.ExecuteCoroutine(cmd), () => done = true));
+        RunUntil(() => done);
+        Assert.NotNull(cmd.response);
+        Assert.Null(cmd.Error);
+    }
+
+    private static System.Collections.IEnumerator Run(Coroutine inner, Action then)
+    {
+        yield return inner;
+        then();
+    }
+
+    [Fact]
+    public void ServerErrorOfAnAuditReachesTheHandler()
+    {
+        cmsService.Queue(new AllocateAbTestsCommand(new com.torvinex.cms.model.ABTestUserAllocation[0]));
+        RunUntil(() => handler.Unhandled.Count > 0);
+        Assert.Equal(403, handler.Unhandled[0].code);
+    }
+
+    [Fact]
+    public void MaintenanceStopsLoginAndReachesTheHandler()
+    {
+        server.Answer(GatewayStatus.MAINTENANCE);
+        Assert.Equal(AuthResult.Code.InMaintenance, Login().code);
+
+        var cmd = new GetAbTestsCommand();
+        cmsService.Execute(cmd);
+        RunUntil(() => handler.Statuses.Count > 0);
+        Assert.Equal(GatewayStatus.MAINTENANCE, handler.Statuses[0]);
+        Assert.Null(cmd.response);
+    }
+
+    [Fact]
+    public void MockedLoginRunsHandleMockedAndSendsNothing()
+    {
+        services.Config.Mocked = true;
+        var result = Login();
+        Assert.Equal(AuthResult.Code.Failed, result.code);
+        Assert.NotNull(services.Authentication);
+        Assert.False(services.Sending);
+    }
+
+    [Fact]
+    public void SilentServerTimesOutAsAnError()
+    {
+        var silent = new TcpListener(IPAddress.Loopback, 0);
+        silent.Start();
+        var config = new RpcServicesConfig { NetConfig = new NetworkConfiguration { host = "localhost", port = ((IPEndPoint)silent.LocalEndpoint).Port, responseTimeout = 100 } };
+        var quiet = RpcServices.Create(config, handler, new GameObject("Quiet"));
+        var cms = new CMSService();
+        quiet.Register(cms);
+        var cmd = new GetAbTestsCommand();
+        cms.Execute(cmd);
+        RunUntil(() => cmd.IsDone);
+        silent.Stop();
+        Assert.Equal(NetworkCallStatus.CALL_STATUS_TIMEOUT, cmd.CallStatus.Status);
+        Assert.Equal(CommsErrorCodes.NetworkError, cmd.Error.code);
+        Assert.Contains(NetworkErrorType.ResponseTimeout, handler.NetworkErrors);
+    }
+}
