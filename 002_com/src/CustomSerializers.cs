@@ -4,8 +4,6 @@ using com.torvinex.orca.model;
 using ExitGames.Client.Photon;
 using JsonFx.Json;
 using raksha;
-using TorviNex.Common;
-using TorviNex.Runtime;
 
 public class CustomSerializers
 {

@@ -2,20 +2,15 @@ using System;
 using System.Text;
 using System.Linq;
 using TorviNex.Graphics;
-using TorviNex.Input;
 using TorviNex.Common;
 using UnityEngine;
 using System.Collections;
 using JsonFx.Json;
 
-using TorviNex.Debug;
 
-using com.torvinex.net;
 using com.torvinex.orca;
 using com.torvinex.orca.config;
 using com.torvinex.rpc;
-using com.torvinex.orca.session;
-using com.torvinex.orca.network.multiplayer;
 
 using Assets.Scripts.tests.Editor.apetesso;
 using Amazon.Util.Internal;

@@ -1,7 +1,4 @@
-using TorviNex.Common;
-using TorviNex.JBConsole;
 using UnityEngine;
-using TorviNex.Runtime;
 
 /// <summary>
 /// Empty on purpose as shown; it is constructed once when the console starts so key bindings can

@@ -1,4 +1,3 @@
-using com.torvinex.kart.shared;
 using com.torvinex.orca.config;
 using System;
 using System.Collections;

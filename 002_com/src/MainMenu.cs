@@ -3,7 +3,6 @@ using com.torvinex.orca.config;
 using com.torvinex.unityui;
 using DG.Tweening;
 using UnityEngine;
-using TorviNex.Runtime;
 using UnityEngine.UI;
 
 /// <summary>

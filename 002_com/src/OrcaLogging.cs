@@ -1,10 +1,8 @@
 using TorviNex.JBConsole;
-using TorviNex.Common;
 using UnityEngine;
 using RequestData = System.Collections.Generic.Dictionary<string, System.Object>;
 using LogBufferEntries = System.Collections.Generic.Dictionary<Device.ICrashReportingService, System.Collections.Generic.List<LogBufferEntry>>;
 
-using TorviNex.Runtime;
 using System.Collections.Generic;
 
 

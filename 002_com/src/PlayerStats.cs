@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ApeLink;
 using com.torvinex.orca.model;
 
 /// <summary>

@@ -2,7 +2,6 @@ using com.torvinex.eta.config;
 using com.torvinex.metahost;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
-using com.torvinex.photon;
 using com.torvinex.unityui;
 
 using DG.Tweening;

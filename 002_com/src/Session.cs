@@ -1,11 +1,8 @@
 using com.torvinex.unityui;
 using com.torvinex.apelink;
 using com.torvinex.backend.api;
-using com.torvinex.eta.config;
-using com.torvinex.orca.collectable;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
-using com.torvinex.orca.progression2;
 using com.torvinex.photon;
 
 using System;
