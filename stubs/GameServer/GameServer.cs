@@ -142,11 +142,28 @@ public class GameServer
             ?? players.FirstOrDefault(p => !string.IsNullOrEmpty(login.username) && p.profile.username == login.username);
         if (player == null)
         {
-            player = new Player { cinta = Guid.NewGuid().ToString("N"), profile = new UserProfileTO { clide = Guid.NewGuid().ToString("N") } };
+            player = new Player { cinta = Guid.NewGuid().ToString("N"), profile = NewProfile() };
             players.Add(player);
         }
         player.ticket = Guid.NewGuid().ToString("N");
         return player;
+    }
+
+    /// <summary>
+    /// A new player starts with the config's initial setup.
+    /// </summary>
+    private static UserProfileTO NewProfile()
+    {
+        var setup = Config.Shared.Settings.InitialSetup;
+        return new UserProfileTO
+        {
+            clide = Guid.NewGuid().ToString("N"),
+            resources = setup.resources.Select(r => new Resource { type = r.type, amount = r.amount }).ToArray(),
+            power = setup.power,
+            karts = new UserKartDataTO { selectedKartId = setup.karts_id[0], kartLevels = setup.karts_id.Select(id => new KartLevels { kartId = id, level = 1 }).ToArray() },
+            characters = new UserCharacterDataTO { selectedCharacterId = setup.characters_id[0], ownedCharacters = setup.characters_id },
+            modelVersion = 1,
+        };
     }
 
     private byte[] Batch(string service, byte[] payload)
