@@ -1,4 +1,9 @@
+using System;
+using System.Collections;
+using System.Linq;
+using com.torvinex.cms;
 using com.torvinex.cms.model;
+using raksha.network;
 
 /// <summary>
 /// Knows which content the client holds: one meta info per loaded config, which every game batch
@@ -22,6 +27,54 @@ public class CMSManager
                 new CMSMetaInfo { type = Config.GameHandle.Name, version = Config.Shared.GetVersion() ?? string.Empty, variant = Config.GameHandle.PreferredVariant ?? string.Empty },
                 new CMSMetaInfo { type = Config.LangHandle.Name, version = Config.LangConfig.GetVersion() ?? string.Empty, variant = Config.LangHandle.PreferredVariant ?? string.Empty },
             };
+        }
+    }
+
+    /// <summary>
+    /// Asks the service for its content versions and calls back with those that differ from
+    /// what the client holds, if any do.
+    /// </summary>
+    public IEnumerator FetchNewerContent(Action<CMSMetaInfo[]> onNewContent)
+    {
+        var held = CMSMetaInfos;
+        var cmd = new GetCMSMetaInfoCommand(held);
+        yield return Service.ExecuteCoroutine(cmd);
+        if (cmd.response == null)
+        {
+            yield break;
+        }
+        var newer = cmd.response.serverCmsMetaInfos
+            .Where(server => !held.Any(client => client.type == server.type && client.version == server.version))
+            .ToArray();
+        if (newer.Length > 0)
+        {
+            onNewContent(newer);
+        }
+    }
+
+    private class GetCMSMetaInfoCommand : AbstractRpcCommand<GetCMSMetaInfoReq, GetCMSMetaInfoResp>
+    {
+        private readonly CMSMetaInfo[] held;
+        public GetCMSMetaInfoResp response;
+
+        public GetCMSMetaInfoCommand(CMSMetaInfo[] held)
+        {
+            this.held = held;
+        }
+
+        public override int RpcTypeCode
+        {
+            get { return (int)CMSType.GetCMSMetaInfo; }
+        }
+
+        protected override void PopulateRequest(GetCMSMetaInfoReq request)
+        {
+            request.clientCmsMetaInfos = held;
+        }
+
+        protected override void HandleResponse(GetCMSMetaInfoResp response)
+        {
+            this.response = response;
         }
     }
 }

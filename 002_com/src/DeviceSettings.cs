@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -12,5 +13,41 @@ public static class DeviceSettings
 	{
 		get { return PlayerPrefs.GetString("Language", Lang.FallbackLanguage); }
 		set { PlayerPrefs.SetString("Language", value); }
+	}
+
+	/// <summary>
+	/// Set while the device plays offline, until its profile is reconciled with the server.
+	/// </summary>
+	public static bool OfflinePlay
+	{
+		get { return PlayerPrefs.GetInt("OfflinePlay", 0) == 1; }
+		set { PlayerPrefs.SetInt("OfflinePlay", value ? 1 : 0); }
+	}
+
+	/// <summary>
+	/// When the device last loaded its profile from the server (UTC).
+	/// </summary>
+	public static DateTime LastConnected
+	{
+		get { return raksha.RakshaConstants.Epoch.AddMilliseconds(double.Parse(PlayerPrefs.GetString("LastConnected", "0"))); }
+		set { PlayerPrefs.SetString("LastConnected", ((long)(value.ToUniversalTime() - raksha.RakshaConstants.Epoch).TotalMilliseconds).ToString()); }
+	}
+
+	/// <summary>
+	/// Keep the device's content rather than download the server's.
+	/// </summary>
+	public static bool KeepMyCms
+	{
+		get { return PlayerPrefs.GetInt("KeepMyCms", 0) == 1; }
+		set { PlayerPrefs.SetInt("KeepMyCms", value ? 1 : 0); }
+	}
+
+	/// <summary>
+	/// Pick the variant of each AB test by hand at login.
+	/// </summary>
+	public static bool OverrideABTests
+	{
+		get { return PlayerPrefs.GetInt("OverrideABTests", 0) == 1; }
+		set { PlayerPrefs.SetInt("OverrideABTests", value ? 1 : 0); }
 	}
 }

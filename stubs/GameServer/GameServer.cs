@@ -201,6 +201,8 @@ public class GameServer
                 return new GetABTestsResp();
             case CMSType.AllocateABTests:
                 return null;
+            case CMSType.GetCMSMetaInfo:
+                return new GetCMSMetaInfoResp { serverCmsMetaInfos = ProtoInput.FromBytes<GetCMSMetaInfoReq>(request.body).clientCmsMetaInfos };
             default:
                 throw new InvalidOperationException("unknown cms type " + request.rpcType);
         }

@@ -1,0 +1,236 @@
+using System;
+using System.Collections;
+using com.torvinex.cms.model;
+using UnityEngine;
+
+/// <summary>
+/// The session's connection: logs in through the LoginManager, loads the player's profile from
+/// the server (or, offline and mocked, from the device), starts multiplayer and goes to the main
+/// menu. Every LoginResult ends here, in OnLoginResult.
+/// </summary>
+public class ConnectionProvider : IConnectionProvider
+{
+    public const string LOG_CH = "comms";
+
+    private readonly OrcaComms comms;
+    private readonly Multiplayer multiplayer;
+    private Action<LoginResult> pendingLogin;
+
+    public LoginManager LoginManager { get; private set; }
+
+    /// <summary>
+    /// True from the start of a login until the connection is lost or stopped.
+    /// </summary>
+    public bool HasConnection { get; private set; }
+
+    public bool OfflineMode { get; private set; }
+
+    public ConnectionProvider(OrcaComms comms, Multiplayer multiplayer)
+    {
+        this.comms = comms;
+        this.multiplayer = multiplayer;
+        LoginManager = new LoginManager(this, AppConfig.EnvLogins, comms.UserService);
+    }
+
+    public void Start()
+    {
+        LoginManager.Login(OnLoginResult);
+    }
+
+    public void Pause()
+    {
+        comms.Pause();
+    }
+
+    public void Resume()
+    {
+        comms.Resume();
+    }
+
+    public void Stop()
+    {
+        pendingLogin = null;
+        HasConnection = false;
+        comms.Stop();
+        multiplayer.Stop();
+    }
+
+    /// <summary>
+    /// Connects to the given environment and logs in; the result says how it went.
+    /// </summary>
+    public void Connect(LoginConfig loginConfig, Action<LoginResult> loginCallback)
+    {
+        Logger.InfoCh(LOG_CH, "Connecting to", loginConfig.environment, loginConfig.host, loginConfig.port);
+        var net = comms.Config.NetConfig;
+        net.host = loginConfig.host;
+        net.port = loginConfig.port;
+        net.useSsl = loginConfig.useSsl;
+        HasConnection = true;
+        pendingLogin = loginCallback;
+        comms.Connect(() => Session.Instance.StartCoroutine(Authenticate(loginConfig.loginBy)), OnOffline);
+    }
+
+    private IEnumerator Authenticate(com.torvinex.rpc.userservice.LoginBy loginBy)
+    {
+        AuthResult auth = null;
+        yield return LoginManager.Authenticate(loginBy, result => auth = result);
+
+        switch (auth.code)
+        {
+            case AuthResult.Code.Ok:
+                Finish(LoginResult.Online(auth.clide, auth.cinta));
+                break;
+            case AuthResult.Code.InMaintenance:
+                Finish(LoginResult.InMaintenance);
+                break;
+            case AuthResult.Code.ForceUpgrade:
+                Finish(LoginResult.ForceUpgrade(auth.versionInfo));
+                break;
+            default:
+                Finish(LoginResult.NoConnection);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Before the login ends, a lost connection is its result; after, the player is offered a
+    /// restart.
+    /// </summary>
+    private void OnOffline()
+    {
+        HasConnection = false;
+        if (pendingLogin != null)
+        {
+            Finish(LoginResult.NoConnection);
+        }
+        else
+        {
+            OrcaComms.RestartForDisconnection();
+        }
+    }
+
+    private void Finish(LoginResult result)
+    {
+        var callback = pendingLogin;
+        pendingLogin = null;
+        if (callback != null)
+        {
+            callback(result);
+        }
+    }
+
+    private void OnLoginResult(LoginResult result)
+    {
+        Logger.InfoCh(LOG_CH, "Login result", result.code);
+        OfflineMode = false;
+        switch (result.code)
+        {
+            case LoginResult.Code.Online:
+                Session.Instance.StartCoroutine(LoadOnlineProfile());
+                break;
+            case LoginResult.Code.ShowDevLogin:
+                DevLoginDialog.Show(LoginManager, OnLoginResult);
+                break;
+            case LoginResult.Code.OfflineMode:
+                OfflineMode = true;
+                DeviceSettings.OfflinePlay = true;
+                StartWithDeviceProfile(false);
+                break;
+            case LoginResult.Code.Mock:
+                comms.Mocked = true;
+                StartWithDeviceProfile(false);
+                break;
+            case LoginResult.Code.InMaintenenace:
+                AppInMaintenanceDialog.Show();
+                break;
+            case LoginResult.Code.ForceUpgrade:
+                string url = result.versionInfo.androidUpgradeUrl;
+                if (result.versionInfo.forcedUpgrade)
+                {
+                    AppForcedUpgradeDialog.Show(url);
+                }
+                else
+                {
+                    AppOptionalUpgradeDialog.Show(url);
+                }
+                break;
+            default:
+                ShowNoServer();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// A device that played offline hands its profile to the server to reconcile; otherwise the
+    /// server's profile is loaded.
+    /// </summary>
+    private IEnumerator LoadOnlineProfile()
+    {
+        var profile = Session.Instance.InitUserProfile();
+        UserProfileTO loaded;
+        if (DeviceSettings.OfflinePlay && UserProfile.HasOffline)
+        {
+            profile.Load();
+            var reconcile = new ReconcileOfflinePlayCommand(profile.PopulateToTO());
+            yield return comms.GameService.ExecuteCoroutine(reconcile);
+            loaded = reconcile.LoadedProfile;
+        }
+        else
+        {
+            var sync = new SyncCommand();
+            yield return comms.GameService.ExecuteCoroutine(sync);
+            loaded = sync.LoadedProfile;
+        }
+
+        if (loaded == null)
+        {
+            ShowNoServer();
+            yield break;
+        }
+
+        profile.PopulateFromTO(loaded);
+        profile.Save();
+        DeviceSettings.OfflinePlay = false;
+        DeviceSettings.LastConnected = DateTime.UtcNow;
+        multiplayer.Init(true);
+        Session.Instance.Scenes.GoToMainMenu();
+    }
+
+    private void StartWithDeviceProfile(bool online)
+    {
+        Session.Instance.InitUserProfile().Load();
+        multiplayer.Init(online);
+        Session.Instance.Scenes.GoToMainMenu();
+    }
+
+    private void ShowNoServer()
+    {
+        var prefab = AssetLoader.LoadResource("ui/NoServerDialog") as GameObject;
+        RootUI.Instance.AddDialogPrefab(prefab.GetComponent<NoServerDialog>());
+    }
+
+    /// <summary>
+    /// The debug level: offline, straight into a race.
+    /// </summary>
+    public void StartOfflineLevel()
+    {
+        OfflineMode = true;
+        Session.Instance.InitUserProfile().Load();
+        multiplayer.Init(false);
+        Session.Instance.Scenes.GoToDebugRace();
+    }
+
+    /// <summary>
+    /// Asks the content service whether it holds newer content than the client; the callback
+    /// gets the newer entries, and is not called when there are none. Offline there is nothing
+    /// to ask.
+    /// </summary>
+    public Coroutine NewCMSAvailable(Action<CMSMetaInfo[]> onNewContent)
+    {
+        if (OfflineMode || !HasConnection)
+        {
+            return null;
+        }
+        return Session.Instance.StartCoroutine(comms.CmsManager.FetchNewerContent(onNewContent));
+    }
+}
