@@ -4,8 +4,6 @@ using com.torvinex.orca.model;
 using ExitGames.Client.Photon;
 using JsonFx.Json;
 using raksha;
-using TorviNex.Common;
-using TorviNex.Runtime;
 
 public class CustomSerializers
 {
@@ -32,7 +30,7 @@ public class CustomSerializers
 
 	private static byte[] SerializeStatTO(object customobject)
 	{
-		return (customobject as RoomStatsTO).ToBytes<RoomStatsTO>(128);
+		return (customobject as RoomStatsTO).ToBytes(128);
 	}
 
 	private static object DeserializeStatTO(byte[] bytes)

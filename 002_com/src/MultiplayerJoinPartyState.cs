@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TorviNex.CommandLine;
 using com.torvinex.orca.model;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Linq;
-using TorviNex.CommandLine;
 using com.torvinex.orca.model;
 
 /// <summary>

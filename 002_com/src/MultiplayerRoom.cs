@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using com.torvinex.orca;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
-using TorviNex.Common;
-using TorviNex.Runtime;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using TorviNex.CommandLine;
 using com.torvinex.orca.model;
 
 /// <summary>

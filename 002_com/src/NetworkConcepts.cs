@@ -10,15 +10,3 @@ public enum SceneType
     Race,
     MainMenu
 }
-
-/// <summary>
-/// Stored as a byte; the value 1 is not used.
-/// </summary>
-public enum LobbyType : byte
-{
-    Default = 0,
-
-    SqlLobby = 2,
-
-    AsyncRandomLobby = 3,
-}

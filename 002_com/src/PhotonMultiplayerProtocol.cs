@@ -1,16 +1,11 @@
 using ExitGames.Client.Photon;
 using com.torvinex.orca;
 using com.torvinex.orca.config;
-using com.torvinex.orca.controller;
 using com.torvinex.orca.model;
-using com.torvinex.orca.model.input;
-using com.torvinex.orca.model.multiplayerActions;
-using com.torvinex.orca.model.weapons;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using torvinex.common.extensions;
 
 /// <summary>
 /// Photon Multiplayer protocol interface.

@@ -1,7 +1,6 @@
 using System;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
-using TorviNex.Runtime;
 using UnityEngine;
 
 /// <summary>

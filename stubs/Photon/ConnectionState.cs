@@ -1,3 +1,4 @@
+// Stand-in for PUN classic's ConnectionState enum (this file came with the game's sources).
 /// <summary>
 /// States of the network connection.
 /// </summary>

@@ -1,3 +1,4 @@
+// Stand-in for PUN classic's ServerConnection enum (this file came with the game's sources).
 /// <summary>
 /// Which server a client is connected to.
 /// </summary>

@@ -1,3 +1,4 @@
+// Stand-in for PUN classic's CloudRegionCode enum (this file came with the game's sources).
 /// <summary>
 /// The numeric values are not in declaration order: au is 5 and none is 4.
 /// </summary>

@@ -1,3 +1,5 @@
+// Stand-in for the ExitGames.Client.Photon enums JoinMode, MatchmakingMode, PropertyTypeFlag and
+// ReceiverGroup (this file came with the game's sources).
 using System;
 
 namespace ExitGames.Client.Photon

@@ -1,3 +1,4 @@
+// Stand-in for PUN classic's PhotonLogLevel enum (this file came with the game's sources).
 /// <summary>
 /// Ordered from least to most output.
 /// </summary>
