@@ -30,7 +30,7 @@ public class CustomSerializers
 
 	private static byte[] SerializeStatTO(object customobject)
 	{
-		return (customobject as RoomStatsTO).ToBytes<RoomStatsTO>(128);
+		return (customobject as RoomStatsTO).ToBytes(128);
 	}
 
 	private static object DeserializeStatTO(byte[] bytes)

@@ -1,7 +1,6 @@
 using ExitGames.Client.Photon;
 using com.torvinex.orca;
 using com.torvinex.orca.config;
-using com.torvinex.orca.controller;
 using com.torvinex.orca.model;
 using System;
 using System.Collections;
