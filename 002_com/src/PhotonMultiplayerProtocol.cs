@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using torvinex.common.extensions;
 
 /// <summary>
 /// Photon Multiplayer protocol interface.
