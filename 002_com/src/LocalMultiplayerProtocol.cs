@@ -27,7 +27,7 @@ public class LocalMultiplayerProtocol : IMultiplayerProtocol
     public void Init(Multiplayer parent)
     {
         multiplayer = parent;
-        Logger.DebugCh(OrcaLoggerChannels.Multiplayer, "Local", "Initialised");
+        Logger.DebugCh(LogChannels.Multiplayer, "Local", "Initialised");
     }
 
     private class LocalPlayerMultiplayer
@@ -166,7 +166,7 @@ public class LocalMultiplayerProtocol : IMultiplayerProtocol
         // The room becomes current before the player is set up, since room.Players below writes
         // through this field.
         this.room = newRoom;
-        Logger.DebugCh(OrcaLoggerChannels.Multiplayer, "Local", "Room Created");
+        Logger.DebugCh(LogChannels.Multiplayer, "Local", "Room Created");
         PlayerMultiplayer player = Session.Instance.Profile.Multiplayer;
         player.Protocol = this;
         player.CompetitorType = CompetitorType.localPlayer;

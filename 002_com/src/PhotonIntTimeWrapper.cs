@@ -35,7 +35,7 @@ public class PhotonIntTimeWrapper
             if (photonServerTime == 0)
             {
 
-                Logger.WarnCh(OrcaLoggerChannels.Multiplayer, "Photon timestamp returned 0 on the first call, we are going to assume server time is not known yet.");
+                Logger.WarnCh(LogChannels.Multiplayer, "Photon timestamp returned 0 on the first call, we are going to assume server time is not known yet.");
                 return 0;
             } 
             else if (photonServerTime < 0)
@@ -53,7 +53,7 @@ public class PhotonIntTimeWrapper
                 offset = 0;
             }
 
-            Logger.LogCh(OrcaLoggerChannels.Multiplayer, "PhotonIntTimeWrapper server time " + (photonServerTime + offset.Value) + ", offset = " + offset);
+            Logger.LogCh(LogChannels.Multiplayer, "PhotonIntTimeWrapper server time " + (photonServerTime + offset.Value) + ", offset = " + offset);
         }
 
         return photonServerTime + offset.Value;
