@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Linq;
 using TorviNex.Graphics;
-using TorviNex.Common;
 using UnityEngine;
 using System.Collections;
 using JsonFx.Json;

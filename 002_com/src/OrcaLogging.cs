@@ -1,7 +1,5 @@
-using TorviNex.JBConsole;
 using UnityEngine;
 using RequestData = System.Collections.Generic.Dictionary<string, System.Object>;
-using LogBufferEntries = System.Collections.Generic.Dictionary<Device.ICrashReportingService, System.Collections.Generic.List<LogBufferEntry>>;
 
 using System.Collections.Generic;
 

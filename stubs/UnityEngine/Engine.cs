@@ -193,7 +193,9 @@ namespace UnityEngine
             }
             StepCoroutines(false);
             RunPhase("LateUpdate");
+            GUI.BeginPass();
             RunPhase("OnGUI");
+            GUI.EndPass();
             StepCoroutines(true);
             foreach (var due in destroyQueue.Where(d => d.at <= Time.time).ToArray()) {
                 destroyQueue.Remove(due);

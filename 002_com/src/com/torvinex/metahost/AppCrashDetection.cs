@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace com.torvinex.metahost
+{
+	/// <summary>
+	/// Crash breadcrumbs: the screen the app goes to is saved at once in PlayerPrefs, so the last
+	/// one is still there after a crash.
+	/// </summary>
+	public static class AppCrashDetection
+	{
+		public const string ScreenKey = "AppCrashDetection.Screen";
+
+		public static void MarkAppScreen(string screen)
+		{
+			Logger.DebugCh("App", "Screen", screen);
+			PlayerPrefs.SetString(ScreenKey, screen);
+			PlayerPrefs.Save();
+		}
+	}
+}

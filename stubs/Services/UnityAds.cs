@@ -1,0 +1,31 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements) as an unpaid ad service answers: it is
+// initialised but never has an ad ready, and Show answers at once that the ad was skipped, so no
+// reward is earned. Only a test sets Result to anything else.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback;
+    }
+
+    public static class Advertisement
+    {
+        /// <summary>What Show answers.</summary>
+        public static ShowResult Result = ShowResult.Skipped;
+
+        public static bool isInitialized { get { return true; } }
+
+        public static bool IsReady() { return false; }
+
+        public static void Show(string placementId, ShowOptions showOptions)
+        {
+            if (showOptions != null && showOptions.resultCallback != null) {
+                showOptions.resultCallback(Result);
+            }
+        }
+    }
+}
