@@ -18,6 +18,8 @@ public class ServicesTests : IDisposable
     public void Dispose()
     {
         Logger.Init(new Loggable[] { new ConsoleLogger() });
+        Screen.SetResolution(1280, 720, false);
+        Screen.dpi = 96f;
     }
 
     [Fact]
