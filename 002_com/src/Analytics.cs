@@ -4,8 +4,8 @@ using JsonFx.Json;
 
 /// <summary>
 /// Front end of analytics. TrackEvent stamps an event with the root and session fields, shapes it
-/// by the game's schema and queues it; Flush sends the queue, one JSON line an event, on the
-/// analytics log channel, which the log server collects. Times are server milliseconds.
+/// by the game's schema and queues it; Flush writes the queue to the log, one JSON line an event,
+/// on the analytics channel. Times are server milliseconds.
 /// </summary>
 public static class Analytics
 {

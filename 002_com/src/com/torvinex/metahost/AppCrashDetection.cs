@@ -12,7 +12,6 @@ namespace com.torvinex.metahost
 
 		public static void MarkAppScreen(string screen)
 		{
-			Logger.DebugCh("App", "Screen", screen);
 			PlayerPrefs.SetString(ScreenKey, screen);
 			PlayerPrefs.Save();
 		}
