@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using com.torvinex.apelink;
 using com.torvinex.orca.config;
+using jallanor.messages;
 using TorviNex.Graphics;
 using UnityEngine;
 using Xunit;
@@ -87,5 +89,23 @@ public class ServicesTests : IDisposable
 
         Assert.True(ran);
         Assert.Equal(new[] { "field ", "button OK", "button Cancel" }, GUI.Drawn);
+    }
+
+    private class Setup : ApeLinkCommand<TalmeniaSetupInput, TalmeniaSetupInput>
+    {
+        public override string GetID() { return "Setup"; }
+
+        protected override void Execute(TalmeniaSetupInput input, Action<TalmeniaSetupInput> onResponse) { onResponse(input); }
+    }
+
+    [Fact]
+    public void ApeLinkCommandFillsItsInputFromTheStringParametersByFieldName()
+    {
+        object response = null;
+
+        new Setup().Run(new Dictionary<string, string> { { "playerName", "Ann" }, { "level", "3" } }, r => response = r);
+
+        var input = (TalmeniaSetupInput) response;
+        Assert.Equal(("Ann", 3, "1"), (input.playerName, input.level, input.kartsList));
     }
 }

@@ -86,6 +86,10 @@ public class GameServer
         catch (ObjectDisposedException)
         {
         }
+        catch (InvalidOperationException)
+        {
+            // stopped before the loop first waited
+        }
     }
 
     private void Serve(TcpClient client)

@@ -8,7 +8,7 @@ namespace com.torvinex.metahost
 	/// </summary>
 	public static class AppCrashDetection
 	{
-		public const string ScreenKey = "AppCrashDetection.Screen";
+		private const string ScreenKey = "AppCrashDetection.Screen";
 
 		public static void MarkAppScreen(string screen)
 		{
