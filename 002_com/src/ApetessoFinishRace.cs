@@ -1,6 +1,7 @@
 using System;
 
 using jallanor.messages;
+using com.torvinex.orca;
 
 public class ApetessoFinishRace : com.torvinex.apelink.ApeLinkCommand<TalmeniaFinishRaceInput, TalmeniaFinishRaceResult>
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using com.torvinex.orca;
 
 /// <summary>
 /// Replays buffered local kart syncs into a cloned kart in batches every LATENCY_SECONDS, recording

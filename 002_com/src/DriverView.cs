@@ -1,4 +1,5 @@
 using UnityEngine;
+using com.torvinex.orca;
 
 /// <summary>
 /// Switches between the race model and the cutscene body parts, and shows one head matching the

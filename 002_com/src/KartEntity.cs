@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
-using TorviNex.JBConsole;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Linq;
 using System.Text;
 using com.torvinex.orca.config;
-using TorviNex.JBConsole;
 
 public class KartHandling
 {	

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using com.torvinex.orca;
 
 /**
  * Base class for all Kart views. This class supports basic animations.

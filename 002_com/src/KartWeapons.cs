@@ -50,7 +50,7 @@ public class KartWeapons : KartComponent
             this.lastFiredWeapon = heldWeapon;
             this.lastFiredWeaponTime = Kart.World.ServerTimeMsAtTick;
             this.lastFiredWeaponSurface = Kart.GetActualGroundSurface();
-            // The target is chosen at fire time with forUi false, so Item and AroundCaster weapons
+            // The target is chosen at fire time with forUi false, so Self and AroundCaster weapons
             // target this kart.
             this.lastWeaponTarget = GetTarget(this.lastFiredWeapon, false);
 
@@ -324,7 +324,7 @@ public class KartWeapons : KartComponent
                     }
                 }
             }
-            else if (weaponTemplate.weaponType == WeaponType.Item || weaponTemplate.weaponType == WeaponType.AroundCaster)
+            else if (weaponTemplate.weaponType == WeaponType.Self || weaponTemplate.weaponType == WeaponType.AroundCaster)
             {
                 if (!forUi)
                 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
+using com.torvinex.orca;
 
 /// <summary>
 /// Drives the local client through the race scene and keeps the racers in step before the

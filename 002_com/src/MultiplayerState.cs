@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using TorviNex.CommandLine;
 using com.torvinex.orca.model;
+using com.torvinex.orca;
 
 /// <summary>
 /// Base for multiplayer states; TransitionFrom/TransitionTo bracket the active period, and Update

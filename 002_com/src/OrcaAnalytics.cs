@@ -4,6 +4,7 @@ using System.Linq;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
 using UnityEngine;
+using com.torvinex.orca;
 
 public static class OrcaAnalytics
 {

@@ -1,7 +1,6 @@
 using com.torvinex.orca.config;
 using UnityEngine;
 using com.torvinex.assets;
-using TorviNex.AssetManagement;
 
 public static class OrcaConfigUtils
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Text;
+using com.torvinex.orca;
 
 /// <summary>
 /// Runs the race HUD through its states. It spawns one panel per state and shows only the panel for

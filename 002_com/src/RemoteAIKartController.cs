@@ -98,7 +98,7 @@ public class RemoteAIKartController : KartController
 				remote.ApplyToKart(kart, deltaTime);
 				break;
 			default:
-				Logger.Error(LogType.KartWorld, "Unsupported control type in RemoteAIKartController");
+				Logger.ErrorCh(LogChannels.World, "Unsupported control type in RemoteAIKartController");
 				break;
 		}
 	}

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using com.torvinex.orca;
 
 public class SceneTransitions : MonoBehaviour
 {

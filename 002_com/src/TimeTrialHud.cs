@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using com.torvinex.orca;
 
 public class TimeTrialHud : MonoBehaviour
 {

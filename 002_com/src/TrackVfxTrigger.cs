@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using com.torvinex.orca;
 
 /// <summary>
 /// Activates a set of objects once the player's kart passes a distance on its lap, on any lap or

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using com.torvinex.assets;
 using com.torvinex.orca.config;
 using UnityEngine;
 

@@ -185,7 +185,7 @@ public class WeaponEntity
             // point.
             SpawnImpactWeapons(world);
             
-            if (weaponTemplate.impactType == WeaponHitType.Single)
+            if (weaponTemplate.impactType == WeaponHitType.Direct)
             {
                 if (target != null && target.GetKart() != null)
                 {
@@ -237,7 +237,7 @@ public class WeaponEntity
                 {
                     SpawnImpactWeapons(world);
                     
-                    if (weaponTemplate.impactType == WeaponHitType.Single)
+                    if (weaponTemplate.impactType == WeaponHitType.Direct)
                     {
                         world.DoWeaponHit(this, kart);
                         return true;

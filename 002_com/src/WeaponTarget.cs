@@ -1,7 +1,5 @@
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
-using TorviNex.Common;
-using TorviNex.Runtime;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using com.torvinex.orca.config;
-using rhg;
 
 namespace com.torvinex.orca
 {
