@@ -22,6 +22,8 @@ public static class Config
 			if (gameHandle == null)
 			{
 				LoadAssets();
+				// Config items name their translations too, which resolve in the same roots.
+				var lang = LangHandle;
 				var handle = new ConfigHandle<GameConfig>(Root, BakedRoot);
 				handle.LoadBaked();
 				gameHandle = handle;
