@@ -7,7 +7,9 @@ namespace UnityEngine
 
         public bool isStopped { get { return !isPlaying; } }
 
-        public void Play(bool withChildren = true) { isPlaying = true; }
+        public void Play() { Play(true); }
+
+        public void Play(bool withChildren) { isPlaying = true; }
 
         public void Stop(bool withChildren = true) { isPlaying = false; }
 

@@ -167,7 +167,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs one frame: Start, FixedUpdate, Update, coroutines and Invoke calls, LateUpdate,
-        /// OnGUI, end-of-frame coroutines, then the destroys that fall due.
+        /// OnGUI, end-of-frame coroutines, the destroys that fall due, then a scene load asked for.
         /// </summary>
         public static void RunFrame()
         {
@@ -201,6 +201,7 @@ namespace UnityEngine
                     due.target.DestroyNow();
                 }
             }
+            SceneManagement.SceneManager.LoadPending();
         }
 
         private static void RunPhase(string message)

@@ -102,6 +102,7 @@ namespace UnityEngine
                 }
             }
             var component = (Component) Activator.CreateInstance(componentType, true);
+            Object.FillDefaults(component);
             AttachComponent(component);
             if (live.Contains(this) && activeInHierarchy) {
                 Engine.Awaken(component);

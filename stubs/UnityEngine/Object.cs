@@ -165,6 +165,30 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// As Unity's serializer does, gives each serialized list, array and serializable class
+        /// field that is null an empty instance, down to a few levels.
+        /// </summary>
+        internal static void FillDefaults(object target, int depth = 0)
+        {
+            for (var type = target.GetType(); depth < 7 && type != null && type != typeof(MonoBehaviour); type = type.BaseType) {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                    var fieldType = field.FieldType;
+                    if (!IsSerialized(field) || field.GetValue(target) != null || typeof(Object).IsAssignableFrom(fieldType) || fieldType == typeof(string) || !fieldType.IsClass) {
+                        continue;
+                    }
+                    if (fieldType.IsArray) {
+                        field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    }
+                    else if (fieldType.IsSerializable && !fieldType.IsAbstract && fieldType.GetConstructor(Type.EmptyTypes) != null) {
+                        var value = Activator.CreateInstance(fieldType);
+                        FillDefaults(value, depth + 1);
+                        field.SetValue(target, value);
+                    }
+                }
+            }
+        }
+
         private static bool IsSerialized(FieldInfo field)
         {
             if (field.IsInitOnly || field.IsLiteral || field.IsNotSerialized || typeof(Delegate).IsAssignableFrom(field.FieldType)) {

@@ -1,7 +1,11 @@
 // Stand-in for Unity's Resources and TextAsset: Resources.Load reads the files shipped in the
 // Resources folder beside the program (copied there from the project's Resources/ at build
-// time). A text or data file ("x.json", "x.txt", "x.bytes") loads as a TextAsset.
+// time); names match whatever their case. A view ("x.prefab.json", see Views.cs) loads as a
+// GameObject that is not in the scene, the same one each time; a text or data file ("x.json",
+// "x.txt", "x.bytes") as a TextAsset; any other asset type asked for (Sprite, Texture, Material...)
+// is art, a blank placeholder with no file behind it.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -28,6 +32,8 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly string[] TextExtensions = { ".json", ".txt", ".bytes", ".xml", ".csv" };
+        private static readonly string[] ViewExtensions = { Views.Extension };
+        private static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
 
         /// <summary>The folder that holds the resources; the Player and the tests may point it elsewhere.</summary>
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -38,24 +44,61 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            var file = Find(path);
-            if (file == null) {
-                return null;
+            var view = Find(path, ViewExtensions);
+            if (view != null) {
+                var root = (GameObject) Cached(view, typeof(GameObject), () => Views.Read(view));
+                return systemTypeInstance.IsAssignableFrom(typeof(GameObject)) ? root : root.GetComponent(systemTypeInstance);
             }
-            if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) {
-                return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+            var file = Find(path, TextExtensions);
+            if (file != null) {
+                return systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) } : null;
             }
-            return null;
+            return IsArt(systemTypeInstance) ? Art(path, systemTypeInstance) : null;
+        }
+
+        private static bool IsArt(Type type)
+        {
+            return typeof(Object).IsAssignableFrom(type) && type != typeof(Object) && !type.IsAbstract && type != typeof(GameObject) && type != typeof(TextAsset) && !typeof(Component).IsAssignableFrom(type);
+        }
+
+        /// <summary>The blank placeholder for an art asset, named after the last part of its path.</summary>
+        internal static Object Art(string path, Type type)
+        {
+            return Cached(path, type, () => {
+                var art = (Object) Activator.CreateInstance(type, true);
+                art.name = path.Split('/').Last();
+                return art;
+            });
+        }
+
+        private static Object Cached(string key, Type type, Func<Object> make)
+        {
+            if (!loaded.TryGetValue((key, type), out var asset)) {
+                asset = loaded[(key, type)] = make();
+            }
+            return asset;
         }
 
         /// <summary>The file for a resource path, given without its extension, or null.</summary>
-        internal static string Find(string path)
+        private static string Find(string path, string[] extensions)
         {
             if (string.IsNullOrEmpty(path) || !Directory.Exists(Root)) {
                 return null;
             }
-            var stem = Path.Combine(Root, path.Replace('\\', '/'));
-            return TextExtensions.Select(e => stem + e).FirstOrDefault(File.Exists);
+            var parts = path.Replace('\\', '/').Split('/');
+            var folder = Root;
+            foreach (var part in parts.Take(parts.Length - 1)) {
+                folder = Match(Directory.GetDirectories(folder), part);
+                if (folder == null) {
+                    return null;
+                }
+            }
+            return extensions.Select(e => Match(Directory.GetFiles(folder), parts.Last() + e)).FirstOrDefault(f => f != null);
+        }
+
+        private static string Match(string[] entries, string name)
+        {
+            return entries.FirstOrDefault(e => string.Equals(Path.GetFileName(e), name, StringComparison.OrdinalIgnoreCase));
         }
 
         public static void UnloadUnusedAssets() { }

@@ -17,7 +17,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        internal void CopyFrom(Transform other)
+        internal virtual void CopyFrom(Transform other)
         {
             localPosition = other.localPosition;
             localRotation = other.localRotation;

@@ -1,8 +1,10 @@
 // Stand-in for Unity's UnityEvent (UnityEngine.Events) and the UI Selectable and Button
-// (UnityEngine.UI): listeners are called in the order they were added.
+// (UnityEngine.UI): listeners are called in the order they were added; a pointer click presses
+// the button.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
 {
@@ -10,6 +12,9 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    [Serializable]
     public class UnityEventBase
     {
         public void RemoveAllListeners() { Clear(); }
@@ -17,6 +22,7 @@ namespace UnityEngine.Events
         internal virtual void Clear() { }
     }
 
+    [Serializable]
     public class UnityEvent : UnityEventBase
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
@@ -35,6 +41,7 @@ namespace UnityEngine.Events
         }
     }
 
+    [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
@@ -56,7 +63,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.UI
 {
-    public class Selectable : MonoBehaviour
+    public class Selectable : UIBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
 
@@ -65,7 +72,7 @@ namespace UnityEngine.UI
         public virtual bool IsInteractable() { return m_Interactable && isActiveAndEnabled; }
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -81,5 +88,7 @@ namespace UnityEngine.UI
                 m_OnClick.Invoke();
             }
         }
+
+        public virtual void OnPointerClick(PointerEventData eventData) { Press(); }
     }
 }
