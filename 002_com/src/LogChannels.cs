@@ -8,6 +8,7 @@ public class LogChannels
 		UI = "UI",
 		World = "World",
 		Comms = "comms",
+		RPC = "RPC",
 		Multiplayer = "Multiplayer",
 		Matchmaking = "Matchmaking",
 		Apetesso = "Apetesso",

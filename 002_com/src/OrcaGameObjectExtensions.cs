@@ -98,4 +98,12 @@ public static class OrcaGameObjectExtensions
         }
         return path;
     }
+
+    /// <summary>
+    /// Parents t under parent keeping its local position, rotation and scale.
+    /// </summary>
+    public static void SetParentLocal(this Transform t, Transform parent)
+    {
+        t.SetParent(parent, false);
+    }
 }

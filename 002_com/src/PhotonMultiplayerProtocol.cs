@@ -92,16 +92,16 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 
 			// override with selfhosted ip
 			if (DeviceSettings.DebugMode && !string.IsNullOrEmpty(GameFeatures.Instance.Multiplayer_SelfHostedAddress)) {
-				Logger.DebugCh(LogChannel.Multiplayer, "Selfhost", GameFeatures.Instance.Multiplayer_SelfHostedAddress);
+				Logger.DebugCh(LogChannels.Multiplayer, "Selfhost", GameFeatures.Instance.Multiplayer_SelfHostedAddress);
 				PhotonNetwork.PhotonServerSettings.HostType = ServerSettings.HostingOption.SelfHosted;
 				PhotonNetwork.PhotonServerSettings.ServerAddress = GameFeatures.Instance.Multiplayer_SelfHostedAddress;
 			}
 			else if (DeviceSettings.PrefRegion == CloudRegionCode.none) {
-				Logger.DebugCh(LogChannel.Multiplayer, "BestRegion");
+				Logger.DebugCh(LogChannels.Multiplayer, "BestRegion");
 				PhotonNetwork.PhotonServerSettings.HostType = ServerSettings.HostingOption.BestRegion;
 			}
 			else {
-				Logger.DebugCh(LogChannel.Multiplayer, "Cloud", DeviceSettings.PrefRegion);
+				Logger.DebugCh(LogChannels.Multiplayer, "Cloud", DeviceSettings.PrefRegion);
 				PhotonNetwork.PhotonServerSettings.HostType = ServerSettings.HostingOption.PhotonCloud;
 				PhotonNetwork.PhotonServerSettings.PreferredRegion = DeviceSettings.PrefRegion;
 			}
@@ -112,7 +112,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 			// Server time is reset on each new connection, on create and on join, so timestamps
 			// from an earlier session are not mixed in.
 			serverTimeWrapper.Reset();
-			Logger.InfoCh(LogChannel.Multiplayer, "Connecting", connectionSetting, PhotonNetwork.connectionState, "preferredRegion", DeviceSettings.PrefRegion, PhotonNetwork.PhotonServerSettings.Protocol);
+			Logger.InfoCh(LogChannels.Multiplayer, "Connecting", connectionSetting, PhotonNetwork.connectionState, "preferredRegion", DeviceSettings.PrefRegion, PhotonNetwork.PhotonServerSettings.Protocol);
 			PhotonNetwork.ConnectUsingSettings(connectionSetting);
 		}
 		// Waits up to the configured timeout. If a connection is already in progress it only waits
@@ -122,7 +122,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 		{
 			yield return null;
 		}
-		Logger.DebugCh(LogChannel.Multiplayer, "Connection state", PhotonNetwork.connectedAndReady, PhotonNetwork.connecting, PhotonNetwork.connectionState);
+		Logger.DebugCh(LogChannels.Multiplayer, "Connection state", PhotonNetwork.connectedAndReady, PhotonNetwork.connecting, PhotonNetwork.connectionState);
 	}
 
 	/// <summary>
@@ -153,7 +153,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 				if (timeSinceLastReceive > Config.Shared.Settings.Multiplayer.photonConnectTimeoutMsecs &&
 					PhotonNetwork.connectionState == ConnectionState.Connected) 
 				{
-					Logger.DebugCh(LogChannel.Multiplayer, "Not received anything for a while, disconnecting");
+					Logger.DebugCh(LogChannels.Multiplayer, "Not received anything for a while, disconnecting");
 					Session.Instance.Multiplayer.SetState<MultiplayerInactiveState>(null, false);
 				}	
 			}
@@ -194,11 +194,11 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 	public IEnumerator JoinRoom(MultiplayerProtocolResult resultOutput, MultiplayerRoom room = null, 
 	                            int? lowerPower = null, int? upperPower = null, TrackTemplate track = null)
 	{
-		Logger.DebugCh(LogChannel.Multiplayer, "joining room");
+		Logger.DebugCh(LogChannels.Multiplayer, "joining room");
 		yield return PreJoinOrCreateRoomTask();
 		if (!PhotonNetwork.connectedAndReady)
 		{
-			Logger.WarnCh(LogChannel.Multiplayer, "Photon not connected, can't join room");
+			Logger.WarnCh(LogChannels.Multiplayer, "Photon not connected, can't join room");
 			resultOutput.Unavailable = true;
 			yield break;
 		}
@@ -224,7 +224,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 				sqlLobbyFilter += String.Format(" and {0} = '{1}'", PhotonHashPropertyStrings.TrackKey, EscapeSqlValue(track.id));
 			}
 
-			Logger.DebugCh(LogChannel.Multiplayer, sqlLobbyFilter);
+			Logger.DebugCh(LogChannels.Multiplayer, sqlLobbyFilter);
 
 			ExitGames.Client.Photon.Hashtable roomProperties = new ExitGames.Client.Photon.Hashtable();
 			TypedLobby lobby = new TypedLobby(multiplayer.MultiplayerType.ToString(), LobbyType.SqlLobby);
@@ -259,11 +259,11 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 	}
 
 	public IEnumerator CreateRoom(String roomName, MultiplayerProtocolResult resultOutput, TrackTemplate explicitTrack) {
-		Logger.DebugCh(LogChannel.Multiplayer, "create room");
+		Logger.DebugCh(LogChannels.Multiplayer, "create room");
 		yield return PreJoinOrCreateRoomTask();
 		if (!PhotonNetwork.connectedAndReady)
 		{
-			Logger.WarnCh(LogChannel.Multiplayer, "Photon not connected, can't create room");
+			Logger.WarnCh(LogChannels.Multiplayer, "Photon not connected, can't create room");
 			yield break;
 		}
 
@@ -341,7 +341,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 		yield return ConnectTask();
 		if (!PhotonNetwork.connectedAndReady)
 		{
-			Logger.WarnCh(LogChannel.Multiplayer, "Not connected. Cant view rooms");
+			Logger.WarnCh(LogChannels.Multiplayer, "Not connected. Cant view rooms");
 			yield break;
 		}
 		TypedLobby lobby = new TypedLobby(RaceType.Party.ToString(), LobbyType.SqlLobby);
@@ -510,7 +510,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 		// room.
 		if (!Session.Instance.Multiplayer.IsMasterClient)
 		{
-			Logger.ErrorCh(LogChannel.Multiplayer, 20, "Writing to room custom property while not master client, key:" + key + ", value: " + value);
+			Logger.ErrorCh(LogChannels.Multiplayer, 20, "Writing to room custom property while not master client, key:" + key + ", value: " + value);
 		}
 		
 		var currentRoom = PhotonNetwork.room;
@@ -541,7 +541,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 		// logged and dropped.
 		if (PhotonNetwork.player.ID != player.Id)
 		{
-			Logger.ErrorCh(LogChannel.Multiplayer, 20, "Writing to other player's custom property target id:" + player.Id + ", my id: " + PhotonNetwork.player.ID + ", key: " + key + ", value: " + value );
+			Logger.ErrorCh(LogChannels.Multiplayer, 20, "Writing to other player's custom property target id:" + player.Id + ", my id: " + PhotonNetwork.player.ID + ", key: " + key + ", value: " + value );
 			return;
 		}
 
@@ -585,19 +585,19 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 
 		this.serverTimeWrapper.Reset();
 
-		Logger.InfoCh(LogChannel.Multiplayer, "OnConnectedToMaster " + PhotonNetwork.ServerAddress + " @ " + ServerTimeMs);
+		Logger.InfoCh(LogChannels.Multiplayer, "OnConnectedToMaster " + PhotonNetwork.ServerAddress + " @ " + ServerTimeMs);
 	}
 
 	public override void OnJoinedLobby()
 	{
 		base.OnJoinedLobby();
 
-		Logger.InfoCh(LogChannel.Multiplayer, "OnJoinedLobby " + PhotonNetwork.ServerAddress + " @ " + ServerTimeMs);
+		Logger.InfoCh(LogChannels.Multiplayer, "OnJoinedLobby " + PhotonNetwork.ServerAddress + " @ " + ServerTimeMs);
 	}
 
 	public override void OnDisconnectedFromPhoton()
 	{
-		Logger.InfoCh(LogChannel.Multiplayer, "OnDisconnectedFromPhoton");
+		Logger.InfoCh(LogChannels.Multiplayer, "OnDisconnectedFromPhoton");
 	}
 
 	public override void OnCreatedRoom()
@@ -606,7 +606,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 
 		this.serverTimeWrapper.Reset();
 
-		Logger.InfoCh(LogChannel.Multiplayer, "OnCreatedRoom " + PhotonNetwork.ServerAddress + " @ " + ServerTimeMs);
+		Logger.InfoCh(LogChannels.Multiplayer, "OnCreatedRoom " + PhotonNetwork.ServerAddress + " @ " + ServerTimeMs);
 		OnRoomJoinResult(true);
 	}
 
@@ -615,7 +615,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 
 		this.serverTimeWrapper.Reset();
 
-		Logger.InfoCh(LogChannel.Multiplayer, "OnJoinedRoom " + PhotonNetwork.ServerAddress + " @ " + ServerTimeMs);
+		Logger.InfoCh(LogChannels.Multiplayer, "OnJoinedRoom " + PhotonNetwork.ServerAddress + " @ " + ServerTimeMs);
 		OnRoomJoinResult (true);
 	}
 
@@ -676,7 +676,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 		if (!PhotonNetwork.connectedAndReady)
 		{
 			PhotonNetwork.Disconnect();
-			Logger.DebugCh(LogChannel.Multiplayer, "connection failed");
+			Logger.DebugCh(LogChannels.Multiplayer, "connection failed");
 			yield break;
 		}
 
@@ -706,7 +706,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 			UpdateRoomUserPlayer(true);
 		}
 
-		Logger.DebugCh(LogChannel.Multiplayer, "preJoinOrCreateDone", PhotonNetwork.connectedAndReady);
+		Logger.DebugCh(LogChannels.Multiplayer, "preJoinOrCreateDone", PhotonNetwork.connectedAndReady);
 	}
 
 	/// <summary>
@@ -771,17 +771,17 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 			if (others.Length > 0)
 			{
 				var nextMaster = others[0];
-				Logger.InfoCh(LogChannel.Multiplayer, "Requesting to set master to "+ nextMaster.name +" (" + nextMaster.ID + ").");
+				Logger.InfoCh(LogChannels.Multiplayer, "Requesting to set master to "+ nextMaster.name +" (" + nextMaster.ID + ").");
 				PhotonNetwork.SetMasterClient(nextMaster);
 			}
 			else
 			{
-				Logger.DebugCh(LogChannel.Multiplayer, "No other player in room.");
+				Logger.DebugCh(LogChannels.Multiplayer, "No other player in room.");
 			}
 		}
 		else
 		{
-			Logger.DebugCh(LogChannel.Multiplayer, "Not master client or not in room.");
+			Logger.DebugCh(LogChannels.Multiplayer, "Not master client or not in room.");
 		}
 	}
 
@@ -850,7 +850,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 			if (atConnectionTime)
 			{
 				// if not can cause infinite dialog spike if u return
-				Logger.ErrorCh(LogChannel.Multiplayer, errCode.Value, "Connect error, playing offline", logMessage);
+				Logger.ErrorCh(LogChannels.Multiplayer, errCode.Value, "Connect error, playing offline", logMessage);
 			}
 			else
 			{

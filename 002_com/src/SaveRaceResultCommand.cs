@@ -96,7 +96,7 @@ public class SaveRaceResultCommand : AbstractGameServiceRpc<SaveRaceResultReq,Sa
 		}
 		else
 		{
-			Logger.ErrorCh(LogChannel.RPC,"Invalid race type passed to SaveRaceResultCommand.PopulateRequest");
+			Logger.ErrorCh(LogChannels.RPC,"Invalid race type passed to SaveRaceResultCommand.PopulateRequest");
 		}
 	}
 
@@ -181,13 +181,13 @@ public class SaveRaceResultCommand : AbstractGameServiceRpc<SaveRaceResultReq,Sa
 				RaceRewardsTemplate template = ArrayUtils.Find(partyRewardTemplates, t => t.position == raceResultTo.position);
 				if(template != null)
 				{
-					Logger.DebugCh(LogChannel.Multiplayer,"adding points"+stats.Clide, template.partyPoints);
+					Logger.DebugCh(LogChannels.Multiplayer,"adding points"+stats.Clide, template.partyPoints);
 					stats.Incr(StatId.Points, template.partyPoints);
 				}
 			}
 			else if(raceResultTo.competitorType != CompetitorType.ai)
 			{
-				Logger.DebugCh(LogChannel.Multiplayer,"missing multiplayer" + raceResultTo.clide);
+				Logger.DebugCh(LogChannels.Multiplayer,"missing multiplayer" + raceResultTo.clide);
 			}
 		}
 	}
@@ -219,7 +219,7 @@ public class SaveRaceResultCommand : AbstractGameServiceRpc<SaveRaceResultReq,Sa
 				// The cast truncates toward zero, so a transfer of -0.9 changes nothing.
 				profile.Power += (int)transfer;
 
-				Logger.DebugCh(LogChannel.World,"Elo transfer. power", myResults.power,
+				Logger.DebugCh(LogChannels.World,"Elo transfer. power", myResults.power,
 				      "opponent", result.power,
 				      "prediction", ea,
 				      "won", sa,
@@ -227,7 +227,7 @@ public class SaveRaceResultCommand : AbstractGameServiceRpc<SaveRaceResultReq,Sa
 			}
 		}
 
-		Logger.DebugCh(LogChannel.World, "power", profile.Power);
+		Logger.DebugCh(LogChannels.World, "power", profile.Power);
 		profile.Power = Math.Max(Config.Shared.Settings.Multiplayer.minPower, profile.Power);
 
 		Session.Instance.Profile.Save();
