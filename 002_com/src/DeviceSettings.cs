@@ -13,4 +13,16 @@ public static class DeviceSettings
 		get { return PlayerPrefs.GetString("Language", Lang.FallbackLanguage); }
 		set { PlayerPrefs.SetString("Language", value); }
 	}
+
+	public static bool MusicEnabled
+	{
+		get { return PlayerPrefs.GetInt("MusicEnabled", 1) != 0; }
+		set { PlayerPrefs.SetInt("MusicEnabled", value ? 1 : 0); }
+	}
+
+	public static bool SoundEffectsEnabled
+	{
+		get { return PlayerPrefs.GetInt("SoundEffectsEnabled", 1) != 0; }
+		set { PlayerPrefs.SetInt("SoundEffectsEnabled", value ? 1 : 0); }
+	}
 }

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using com.torvinex.orca.config;
+using com.torvinex.unityui;
 
 /// <summary>
 /// Dialog with a character image, tinted background, title, message and up to two buttons, driven

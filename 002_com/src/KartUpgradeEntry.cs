@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using com.torvinex.unityui;
 
 /// <summary>
 /// Kart card reflecting purchase state, passives, level and selected skin or paint, refreshed on

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using com.torvinex.orca.config;
+using com.torvinex.unityui;
 
 /// <summary>
 /// Shown after an upgrade finishes. It counts the power up from the previous level and animates

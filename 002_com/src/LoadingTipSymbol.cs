@@ -1,6 +1,7 @@
 using com.torvinex.orca.config;
 using UnityEngine;
 using UnityEngine.UI;
+using com.torvinex.unityui;
 
 /// <summary>
 /// One loading tip card; removal plays an outro when present, which finishes by calling

@@ -1,5 +1,6 @@
 using com.torvinex.orca.config;
 using UnityEngine;
+using com.torvinex.unityui;
 
 
 public class MapNodeItem : MonoBehaviour

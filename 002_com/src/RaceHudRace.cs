@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using com.torvinex.unityui;
 
 public class RaceHudRace : RaceHudBase
 {

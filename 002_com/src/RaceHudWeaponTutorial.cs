@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using com.torvinex.unityui;
 
 /// <summary>
 /// Shows the tutorial objects for the current weapon control mode, with one configured entry per

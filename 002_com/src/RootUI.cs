@@ -1,15 +1,6 @@
 using UnityEngine;
-using DG.Tweening;
-using com.torvinex.caching;
-using com.torvinex.file;
 using com.torvinex.unityui;
 using com.torvinex.assets;
-using TorviNex.ServiceEndpoints.InAppStore;
-using com.torvinex.secretsanta;
-using com.torvinex.orca.analytics;
-using com.torvinex.server.service.events.address;
-using com.torvinex.server.service.events;
-using com.torvinex.tasks;
 
 
 /// <summary>

@@ -3,6 +3,7 @@ using com.torvinex.orca.config;
 using com.torvinex.sharedlang;
 using UnityEngine;
 using UnityEngine.UI;
+using com.torvinex.unityui;
 
 public class TutorialTrypticItemSymbol : MonoBehaviour
 {

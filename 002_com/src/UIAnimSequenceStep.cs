@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Events;
 
 using UnityEngine.UI;
+using com.torvinex.unityui;
 
 /// <summary>
 /// One configurable step of a UI animation sequence. CacheStart must run before PrepSequence or

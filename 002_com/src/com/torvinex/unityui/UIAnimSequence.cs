@@ -228,7 +228,7 @@ namespace com.torvinex.unityui
 
                     // A PrevStep step begins when the previous step ends. For example, a previous
                     // step with a 0.5 delay, a 1.0 duration and 3 loops moves the start 3.5 later.
-                    if (i > 0 && step.ContinueType == UIAnimSequenceStep.ContinueTypes.PrevStep)
+                    if (i > 0 && step.ContinueType == UIAnimSequenceStep.FlowTypes.StartAfterPrevious)
                     {
                         UIAnimSequenceStep prevStep = Steps[i - 1];
 
