@@ -79,7 +79,7 @@ namespace UnityEngine
             component.attachedTo = this;
             if (component is Transform && components.Count > 0) {
                 var old = (Transform) components[0];
-                ((Transform) component).CopyFrom(old);
+                old.ReplaceWith((Transform) component);
                 components[0] = component;
                 old.destroyed = true;
                 return;

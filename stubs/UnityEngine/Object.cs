@@ -174,16 +174,18 @@ namespace UnityEngine
             for (var type = target.GetType(); depth < 7 && type != null && type != typeof(MonoBehaviour); type = type.BaseType) {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
                     var fieldType = field.FieldType;
-                    if (!IsSerialized(field) || field.GetValue(target) != null || typeof(Object).IsAssignableFrom(fieldType) || fieldType == typeof(string) || !fieldType.IsClass) {
+                    if (!IsSerialized(field) || typeof(Object).IsAssignableFrom(fieldType) || fieldType == typeof(string) || !fieldType.IsClass) {
                         continue;
                     }
-                    if (fieldType.IsArray) {
+                    var value = field.GetValue(target);
+                    if (value == null && fieldType.IsArray) {
                         field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
                     }
-                    else if (fieldType.IsSerializable && !fieldType.IsAbstract && fieldType.GetConstructor(Type.EmptyTypes) != null) {
-                        var value = Activator.CreateInstance(fieldType);
+                    else if (value == null && fieldType.IsSerializable && !fieldType.IsAbstract && fieldType.GetConstructor(Type.EmptyTypes) != null) {
+                        field.SetValue(target, value = Activator.CreateInstance(fieldType));
+                    }
+                    if (value != null && !(value is IEnumerable)) {
                         FillDefaults(value, depth + 1);
-                        field.SetValue(target, value);
                     }
                 }
             }

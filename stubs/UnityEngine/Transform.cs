@@ -24,6 +24,21 @@ namespace UnityEngine
             localScale = other.localScale;
         }
 
+        /// <summary>Hands this transform's place in the hierarchy and its values to its replacement.</summary>
+        internal void ReplaceWith(Transform other)
+        {
+            other.CopyFrom(this);
+            other.parentTransform = parentTransform;
+            if (parentTransform != null) {
+                parentTransform.children[parentTransform.children.IndexOf(this)] = other;
+            }
+            other.children.AddRange(children);
+            foreach (var child in children) {
+                child.parentTransform = other;
+            }
+            children.Clear();
+        }
+
         internal IEnumerable<Transform> SelfAndDescendants()
         {
             yield return this;
