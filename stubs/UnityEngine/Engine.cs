@@ -255,6 +255,7 @@ namespace UnityEngine
             GameObject.ClearAll();
             destroyQueue.Clear();
             invocations.Clear();
+            SceneManagement.SceneManager.Reset();
             Time.ResetClock();
         }
     }

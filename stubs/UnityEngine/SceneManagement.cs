@@ -38,6 +38,12 @@ namespace UnityEngine.SceneManagement
             return pendingOperation;
         }
 
+        internal static void Reset()
+        {
+            active = default(Scene);
+            pending = null;
+        }
+
         internal static void LoadPending()
         {
             if (pending == null) {
