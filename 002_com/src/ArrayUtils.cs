@@ -21,6 +21,24 @@ public static class ArrayUtils
 		return array == null ? new T[0] : Array.FindAll(array, match);
 	}
 
+	public static bool Contains<T>(T[] array, T item)
+	{
+		return IndexOf(array, item) >= 0;
+	}
+
+	/// <summary>
+	/// The index of the first element equal to the item; -1 when none is or the array is null.
+	/// </summary>
+	public static int IndexOf<T>(T[] array, T item)
+	{
+		return array == null ? -1 : Array.IndexOf(array, item);
+	}
+
+	public static void ForEach<T>(T[] array, Action<T> action)
+	{
+		Array.ForEach(array, action);
+	}
+
 	public static void AddToArray<T>(ref T[] array, T item)
 	{
 		Array.Resize(ref array, array.Length + 1);
