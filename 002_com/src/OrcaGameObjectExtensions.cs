@@ -106,4 +106,20 @@ public static class OrcaGameObjectExtensions
     {
         t.SetParent(parent, false);
     }
+
+    /// <summary>
+    /// Stretches rt over the whole of its parent: anchors at the parent's corners, no offsets.
+    /// </summary>
+    public static void StretchToParent(this RectTransform rt)
+    {
+        rt.anchorMin = Vector2.zero;
+        rt.anchorMax = Vector2.one;
+        rt.sizeDelta = Vector2.zero;
+        rt.anchoredPosition = Vector2.zero;
+    }
+
+    public static void DestroyImmediateChildren(this GameObject go)
+    {
+        GameObjectUtils.DestroyChildren(go, true);
+    }
 }
