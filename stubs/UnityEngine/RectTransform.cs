@@ -80,7 +80,6 @@ namespace UnityEngine
     {
         public Camera worldCamera;
         public bool overrideSorting;
-        public int sortingOrder;
         public float scaleFactor = 1f;
 
         public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
@@ -89,8 +88,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public sealed class Camera : Behaviour

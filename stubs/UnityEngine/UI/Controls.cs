@@ -27,14 +27,10 @@ namespace UnityEngine.UI
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-
         [SerializeField] private string m_Text = string.Empty;
 
         public OnValidateInput onValidateInput;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
 
         /// <summary>Typed text passes through onValidateInput, character by character.</summary>
         public string text

@@ -16,8 +16,6 @@ namespace UnityEngine.UI
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private Material m_Material;
 
-        public bool raycastTarget = true;
-
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 
         public virtual Material material { get { return m_Material; } set { m_Material = value; } }
