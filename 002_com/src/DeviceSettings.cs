@@ -86,4 +86,17 @@ public static class DeviceSettings
 		get { return PlayerPrefs.GetInt("CloseAi", 0) == 1; }
 		set { PlayerPrefs.SetInt("CloseAi", value ? 1 : 0); }
 	}
+
+	/// <summary>
+	public static bool MusicEnabled
+	{
+		get { return PlayerPrefs.GetInt("MusicEnabled", 1) != 0; }
+		set { PlayerPrefs.SetInt("MusicEnabled", value ? 1 : 0); }
+	}
+
+	public static bool SoundEffectsEnabled
+	{
+		get { return PlayerPrefs.GetInt("SoundEffectsEnabled", 1) != 0; }
+		set { PlayerPrefs.SetInt("SoundEffectsEnabled", value ? 1 : 0); }
+	}
 }

@@ -98,4 +98,28 @@ public static class OrcaGameObjectExtensions
         }
         return path;
     }
+
+    /// <summary>
+    /// Parents t under parent keeping its local position, rotation and scale.
+    /// </summary>
+    public static void SetParentLocal(this Transform t, Transform parent)
+    {
+        t.SetParent(parent, false);
+    }
+
+    /// <summary>
+    /// Stretches rt over the whole of its parent: anchors at the parent's corners, no offsets.
+    /// </summary>
+    public static void StretchToParent(this RectTransform rt)
+    {
+        rt.anchorMin = Vector2.zero;
+        rt.anchorMax = Vector2.one;
+        rt.sizeDelta = Vector2.zero;
+        rt.anchoredPosition = Vector2.zero;
+    }
+
+    public static void DestroyImmediateChildren(this GameObject go)
+    {
+        GameObjectUtils.DestroyChildren(go, true);
+    }
 }

@@ -7,6 +7,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using com.torvinex.orca;
+using com.torvinex.unityui;
 
 public class RaceHudRace : RaceHudBase
 {

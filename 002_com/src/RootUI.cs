@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 using com.torvinex.unityui;
 using com.torvinex.assets;
 

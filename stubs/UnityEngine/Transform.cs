@@ -17,11 +17,26 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        internal void CopyFrom(Transform other)
+        internal virtual void CopyFrom(Transform other)
         {
             localPosition = other.localPosition;
             localRotation = other.localRotation;
             localScale = other.localScale;
+        }
+
+        /// <summary>Hands this transform's place in the hierarchy and its values to its replacement.</summary>
+        internal void ReplaceWith(Transform other)
+        {
+            other.CopyFrom(this);
+            other.parentTransform = parentTransform;
+            if (parentTransform != null) {
+                parentTransform.children[parentTransform.children.IndexOf(this)] = other;
+            }
+            other.children.AddRange(children);
+            foreach (var child in children) {
+                child.parentTransform = other;
+            }
+            children.Clear();
         }
 
         internal IEnumerable<Transform> SelfAndDescendants()
