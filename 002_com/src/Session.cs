@@ -1,9 +1,7 @@
 using com.torvinex.unityui;
 using com.torvinex.apelink;
-using com.torvinex.backend.api;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
-using com.torvinex.photon;
 
 using System;
 using System.Collections;
