@@ -1,4 +1,5 @@
 using UnityEngine;
+using com.torvinex.unityui;
 using com.torvinex.orca.config;
 using System.Linq;
 using System.Collections.Generic;
