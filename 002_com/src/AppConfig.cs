@@ -27,8 +27,19 @@ public static class AppConfig
 		}
 	}
 
+	/// <summary>
+	/// The app settings of the environment this device logs in to.
+	/// </summary>
+	public static EnvConfig Selected()
+	{
+		var settings = (EnvironmentSettings)EnvLogins;
+		EnvConfig config;
+		return settings.apps.TryGetValue(EnvironmentPrefs.environment, out config) ? config : settings.apps[settings.defaultEnvironment];
+	}
+
 	private class EnvironmentSettings : IEnvLogins
 	{
+		public Dictionary<string, EnvConfig> apps = new Dictionary<string, EnvConfig>();
 		public LoginStartMode startMode;
 		public string defaultEnvironment;
 		public Dictionary<string, LoginConfig> environments = new Dictionary<string, LoginConfig>();
@@ -49,4 +60,12 @@ public static class AppConfig
 			get { return environments; }
 		}
 	}
+}
+
+/// <summary>
+/// What an environment's build reports of itself.
+/// </summary>
+public class EnvConfig
+{
+	public string AppID;
 }

@@ -12,6 +12,11 @@ namespace torvinex.common.extensions
 			return Array.Find(array, match);
 		}
 
+		public static bool Exists<T>(this T[] array, Predicate<T> match)
+		{
+			return Array.Exists(array, match);
+		}
+
 		public static bool Contains<T>(this T[] array, T item)
 		{
 			return Array.IndexOf(array, item) >= 0;

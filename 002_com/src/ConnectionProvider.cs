@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using com.torvinex.cms.model;
+using com.torvinex.orca.model;
 using UnityEngine;
 
 /// <summary>

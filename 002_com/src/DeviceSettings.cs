@@ -99,4 +99,55 @@ public static class DeviceSettings
 		get { return PlayerPrefs.GetInt("SoundEffectsEnabled", 1) != 0; }
 		set { PlayerPrefs.SetInt("SoundEffectsEnabled", value ? 1 : 0); }
 	}
+
+	private static bool GetFlag(string key, bool defaultValue = false)
+	{
+		return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1;
+	}
+
+	private static void SetFlag(string key, bool value)
+	{
+		PlayerPrefs.SetInt(key, value ? 1 : 0);
+	}
+
+	/// <summary>
+	/// The debug tools of the menus and the race are shown.
+	/// </summary>
+	public static bool DebugMode { get { return GetFlag("DebugMode"); } set { SetFlag("DebugMode", value); } }
+
+	/// <summary>
+	/// Content that the config hides is shown too.
+	/// </summary>
+	public static bool ShowHiddenContent { get { return GetFlag("ShowHiddenContent"); } set { SetFlag("ShowHiddenContent", value); } }
+
+	/// <summary>
+	/// Translations show their ids instead of their text.
+	/// </summary>
+	public static bool DebugLangIds { get { return GetFlag("DebugLangIds"); } set { SetFlag("DebugLangIds", value); } }
+
+	public static bool TutorialDisabled { get { return GetFlag("TutorialDisabled"); } set { SetFlag("TutorialDisabled", value); } }
+
+	public static bool ForceTouchEnabled { get { return GetFlag("ForceTouchEnabled"); } set { SetFlag("ForceTouchEnabled", value); } }
+
+	public static bool ShowCheatButtons { get { return GetFlag("ShowCheatButtons"); } set { SetFlag("ShowCheatButtons", value); } }
+
+	public static bool ShowTrackInfo { get { return GetFlag("ShowTrackInfo"); } set { SetFlag("ShowTrackInfo", value); } }
+
+	public static bool FarCam { get { return GetFlag("FarCam"); } set { SetFlag("FarCam", value); } }
+
+	public static bool Hyperspeed { get { return GetFlag("Hyperspeed"); } set { SetFlag("Hyperspeed", value); } }
+
+	/// <summary>
+	/// What the stress monitor shows: 0 off, then 1 and 2.
+	/// </summary>
+	public static int StressMonitorMode { get { return PlayerPrefs.GetInt("StressMonitorMode", 0); } set { PlayerPrefs.SetInt("StressMonitorMode", value); } }
+
+	/// <summary>
+	/// The multiplayer region picked on this device; none lets the network choose.
+	/// </summary>
+	public static CloudRegionCode PrefRegion
+	{
+		get { return (CloudRegionCode)PlayerPrefs.GetInt("PrefRegion", (int)CloudRegionCode.none); }
+		set { PlayerPrefs.SetInt("PrefRegion", (int)value); }
+	}
 }

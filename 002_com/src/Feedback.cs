@@ -50,7 +50,7 @@ public class Feedback : MonoBehaviour {
         // The log entry is sent before the mail client opens, so it exists even if the player
         // never sends the e-mail.
         string collated = LogCollator.Collate(DoReplacements(LogstashMessage), JBLogger.instance.GetLogs().ToList(), "comms");
-        LogstashLogger.SendWithStandardFields(collated, dict.ToDictionary(k => k.Key, k => (object) k.Value));
+        OrcaLogging.LogstashLogger.SendWithStandardFields(collated, dict.ToDictionary(k => k.Key, k => (object) k.Value));
 
         // The transition overlay is shown for one second before the external mail app is launched.
         var transitionLock = RootUI.Instance.Transitions.Show(null);

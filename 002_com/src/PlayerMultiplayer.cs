@@ -36,7 +36,7 @@ public class PlayerMultiplayer : PlayerComponent, IKartSyncable
 	/// </summary>
 	public KartLoadoutData GetLoadoutData(RaceType type)
 	{
-		return base.Profile.KartLevels.GetAvailableKarts(false);
+		return base.Profile.KartLevels.GetAvailableKarts();
 	}
 
 	public void WriteLoadout(KartLoadoutData loadout)
@@ -47,10 +47,10 @@ public class PlayerMultiplayer : PlayerComponent, IKartSyncable
 		KartTintTemplate selectedKartTint = loadout.GetSelectedKartTint();
 		uint id = loadout.GetSelectedKart().id;
 		// Kart selection is set before the skin and tint, which are applied relative to the kart.
-		base.Profile.KartLevels.SetSelectedKart(id, false);
-		base.Profile.KartLevels.SetSelectedSkinIfPossible(selectedKart, selectedKartSkin, false);
-		base.Profile.KartLevels.SetSelectedTintIfPossible(selectedKart, selectedKartTint, false);
-		base.Profile.KartLevels.SetSelectedKart(id, false);
+		base.Profile.KartLevels.SetSelectedKart(id);
+		base.Profile.KartLevels.SetSelectedSkinIfPossible(selectedKart, selectedKartSkin);
+		base.Profile.KartLevels.SetSelectedTintIfPossible(selectedKart, selectedKartTint);
+		base.Profile.KartLevels.SetSelectedKart(id);
 		base.Profile.KartLevels.MultiplayerSetKartLevel(id, selectedKartLevel);
 		this.WriteToProtocol();
 	}
@@ -78,8 +78,8 @@ public class PlayerMultiplayer : PlayerComponent, IKartSyncable
 
 	public object[] GetData()
 	{
-		uint selectedKartId = base.Profile.KartLevels.GetSelectedKartId(false);
-		int? level = base.Profile.KartLevels.GetLevel(selectedKartId, false);
+		uint selectedKartId = base.Profile.KartLevels.GetSelectedKartId();
+		int? level = base.Profile.KartLevels.GetLevel(selectedKartId);
 		// Index order is the wire format read back by SetData; both must change together.
 		object[] result = new object[]
 		{
@@ -106,9 +106,9 @@ public class PlayerMultiplayer : PlayerComponent, IKartSyncable
 		base.Profile.Clide = (string)data[1];
 		base.Profile.RemoteAI = (bool)data[2];
 		uint id = (uint)data[3];
-		base.Profile.KartLevels.SetSelectedKart(id, false);
+		base.Profile.KartLevels.SetSelectedKart(id);
 		base.Profile.KartLevels.ForceSetKartLevelForAi(id, (int)data[4]);
-		base.Profile.Characters.SelectCharacter((string)data[5], false);
+		base.Profile.Characters.SelectCharacter((string)data[5]);
 		base.Profile.KartLevels.ForceSetKartTintForAi(id, Config.Shared.GetKartTintById((uint)data[6]));
 		base.Profile.KartLevels.ForceSetKartSkinForAi(id, Config.Shared.GetKartSkinById((uint)data[7]));
 		base.Profile.AiSpeed = (float)data[8];

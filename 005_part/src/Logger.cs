@@ -11,7 +11,7 @@ public static class Logger
 	/// <summary>
 	/// A null array is ignored and leaves the current loggers and Initialised unchanged.
 	/// </summary>
-	public static void Init(Loggable[] loggers_) {
+	public static void Init(params Loggable[] loggers_) {
 		if(loggers_ != null) {	
 			Initialised = true;
 			loggers = loggers_;
