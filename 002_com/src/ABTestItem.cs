@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using com.torvinex.cms.model;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 

@@ -78,6 +78,9 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) { return To(getter, setter, endValue, duration, Mathf.LerpUnclamped); }
 
+        /// <summary>A "virtual" tween: a value that only the setter receives, from start to end.</summary>
+        public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration) { return To(() => startValue, setter, endValue, duration); }
+
         public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) { return To(getter, setter, endValue, duration, Vector2.LerpUnclamped); }
 
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) { return To(getter, setter, endValue, duration, Vector3.LerpUnclamped); }
@@ -160,6 +163,8 @@ namespace DG.Tweening
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
+
+        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { t.onRewind = action; return t; }
 
         public static Sequence Append(this Sequence s, Tween t) { s.Insert(s.duration, t); return s; }
 

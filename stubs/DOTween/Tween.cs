@@ -30,11 +30,13 @@ namespace DG.Tweening
         internal object target;
         internal TweenCallback onStart;
         internal TweenCallback onComplete;
+        internal TweenCallback onRewind;
         internal Sequence parent;
         internal bool killed;
         internal bool started;
         private bool playing = true;
         private bool completed;
+        private bool backwards;
         private float delayElapsed;
         private float position;
 
@@ -70,6 +72,21 @@ namespace DG.Tweening
             playing = true;
         }
 
+        /// <summary>
+        /// Plays back to the start from the same value on the first loop (the loops already played
+        /// are skipped), then pauses and calls OnRewind. A delay not yet over is dropped.
+        /// </summary>
+        public void SmoothRewind()
+        {
+            delayElapsed = delay;
+            var loop = LoopAt(position);
+            var local = position - loop * duration;
+            position = loopType == LoopType.Yoyo && loop % 2 == 1 ? duration - local : local;
+            completed = false;
+            backwards = true;
+            playing = true;
+        }
+
         internal virtual void Rewind()
         {
             position = 0f;
@@ -88,6 +105,15 @@ namespace DG.Tweening
                     return;
                 }
                 deltaTime = delayElapsed - delay;
+            }
+            if (backwards) {
+                Goto(position - deltaTime, true);
+                if (position <= 0f) {
+                    backwards = false;
+                    playing = false;
+                    onRewind?.Invoke();
+                }
+                return;
             }
             Goto(position + deltaTime, true);
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Debug, Application, Time and LogType: log calls go to the
+// Stand-in for Unity's Debug, Application, StackTraceUtility, Time and LogType: log calls go to the
 // Application.logMessageReceived listeners (the Player prints them); Time is advanced by the
 // stand-in's frame loop with a fixed step.
 using System;
@@ -109,7 +109,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The Unity 5.5 name of identifier.</summary>
+        public static string bundleIdentifier { get { return identifier; } set { identifier = value; } }
+
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+
+        /// <summary>Nothing is rendered: writes a blank PNG of the screen's size to the file.</summary>
+        public static void CaptureScreenshot(string filename)
+        {
+            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new Texture2D(Screen.width, Screen.height).EncodeToPNG());
+        }
 
         internal static void Emit(object message, LogType type)
         {
@@ -118,6 +127,12 @@ namespace UnityEngine
             logMessageReceived?.Invoke(text, stack, type);
             logMessageReceivedThreaded?.Invoke(text, stack, type);
         }
+    }
+
+    public static class StackTraceUtility
+    {
+        /// <summary>The stack of the calling code, one frame a line.</summary>
+        public static string ExtractStackTrace() { return new System.Diagnostics.StackTrace(1, true).ToString(); }
     }
 
     public static class Time

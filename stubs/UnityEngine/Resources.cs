@@ -101,6 +101,23 @@ namespace UnityEngine
             return entries.FirstOrDefault(e => string.Equals(Path.GetFileName(e), name, StringComparison.OrdinalIgnoreCase));
         }
 
-        public static void UnloadUnusedAssets() { }
+        /// <summary>Nothing is held that could be freed: the operation is done at once.</summary>
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+
+        /// <summary>
+        /// Every object of the type, active or not: the scene's GameObjects and components, and
+        /// the loaded resources (the views' trees and the art).
+        /// </summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            var found = new List<Object>();
+            var views = loaded.Values.OfType<GameObject>().SelectMany(root => root.transform.SelfAndDescendants().Select(t => t.gameObject));
+            foreach (var go in GameObject.AllLive().Concat(views)) {
+                found.Add(go);
+                found.AddRange(go.components);
+            }
+            found.AddRange(loaded.Values.Where(asset => !(asset is GameObject)));
+            return found.OfType<T>().Where(o => o).Distinct().ToArray();
+        }
     }
 }

@@ -25,6 +25,7 @@ namespace UnityEngine
         public DepthTextureMode depthTextureMode;
         public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
+        public RenderTexture targetTexture;
 
         // The first enabled camera tagged MainCamera on an active GameObject.
         public static Camera main
