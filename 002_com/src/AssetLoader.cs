@@ -9,6 +9,17 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class AssetLoader
 {
+	/// <summary>
+	/// Levels of detail of the assets: None loads each asset as named; Low loads an asset's low
+	/// variant (its name with "_low", e.g. "vfx/Boost_low") where there is one.
+	/// </summary>
+	public enum LODs { None, Low }
+
+	/// <summary>
+	/// Set by the VFX quality module for the device's quality level.
+	/// </summary>
+	public static LODs ActiveLOD = LODs.None;
+
 	private static AssetLoader instance;
 
 	public static AssetLoader GetInstance()
@@ -26,13 +37,22 @@ public class AssetLoader
 	}
 
 	/// <summary>
-	/// Null for no asset, an asset with no name, or one that does not load as a T.
+	/// Null for no asset, an asset with no name, or one that does not load as a T. Below full detail
+	/// the asset's variant for ActiveLOD is loaded where there is one.
 	/// </summary>
 	public T Load<T>(UnityAsset asset) where T : Object
 	{
 		if (asset == null || string.IsNullOrEmpty(asset.name))
 		{
 			return null;
+		}
+		if (ActiveLOD != LODs.None)
+		{
+			T variant = Resources.Load<T>(asset.name + "_" + ActiveLOD.ToString().ToLowerInvariant());
+			if (variant != null)
+			{
+				return variant;
+			}
 		}
 		return LoadResource<T>(asset.name);
 	}

@@ -117,7 +117,7 @@ public class KartsTab : TabBase
     {
         if (!Session.HasProfile)
         {
-            Logger.ErrorCh(LogType.UI, "No profile to populate the kart tab. Aborting.");
+            Logger.ErrorCh(LogChannels.UI, "No profile to populate the kart tab. Aborting.");
             return;
         }
 
@@ -226,7 +226,7 @@ public class KartsTab : TabBase
                     if (mm != null)
                         mm.ShowKartUpgradeMenu(selectedKart, queueShowPurchase || queueShowUpgrade);
                     else
-                        Logger.Error(LogType.UI, "Couldn't find MainMenu from the Karts Tab");
+                        Logger.ErrorCh(LogChannels.UI, "Couldn't find MainMenu from the Karts Tab");
                 };
             }
             if (entry != null)
@@ -242,7 +242,7 @@ public class KartsTab : TabBase
         KartTemplate kart = Session.Instance.Profile.KartLevels.GetCurrentUpgradingKart();
         if (kart == null)
         {
-            Logger.Error(LogType.UI, "No kart upgradign");
+            Logger.ErrorCh(LogChannels.UI, "No kart upgradign");
             return;
         }
 
@@ -267,7 +267,7 @@ public class KartsTab : TabBase
     {
         if (!Session.HasProfile)
         {
-            Logger.ErrorCh(LogType.UI, "No profile to finish the upgrading kart. Aborting.");
+            Logger.ErrorCh(LogChannels.UI, "No profile to finish the upgrading kart. Aborting.");
             return;
         }
 

@@ -7,6 +7,7 @@ public class LogChannels
 		Config = "config",
 		UI = "UI",
 		World = "World",
+		GAME = "Game",
 		Comms = "comms",
 		RPC = "RPC",
 		Multiplayer = "Multiplayer",

@@ -403,7 +403,7 @@ public class MainMenu : MonoBehaviour
     }
     else
     {
-      Logger.Error(Logger.Channel.UI, "No KartUpgradeMenu on the KartUpgradeMenuHolder in MainMenu");
+      Logger.ErrorCh(LogChannels.UI, "No KartUpgradeMenu on the KartUpgradeMenuHolder in MainMenu");
     }
   }
 

@@ -23,15 +23,15 @@ public class MultiplayerCreateRoomState : MultiplayerState
         
         if (!(previousState is MultiplayerInactiveState))
         {
-            throw new GameException(ErrorCode.IllegalState, "Expecting inactive state but " + previousState);
+            throw new GameException(ErrorCodes.MultiplayerInvalidState, "Expecting inactive state but " + previousState);
         }
         if (string.IsNullOrEmpty(RoomName))
         {
-            throw new GameException(ErrorCode.IllegalState, "Expecting room name");
+            throw new GameException(ErrorCodes.MultiplayerInvalidState, "Expecting room name");
         }
-        if (Type == RaceType.UNKNOWN)
+        if (Type == RaceType.NA)
         {
-            throw new GameException(ErrorCode.IllegalState, "Expecting type");
+            throw new GameException(ErrorCodes.MultiplayerInvalidState, "Expecting type");
         }
 
         transition = RootUI.Instance.Transitions.Show("quick");

@@ -97,7 +97,7 @@ public abstract class MultiplayerState
     {
         if (Protocol.Room == null)
         {
-            throw new GameException(ErrorCode.IllegalState, "Expecting to be in room."); 
+            throw new GameException(ErrorCodes.MultiplayerInvalidState, "Expecting to be in room."); 
         }
     }
 
@@ -105,7 +105,7 @@ public abstract class MultiplayerState
     {
         if (Protocol.Room != null)
         {
-            throw new GameException(ErrorCode.IllegalState, "Expecting to be in room."); 
+            throw new GameException(ErrorCodes.MultiplayerInvalidState, "Expecting to be in room."); 
         }
     }
 
@@ -114,7 +114,7 @@ public abstract class MultiplayerState
         if (Array.IndexOf(validStates, UserMultiplayer.State) < 0)
         {
             string validStatesString = string.Join(" or ", Array.ConvertAll(validStates, delegate(PlayerMultiplayer.PlayerState a) { return a.ToString(); }));
-            throw new GameException(ErrorCode.IllegalState, "Expecting user to be in " + validStatesString + " but " + UserMultiplayer.State);
+            throw new GameException(ErrorCodes.MultiplayerInvalidState, "Expecting user to be in " + validStatesString + " but " + UserMultiplayer.State);
         }
     }
 
@@ -123,7 +123,7 @@ public abstract class MultiplayerState
         if (this.Room == null || Array.IndexOf(validStates, this.Room.State) < 0)
         {
             string validStatesString = string.Join(" or ", Array.ConvertAll(validStates, delegate(MultiplayerRoom.RoomState a) { return a.ToString(); }));
-            throw new GameException(ErrorCode.IllegalState, "Expecting room to be in " + validStatesString + " but " + (this.Room == null ? "NO ROOM" : this.Room.State.ToString()));
+            throw new GameException(ErrorCodes.MultiplayerInvalidState, "Expecting room to be in " + validStatesString + " but " + (this.Room == null ? "NO ROOM" : this.Room.State.ToString()));
         }
     }
 

@@ -82,7 +82,7 @@ public class OrcaAnimSequenceStep
 	{ 
 		if(Target == null)
 		{
-			Logger.Error(LogCat.GAME, "No target for animation - check the animation sequencer - " + seq.gameObject.name);
+			Logger.ErrorCh(LogChannels.GAME, "No target for animation - check the animation sequencer - " + seq.gameObject.name);
 			TriggerNextAction();
 			yield break;
 		}
@@ -235,7 +235,7 @@ public class OrcaAnimSequenceStep
         }
         else
         {
-            Logger.Error(LogCat.GAME, "No animation for Follow animation - " + seq.gameObject.name);
+            Logger.ErrorCh(LogChannels.GAME, "No animation for Follow animation - " + seq.gameObject.name);
             TriggerNextAction();
         }
     }
@@ -305,7 +305,7 @@ public class OrcaAnimSequenceStep
         Text text = Target.GetComponent<Text>();
         if(text == null)
         {
-            Logger.Error(LogCat.GAME, "No Text component on: " + Target.name);
+            Logger.ErrorCh(LogChannels.GAME, "No Text component on: " + Target.name);
             TriggerNextAction();
             yield break;
         }
@@ -314,7 +314,7 @@ public class OrcaAnimSequenceStep
         OrcaAnimTextIncreaseData data = Target.GetComponent<OrcaAnimTextIncreaseData>();
         if(data == null)
         {
-            Logger.Error(LogCat.GAME, "No OrcaAnimTextIncreaseData on: " + Target.name);
+            Logger.ErrorCh(LogChannels.GAME, "No OrcaAnimTextIncreaseData on: " + Target.name);
             TriggerNextAction();
             yield break;
         }
@@ -353,7 +353,7 @@ public class OrcaAnimSequenceStep
         OrcaAnimRectSizeToParentData data = Target.GetComponentInChildren<OrcaAnimRectSizeToParentData>();
         if (data == null)
         {
-            Logger.Error(LogCat.GAME, "No OrcaAnimRectSizeToParentData on: " + Target.name);
+            Logger.ErrorCh(LogChannels.GAME, "No OrcaAnimRectSizeToParentData on: " + Target.name);
             TriggerNextAction();
             yield break;
         }

@@ -14,10 +14,9 @@ public static class OrcaGameObjectExtensions
     }
 
     /// <summary>
-    /// Not an extension method. It sets the layer on t itself, then recurses depth-first through
-    /// every descendant.
+    /// Sets the layer on t itself, then recurses depth-first through every descendant.
     /// </summary>
-    public static void SetLayerToChildren(Transform t, int layer)
+    public static void SetLayerToChildren(this Transform t, int layer)
     {
         t.gameObject.layer = layer;
         for(int i = t.childCount - 1; i >= 0; i--)
@@ -37,6 +36,26 @@ public static class OrcaGameObjectExtensions
             yield return loop_transform.gameObject;
             loop_transform = loop_transform.parent;
         }
+    }
+
+    /// <summary>
+    /// The first T on go or on one of its parents, nearest first, or null. Inactive objects are
+    /// passed over unless includeInactive is set.
+    /// </summary>
+    public static T GetComponentInParents<T>(this GameObject go, bool includeInactive) where T : Component
+    {
+        foreach (var parent in go.GetParentsInclusive())
+        {
+            if (includeInactive || parent.activeInHierarchy)
+            {
+                var component = parent.GetComponent<T>();
+                if (component != null)
+                {
+                    return component;
+                }
+            }
+        }
+        return null;
     }
 
     // Iterate over a given GameObject and its parent GameObjects.

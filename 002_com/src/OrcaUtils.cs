@@ -92,7 +92,7 @@ public static class OrcaUtils
             }
             else
             {
-                Logger.Error(Error.CONFIG, "No particle system in " + asset.name + " (" + asset.id + ")");
+                Logger.Error(ErrorCodes.Config, "No particle system in " + asset.name + " (" + asset.id + ")");
                 // The spawned object is kept in the scene even without a particle system; only its
                 // layer is changed.
                 newObj.transform.SetLayerToChildren(Constants.MidLayer);

@@ -75,7 +75,7 @@ public class PhotonProtocolPlayerSync : Photon.MonoBehaviour
         // this object.
         if (player == null)
         {
-            Logger.Error(ErrorCode.Multiplayer,"OnPhotonInstantiate Player/AI NOT FOUND FOR ID "+info.sender.ID+". ai clide? "+aiClide);
+            Logger.Error(ErrorCodes.Multiplayer,"OnPhotonInstantiate Player/AI NOT FOUND FOR ID "+info.sender.ID+". ai clide? "+aiClide);
         }
         else
         {

@@ -25,7 +25,7 @@ public class RaceFinishedPlayerSymbol : MonoBehaviour
     
 	GenericRewardTemplate lastReward;
 
-    public void SetResult(CompetitorSetup owner, int pos, string playerName, float time, bool isFinished, bool isPlayer, int score, bool scoreAsDelta, bool showScore, GenericRewardTemplate reward, bool hideHonor)
+    public void SetResult(CompetitorSetup owner, int pos, string playerName, float time, bool isFinished, bool isPlayer, int score, bool scoreAsDelta, bool showScore = true, GenericRewardTemplate reward = null, bool hideHonor = false)
     {
         if (PlayerImage != null && owner != null && owner.Character != null)
         {
@@ -120,8 +120,8 @@ public class RaceFinishedPlayerSymbol : MonoBehaviour
 
                 else
                     sessionGoalReward.CurrentState = (reachedPodiumPositionFlag)
-                    ? SessionGoalItemSymbol.State.COMPLETE
-                    : SessionGoalItemSymbol.State.NONE;
+                    ? SessionGoalItemSymbol.State.ACTIVE
+                    : SessionGoalItemSymbol.State.INACTIVE;
             }
         }
         if (reward != null)

@@ -104,7 +104,7 @@ public class RaceHudControlTutorial : MonoBehaviour
                 boostPadTutorialControls.SetActive(show);
                 // The analytics event fires on hide as well as on show, but only when the
                 // control-specific object exists.
-                OrcaTutorialEvents.Phase phase = firstTutorial ? OrcaTutorialEvents.Phase.BoostPadFirst : OrcaTutorialEvents.Phase.BoostPadSecond;
+                OrcaTutorialEvents.Phase phase = firstTutorial ? OrcaTutorialEvents.Phase.FirstControlPass : OrcaTutorialEvents.Phase.SecondControlPass;
                 OrcaAnalytics.TrackTutorialEvent(phase);
             }
 

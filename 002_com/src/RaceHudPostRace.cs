@@ -262,7 +262,7 @@ public class RaceHudPostRace : RaceHudBase
         }
         // regular race finish
         else if (world.Setup != null &&
-            world.Setup.Type == WorldSetup.SetupType.Race &&
+            world.Setup.Type == WorldSetup.SetupType.Multiplayer &&
             world.Setup.GetArena() != null )
         {
            

@@ -55,6 +55,8 @@ public class RaceHudRace : RaceHudBase
 	private bool isPausedForWeaponTutorial = false;
 	private bool isFirstTutorialRaceAndFirstLapComplete = false;
 	private bool showingWeaponTutorial = false;
+	private KartEntity vi { get { return kart; } }
+	private KartWorld vj { get { return world; } }
 
 	private enum BoostPadTutorial
 	{
@@ -286,7 +288,7 @@ public class RaceHudRace : RaceHudBase
 
 		if (Info != null)
 		{
-			if (vj.State == KartWorldState.PreSplash)
+			if (vj.State == KartWorldState.LoadingRace)
 			{
 				Info.text = "Waiting for players";
 			}

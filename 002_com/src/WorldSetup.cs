@@ -282,7 +282,7 @@ public class WorldSetup
             }
 
             // An explicit arena wins; otherwise the profile's current arena is used.
-            aiPlayers = AiUtils.GenerateAiCompetitors(elo, Config.Shared, numPlayers, setup.Track, arena ?? Session.Instance.Profile.Arena.GetCurrentArena());
+            aiPlayers = AiUtils.GenerateAiCompetitors(elo, Config.Shared, numPlayers, setup.Track, arena ?? Session.Instance.Profile.Arena.GetCurrentArena(), null, null);
         }
 
         if (aiPlayers != null) setup.Competitors.AddRange(aiPlayers);

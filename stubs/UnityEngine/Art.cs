@@ -27,7 +27,7 @@ namespace UnityEngine
 
         public void SetPixels32(Color32[] colors) { }
 
-        public void Apply() { }
+        public void Apply(bool updateMipmaps = true) { }
     }
 
     public sealed class Sprite : Object

@@ -1,7 +1,5 @@
 using config = com.torvinex.orca.config;
 
-using rakshaAssets = com.torvinex.assets;
-
 namespace TorviNex.Graphics
 {
     /// <summary>
@@ -44,13 +42,13 @@ namespace TorviNex.Graphics
                 EffectLOD.Instance.EffectLevel = EffectLOD.LOD.Low;
                 // Low effects also make the asset loader pick low-LOD assets; otherwise it uses
                 // None.
-                rakshaAssets.RakshaAssetLoader.ActiveLOD = rakshaAssets.RakshaAsset.LODs.Low;
+                AssetLoader.ActiveLOD = AssetLoader.LODs.Low;
 
             }
             else
             {
                 EffectLOD.Instance.EffectLevel = EffectLOD.LOD.High;
-                rakshaAssets.RakshaAssetLoader.ActiveLOD = rakshaAssets.RakshaAsset.LODs.None;
+                AssetLoader.ActiveLOD = AssetLoader.LODs.None;
             }
 
 			ColourCorrection.EnabledByDeviceScaling = EnableColourCorrection[level];

@@ -805,8 +805,8 @@ namespace com.torvinex.orca
             {
                 if(World != null)
                 {
-                    // Only Race setups check the timeout; others resume with no catch-up.
-                    if(World.Setup.Type == WorldSetup.SetupType.Race)
+                    // Only Multiplayer setups check the timeout; others resume with no catch-up.
+                    if(World.Setup.Type == WorldSetup.SetupType.Multiplayer)
                     {
                         float timeElapsed = Time.realtimeSinceStartup - pauseTime;
                         pauseTime = Time.realtimeSinceStartup;
