@@ -166,7 +166,7 @@ namespace UnityEngine
 
         public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 
-        public void Apply() { }
+        public void Apply(bool updateMipmaps = true) { }
     }
 
     public sealed class Sprite : Object
