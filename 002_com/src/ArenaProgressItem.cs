@@ -28,6 +28,14 @@ public class ArenaProgressItem : TabBase
 
 	public Image SpannerIcon;
 
+	/// <summary>
+	/// Shows lvl as it is, with nothing to animate from.
+	/// </summary>
+	public void Init(ArenaTemplate arena, int lvl, bool showUpgradeVFX, bool showPhotos, bool showProgress)
+	{
+		Init(arena, lvl, showUpgradeVFX, showPhotos, showProgress, lvl, 0f);
+	}
+
 	public void Init(ArenaTemplate arena, int lvl, bool showUpgradeVFX, bool showPhotos, bool showProgress, int lvlToAnimateFrom, float initialAnimationDelay)
 	{
 		// True while the arena still needs more than lvl, which drives the lock icon.

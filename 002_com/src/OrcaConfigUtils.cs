@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using com.torvinex.orca.config;
 using UnityEngine;
 using com.torvinex.assets;
@@ -124,6 +125,51 @@ public static class OrcaConfigUtils
             }
         }
         return null;
+    }
+
+    /// <summary>
+    /// Every configured skin of the kart, in database order.
+    /// </summary>
+    public static KartSkinTemplate[] GetKartSkins(this KartTemplate kart)
+    {
+        List<KartSkinTemplate> skins = new List<KartSkinTemplate>();
+        foreach (KartSkinTemplate skin in Config.Shared.KartSkin)
+        {
+            if (skin != null && skin.kart_id == kart.id)
+            {
+                skins.Add(skin);
+            }
+        }
+        return skins.ToArray();
+    }
+
+    /// <summary>
+    /// Every configured paint of the kart, in database order.
+    /// </summary>
+    public static KartTintTemplate[] GetKartTints(this KartTemplate kart)
+    {
+        List<KartTintTemplate> tints = new List<KartTintTemplate>();
+        foreach (KartTintTemplate tint in Config.Shared.KartTint)
+        {
+            if (tint != null && tint.kart_id == kart.id)
+            {
+                tints.Add(tint);
+            }
+        }
+        return tints.ToArray();
+    }
+
+    /// <summary>
+    /// The tutorial flag counted up each time the skin is selected; a count of zero marks it new.
+    /// </summary>
+    public static string GetTutorialFlagString(this KartSkinTemplate skin)
+    {
+        return "kart_skin_" + skin.id;
+    }
+
+    public static string GetTutorialFlagString(this KartTintTemplate tint)
+    {
+        return "kart_tint_" + tint.id;
     }
 
     /// <summary>

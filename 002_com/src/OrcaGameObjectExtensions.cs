@@ -14,10 +14,9 @@ public static class OrcaGameObjectExtensions
     }
 
     /// <summary>
-    /// Not an extension method. It sets the layer on t itself, then recurses depth-first through
-    /// every descendant.
+    /// Sets the layer on t itself, then recurses depth-first through every descendant.
     /// </summary>
-    public static void SetLayerToChildren(Transform t, int layer)
+    public static void SetLayerToChildren(this Transform t, int layer)
     {
         t.gameObject.layer = layer;
         for(int i = t.childCount - 1; i >= 0; i--)

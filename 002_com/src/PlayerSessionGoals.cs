@@ -72,7 +72,7 @@ public class PlayerSessionGoals : PlayerComponent
     }
     // Completes current goal and starts cooldown, which ends at time completionTime + cooldown time
     // try calling this at every arena entry
-    public bool CompleteSessionGoalIfPossible(bool watchedVideo)
+    public bool CompleteSessionGoalIfPossible(bool watchedVideo = false)
     {
         // Progress can exceed the target, so this uses >= rather than equality.
         if (currentGoal != null && currentGoalProgress >= currentGoal.goalAmount)

@@ -120,8 +120,8 @@ public class RaceFinishedPlayerSymbol : MonoBehaviour
 
                 else
                     sessionGoalReward.CurrentState = (reachedPodiumPositionFlag)
-                    ? SessionGoalItemSymbol.State.COMPLETE
-                    : SessionGoalItemSymbol.State.NONE;
+                    ? SessionGoalItemSymbol.State.ACTIVE
+                    : SessionGoalItemSymbol.State.INACTIVE;
             }
         }
         if (reward != null)

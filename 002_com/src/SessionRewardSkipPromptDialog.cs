@@ -64,7 +64,7 @@ public class SessionRewardSkipPromptDialog : OrcaDialog
 			UserProfile prof = Session.Instance.Profile;
 			if (prof != null)
 			{
-				SessionGoalProgress progress = prof.SessionGoals;
+				PlayerSessionGoals progress = prof.SessionGoals;
 				if (progress != null)
 				{
 					TimeSpan timeTilNextGoal = progress.GetTimeUntilNextSessionGoal();
@@ -118,7 +118,7 @@ public class SessionRewardSkipPromptDialog : OrcaDialog
 			UserProfile prof = Session.Instance.Profile;
 			if (prof != null)
 			{
-				SessionGoalProgress progress = prof.SessionGoals;
+				PlayerSessionGoals progress = prof.SessionGoals;
 				if (progress != null)
 				{
 					// One server timestamp is used for both the price and the command, so the

@@ -34,7 +34,7 @@ public static class UiUtils
         return null;
     }
 
-    public static void SetIconAsset(Image icon, UnityAsset iconAsset)
+    public static void SetIconAsset(this Image icon, UnityAsset iconAsset)
     {
         if (icon != null && iconAsset != null)
         {

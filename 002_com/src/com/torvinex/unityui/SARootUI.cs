@@ -88,6 +88,11 @@ namespace com.torvinex.unityui
             return Add (prefab, hudLayer);
         }
 
+        public T AddPrefabToHud<T>(T prefab) where T : Component
+        {
+            return AddPrefabToHud (prefab.gameObject).GetComponent<T> ();
+        }
+
         /// <summary>
         /// Hides or shows the whole UI, for looking at the game beneath it.
         /// </summary>
