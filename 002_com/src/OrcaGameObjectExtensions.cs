@@ -51,6 +51,23 @@ public static class OrcaGameObjectExtensions
     }
 
     /// <summary>
+    /// The first T found going up from go's parent, or from go itself when inclusive; inactive
+    /// objects are searched too. Null when there is none.
+    /// </summary>
+    public static T GetComponentInParents<T>(this GameObject go, bool inclusive) where T : Component
+    {
+        foreach (var parent in inclusive ? go.GetParentsInclusive() : go.GetParents())
+        {
+            var component = parent.GetComponent<T>();
+            if (component)
+            {
+                return component;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
     /// Returns the first child whose name matches exactly, or null.
     /// </summary>
     public static GameObject ExistsInChildren(this GameObject go, string name)
