@@ -38,26 +38,6 @@ public static class OrcaGameObjectExtensions
         }
     }
 
-    /// <summary>
-    /// The first T on go or on one of its parents, nearest first, or null. Inactive objects are
-    /// passed over unless includeInactive is set.
-    /// </summary>
-    public static T GetComponentInParents<T>(this GameObject go, bool includeInactive) where T : Component
-    {
-        foreach (var parent in go.GetParentsInclusive())
-        {
-            if (includeInactive || parent.activeInHierarchy)
-            {
-                var component = parent.GetComponent<T>();
-                if (component != null)
-                {
-                    return component;
-                }
-            }
-        }
-        return null;
-    }
-
     // Iterate over a given GameObject and its parent GameObjects.
     public static IEnumerable<GameObject> GetParentsInclusive(this GameObject go)
     {
@@ -68,6 +48,23 @@ public static class OrcaGameObjectExtensions
             yield return loop_transform.gameObject;
             loop_transform = loop_transform.parent;
         }
+    }
+
+    /// <summary>
+    /// The first T found going up from go's parent, or from go itself when inclusive; inactive
+    /// objects are searched too. Null when there is none.
+    /// </summary>
+    public static T GetComponentInParents<T>(this GameObject go, bool inclusive) where T : Component
+    {
+        foreach (var parent in inclusive ? go.GetParentsInclusive() : go.GetParents())
+        {
+            var component = parent.GetComponent<T>();
+            if (component)
+            {
+                return component;
+            }
+        }
+        return null;
     }
 
     /// <summary>
