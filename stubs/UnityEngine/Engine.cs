@@ -175,7 +175,10 @@ namespace UnityEngine
             foreach (var behaviour in ActiveBehaviours()) {
                 if (!behaviour.started && behaviour) {
                     behaviour.started = true;
-                    Call(behaviour, "Start");
+                    // A Start that returns an IEnumerator runs as a coroutine, as in Unity.
+                    if (Call(behaviour, "Start") is System.Collections.IEnumerator routine) {
+                        behaviour.StartCoroutine(routine);
+                    }
                 }
             }
             RunPhase("FixedUpdate");
