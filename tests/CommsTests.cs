@@ -50,6 +50,10 @@ public class CommsTests : IDisposable
 
     public void Dispose()
     {
+        if (Session.Exists)
+        {
+            Session.Instance.Destroy();
+        }
         server.Stop();
     }
 
@@ -152,5 +156,51 @@ public class CommsTests : IDisposable
         Assert.Equal(NetworkCallStatus.CALL_STATUS_TIMEOUT, cmd.CallStatus.Status);
         Assert.Equal(CommsErrorCodes.NetworkError, cmd.Error.code);
         Assert.Contains(NetworkErrorType.ResponseTimeout, handler.NetworkErrors);
+    }
+
+    /// <summary>
+    /// Logs in through the session's own connection, as the game's start does.
+    /// </summary>
+    private Session OnlineSession()
+    {
+        var session = Session.Instance;
+        LoginResult result = null;
+        session.ConnectionProvider.Connect(new LoginConfig { environment = "test", loginBy = LoginBy.CINTA, host = "127.0.0.1", port = server.Port, useSsl = false }, r => result = r);
+        RunUntil(() => result != null);
+        Assert.Equal(LoginResult.Code.Online, result.code);
+        return session;
+    }
+
+    [Fact]
+    public void GameCommandGoesToTheServerAndItsResponseIsApplied()
+    {
+        var session = OnlineSession();
+        var cmd = new OpenGachaCommand(Config.Shared.GetGachaBoxById(1));
+        session.Comms.GameService.Execute(cmd);
+        RunUntil(() => cmd.IsDone);
+        Assert.Null(cmd.Error);
+        Assert.NotEmpty(cmd.Rewards);
+    }
+
+    [Fact]
+    public void MockedGameCommandRunsItsMockedPath()
+    {
+        var session = Session.Instance;
+        AppConfig.EnvLogins.StartMode = LoginStartMode.Mock;
+        try
+        {
+            session.StartLoginFlow();
+        }
+        finally
+        {
+            AppConfig.EnvLogins.StartMode = LoginStartMode.Online;
+        }
+        Assert.True(session.Comms.Mocked);
+        UserProfile.Clean();
+        var cmd = new OpenGachaCommand(Config.Shared.GetGachaBoxById(1));
+        session.Comms.GameService.Execute(cmd);
+        Assert.NotEmpty(cmd.Rewards);
+        Assert.True(UserProfile.HasOffline);
+        Assert.False(session.Comms.Services.Sending);
     }
 }

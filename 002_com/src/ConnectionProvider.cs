@@ -30,6 +30,8 @@ public class ConnectionProvider : IConnectionProvider
     {
         this.comms = comms;
         this.multiplayer = multiplayer;
+        // Offline until a login goes online, so multiplayer always has a protocol.
+        multiplayer.Init(false);
         LoginManager = new LoginManager(this, AppConfig.EnvLogins, comms.UserService);
     }
 
@@ -135,11 +137,11 @@ public class ConnectionProvider : IConnectionProvider
             case LoginResult.Code.OfflineMode:
                 OfflineMode = true;
                 DeviceSettings.OfflinePlay = true;
-                StartWithDeviceProfile(false);
+                StartWithDeviceProfile();
                 break;
             case LoginResult.Code.Mock:
                 comms.Mocked = true;
-                StartWithDeviceProfile(false);
+                StartWithDeviceProfile();
                 break;
             case LoginResult.Code.InMaintenenace:
                 AppInMaintenanceDialog.Show();
@@ -197,10 +199,9 @@ public class ConnectionProvider : IConnectionProvider
         Session.Instance.Scenes.GoToMainMenu();
     }
 
-    private void StartWithDeviceProfile(bool online)
+    private void StartWithDeviceProfile()
     {
         Session.Instance.InitUserProfile().Load();
-        multiplayer.Init(online);
         Session.Instance.Scenes.GoToMainMenu();
     }
 
@@ -217,7 +218,6 @@ public class ConnectionProvider : IConnectionProvider
     {
         OfflineMode = true;
         Session.Instance.InitUserProfile().Load();
-        multiplayer.Init(false);
         Session.Instance.Scenes.GoToDebugRace();
     }
 
