@@ -54,8 +54,8 @@ public class App : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts the game over: the session stops and the first scene loads again, where Main shows
-    /// any queued error and logs in.
+    /// Starts the game over: the session stops, the dialogs close and the first scene loads
+    /// again, where Main shows any queued error and logs in.
     /// </summary>
     public void Restart()
     {
@@ -63,6 +63,10 @@ public class App : MonoBehaviour
         if (Session.Exists)
         {
             Session.Instance.Destroy();
+        }
+        if (RootUI.Exists)
+        {
+            RootUI.Instance.CloseAllDialogs();
         }
         LoadScene("Main");
     }
@@ -120,18 +124,17 @@ public class AppErrors
     }
 
     /// <summary>
-    /// An incident with friendly text shows it with its button, which restarts; one without shows
-    /// its code in the error dialog.
+    /// An incident written for the player (with a button text) shows its message and button,
+    /// which restarts; any other shows its code in the error dialog.
     /// </summary>
     public void ShowIncident(ErrorIncident incident)
     {
-        if (incident.Message == null)
+        if (incident.FriendlyButtonText == null)
         {
             ErrorDialog.Show(incident);
             return;
         }
-        var dialog = GenericCharacterDialog.ShowNoTemplate(null, null, string.Empty, incident.Message,
-            incident.FriendlyButtonText ?? Lang.Tran("ok", "OK"), null);
+        var dialog = GenericCharacterDialog.ShowNoTemplate(null, null, string.Empty, incident.Message, incident.FriendlyButtonText, null);
         if (dialog != null)
         {
             dialog.ClickedPrimary += app.Restart;

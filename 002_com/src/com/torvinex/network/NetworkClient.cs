@@ -41,8 +41,9 @@ namespace com.torvinex.network
 
 	public enum NetworkErrorType
 	{
-		ConnectFailed,
-		ConnectTimeout,
+		/// <summary>
+		/// The connection could not be made or was lost.
+		/// </summary>
 		Disconnected,
 		ResponseTimeout,
 		BadMessage
@@ -144,7 +145,8 @@ namespace com.torvinex.network
 				if (!tcp.ConnectAsync(config.host, config.port).Wait(config.connectionTimeout))
 				{
 					tcp.Close();
-					events.Enqueue(() => ConnectionLost(gen, NetworkErrorType.ConnectTimeout));
+					events.Enqueue(() => LogError("connection timed out"));
+					events.Enqueue(() => ConnectionLost(gen, NetworkErrorType.Disconnected));
 					return;
 				}
 				Stream s = tcp.GetStream();
@@ -170,7 +172,7 @@ namespace com.torvinex.network
 			{
 				tcp.Close();
 				events.Enqueue(() => LogError(e.Message));
-				events.Enqueue(() => ConnectionLost(gen, Connected ? NetworkErrorType.Disconnected : NetworkErrorType.ConnectFailed));
+				events.Enqueue(() => ConnectionLost(gen, NetworkErrorType.Disconnected));
 			}
 		}
 
