@@ -58,15 +58,15 @@ public class GameServer
     }
 
     /// <summary>
-    /// What the gateway answers from now on; an upgrade carries the store address as a forced
-    /// new version.
+    /// What the gateway answers from now on. A new version carries the store address: forced, it
+    /// comes with the upgrade status; optional, with OK.
     /// </summary>
-    public void Answer(GatewayStatus answer, string upgradeUrl = "")
+    public void Answer(GatewayStatus answer, string upgradeUrl = null, bool forced = true)
     {
         lock (gate)
         {
             status = answer;
-            newVersion = answer == GatewayStatus.UPGRADE ? new VersionInfoTO { appleUpgradeUrl = upgradeUrl, androidUpgradeUrl = upgradeUrl, forcedUpgrade = true } : null;
+            newVersion = upgradeUrl == null ? null : new VersionInfoTO { appleUpgradeUrl = upgradeUrl, androidUpgradeUrl = upgradeUrl, forcedUpgrade = forced };
         }
     }
 
@@ -147,6 +147,7 @@ public class GameServer
         if (player == null)
         {
             player = new Player { cinta = Guid.NewGuid().ToString("N"), profile = NewProfile() };
+            player.profile.username = login.username;
             players.Add(player);
         }
         player.ticket = Guid.NewGuid().ToString("N");

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: starts it on 127.0.0.1 at the port given on the command line
 // (7450 when none is), then takes one command a line on standard input:
-//   ok | maintenance | upgrade [URL]   what the gateway answers from then on
+//   ok | maintenance | upgrade URL     what the gateway answers from then on
+//   newversion URL                     OK, with an optional new version
 //   quit
 using System;
 
@@ -31,11 +32,14 @@ public static class Program
                 case "upgrade":
                     server.Answer(com.torvinex.network.proto.GatewayStatus.UPGRADE, words.Length > 1 ? words[1] : string.Empty);
                     break;
+                case "newversion":
+                    server.Answer(com.torvinex.network.proto.GatewayStatus.OK, words.Length > 1 ? words[1] : string.Empty, false);
+                    break;
                 case "quit":
                     server.Stop();
                     return;
                 default:
-                    Console.WriteLine("commands: ok, maintenance, upgrade [URL], quit");
+                    Console.WriteLine("commands: ok, maintenance, upgrade URL, newversion URL, quit");
                     continue;
             }
             Console.WriteLine("gateway answers " + words[0]);
