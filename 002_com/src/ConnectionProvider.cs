@@ -169,12 +169,12 @@ public class ConnectionProvider : IConnectionProvider
     /// </summary>
     private IEnumerator LoadOnlineProfile()
     {
-        var profile = Session.Instance.InitUserProfile();
         UserProfileTO loaded;
         if (DeviceSettings.OfflinePlay && UserProfile.HasOffline)
         {
-            profile.Load();
-            var reconcile = new ReconcileOfflinePlayCommand(profile.PopulateToTO());
+            var offline = new UserProfile();
+            offline.Load();
+            var reconcile = new ReconcileOfflinePlayCommand(offline.PopulateToTO());
             yield return comms.GameService.ExecuteCoroutine(reconcile);
             loaded = reconcile.LoadedProfile;
         }
@@ -191,6 +191,8 @@ public class ConnectionProvider : IConnectionProvider
             yield break;
         }
 
+        // The session has a profile only once it is loaded.
+        var profile = Session.Instance.InitUserProfile();
         profile.PopulateFromTO(loaded);
         profile.Save();
         DeviceSettings.OfflinePlay = false;

@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using com.torvinex.network.proto;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The start as the player runs it: the first scene's Main, frames, and clicks on the views.
+/// </summary>
+public class StartTests : IDisposable
+{
+    private readonly GameServer server = new GameServer(0);
+    private readonly LoginConfig login = AppConfig.EnvLogins.DefaultLogin;
+    private readonly int shippedPort;
+
+    public StartTests()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        server.Start();
+        shippedPort = login.port;
+        login.port = server.Port;
+    }
+
+    public void Dispose()
+    {
+        if (Session.Exists)
+        {
+            Session.Instance.Destroy();
+        }
+        AppConfig.EnvLogins.StartMode = LoginStartMode.Online;
+        login.port = shippedPort;
+        server.Stop();
+    }
+
+    private static void RunUntil(Func<bool> done)
+    {
+        var until = DateTime.UtcNow.AddSeconds(10);
+        while (!done() && DateTime.UtcNow < until)
+        {
+            Engine.RunFrame();
+            System.Threading.Thread.Sleep(2);
+        }
+        Assert.True(done(), "timed out");
+    }
+
+    /// <summary>
+    /// Logged in, the profile loaded and the travel to the menu done.
+    /// </summary>
+    private static bool AtTheMenu()
+    {
+        return Session.HasProfile && !string.IsNullOrEmpty(Session.Instance.Profile.Clide) && !Session.Instance.Scenes.Travelling;
+    }
+
+    private static void Start()
+    {
+        SceneManager.LoadScene("Main");
+        Engine.RunFrame();
+    }
+
+    private static T TopDialog<T>() where T : Component
+    {
+        RunUntil(() => RootUI.Instance.Dialogs.HasDialog && RootUI.Instance.Dialogs.Top.GetComponent<T>() != null);
+        return RootUI.Instance.Dialogs.Top.GetComponent<T>();
+    }
+
+    private static void Click(Component dialog, string path)
+    {
+        ExecuteEvents.Execute(dialog.transform.Find(path).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    [Fact]
+    public void NewPlayerLogsInAndTheSameDeviceFindsThemAgain()
+    {
+        Start();
+        RunUntil(AtTheMenu);
+        string clide = Session.Instance.Profile.Clide;
+        Assert.False(string.IsNullOrEmpty(clide));
+        Assert.False(Session.Instance.ConnectionProvider.OfflineMode);
+
+        App.Instance.Restart();
+        Engine.RunFrame();
+        RunUntil(AtTheMenu);
+        Assert.Equal(clide, Session.Instance.Profile.Clide);
+    }
+
+    [Fact]
+    public void DevLoginAddsAQuickLoginAndLogsInWithIt()
+    {
+        AppConfig.EnvLogins.StartMode = LoginStartMode.DevLogin;
+        Start();
+        var dialog = TopDialog<DevLoginDialog>();
+        Click(dialog, "QuickLogin/NewLoginButton");
+        dialog.transform.Find("NewLogin/Username").GetComponent<UnityEngine.UI.InputField>().text = "tester";
+        Click(dialog, "NewLogin/Add");
+        Engine.RunFrame();
+
+        var row = dialog.GetComponentInChildren<QuickLoginPanel>();
+        Assert.Equal("tester on local", row.QuickLogin.GetDescription());
+        row.DoLogin();
+        RunUntil(AtTheMenu);
+        Assert.False(RootUI.Instance.Dialogs.HasDialog);
+    }
+
+    [Fact]
+    public void DevLoginOfflineOpensTheOfflineMenu()
+    {
+        AppConfig.EnvLogins.StartMode = LoginStartMode.DevLogin;
+        Start();
+        Click(TopDialog<DevLoginDialog>(), "QuickLogin/Offline");
+        RunUntil(() => UnityEngine.Object.FindObjectOfType<OfflineMenu>() != null);
+        Assert.True(Session.Instance.ConnectionProvider.OfflineMode);
+        Assert.True(DeviceSettings.OfflinePlay);
+    }
+
+    [Fact]
+    public void NoServerShowsItsDialogAndRestartTriesAgain()
+    {
+        server.Stop();
+        Start();
+        Click(TopDialog<NoServerDialog>(), "Restart");
+        Engine.RunFrame();
+        Assert.NotNull(TopDialog<NoServerDialog>());
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<NoServerDialog>());
+    }
+
+    [Fact]
+    public void MaintenanceAndNewVersionShowTheirDialogs()
+    {
+        server.Answer(GatewayStatus.MAINTENANCE);
+        Start();
+        Assert.Equal(Lang.Tran("in-maintenance", "We are improving the game, please try again later."), TopDialog<GenericCharacterDialog>().Message.text);
+
+        server.Answer(GatewayStatus.UPGRADE, "https://store.example/app");
+        App.Instance.Restart();
+        Engine.RunFrame();
+        RunUntil(() => RootUI.Instance.Dialogs.HasDialog);
+        Assert.Equal(Lang.Tran(Config.Shared.Settings.UI.appForcedUpgradeDialog.message.id), TopDialog<GenericCharacterDialog>().Message.text);
+    }
+
+    [Fact]
+    public void CriticalIncidentRestartsAndShowsItsCode()
+    {
+        Start();
+        RunUntil(AtTheMenu);
+        App.Instance.Errors.Throw(new ErrorIncident(500, null, "test"));
+        Engine.RunFrame();
+        var dialog = TopDialog<ErrorDialog>();
+        Assert.Equal("500", dialog.errorCode.text);
+
+        dialog.Restart();
+        Engine.RunFrame();
+        RunUntil(AtTheMenu);
+        Assert.False(RootUI.Instance.Dialogs.HasDialog);
+    }
+
+    [Fact]
+    public void HeadlessSessionNeverCountsAsExisting()
+    {
+        Session.InitHeadless();
+        try
+        {
+            Assert.NotNull(Session.Instance);
+            Assert.False(Session.Exists);
+        }
+        finally
+        {
+            typeof(Session).GetProperty("IsHeadless").SetValue(null, false);
+        }
+    }
+
+    [Fact]
+    public void FirstFlightHasNoOrigin()
+    {
+        var plan = new SceneFlightPlan();
+        plan.SwitchDestination(SceneType.MainMenu);
+        Assert.Null(plan.From);
+        plan.SwitchDestination(SceneType.Race);
+        Assert.Equal(SceneType.MainMenu, plan.From.Type);
+    }
+}
