@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using com.torvinex.orca.config;
+using com.torvinex.orca.model;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Races run as WorldView runs them: WorldFactory.CreateWorld on the spline of the scene's
+/// SplineMapView (here a ring the test builds), the world ticked once a frame.
+/// </summary>
+public class RaceTests : IDisposable
+{
+    public RaceTests()
+    {
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        if (Session.Exists)
+        {
+            Session.Instance.Destroy();
+        }
+    }
+
+    /// <summary>
+    /// A closed ring of points, the first one the start line.
+    /// </summary>
+    private static SplineMap BuildRing(int count, float radius)
+    {
+        var track = new GameObject("Track");
+        var views = new List<SplinePointView>();
+        for (int i = 0; i < count; i++)
+        {
+            float angle = 2f * Mathf.PI * i / count;
+            var go = new GameObject("Point" + i);
+            go.transform.SetParent(track.transform);
+            go.transform.position = new Vector3(Mathf.Cos(angle) * radius, 0f, Mathf.Sin(angle) * radius);
+            go.transform.rotation = Quaternion.LookRotation(new Vector3(-Mathf.Sin(angle), 0f, Mathf.Cos(angle)));
+            var view = go.AddComponent<SplinePointView>();
+            view.Id = i;
+            views.Add(view);
+        }
+        for (int i = 0; i < count; i++)
+        {
+            views[i].NextMain = new SplineConnectionView(views[i]) { Destination = views[(i + 1) % count] };
+        }
+        var map = track.AddComponent<SplineMapView>();
+        map.PreparePoints();
+        return SplineMapView.Instance.CreateModelSpline(false);
+    }
+
+    private static CompetitorSetup Competitor(CompetitorType type, int start, float speed = 1f)
+    {
+        return new CompetitorSetup
+        {
+            Type = type, StartPosition = start, Speed = speed, Name = type + " " + start,
+            Kart = Config.Shared.GetKartDatabaseById(1), Character = Config.Shared.GetCharacterDatabaseById("driver_ann"),
+            AiAbility = Config.Shared.GetAiAbilityById("ai_ability_standard")
+        };
+    }
+
+    private static WorldSetup Setup(TrackTemplate track, params CompetitorSetup[] competitors)
+    {
+        return new WorldSetup
+        {
+            Type = WorldSetup.SetupType.Tutorial, AiPlayerController = true, Track = track, NumLaps = track.numLaps,
+            Competitors = new List<CompetitorSetup>(competitors)
+        };
+    }
+
+    private static void Run(KartWorld world, Func<bool> done, float seconds)
+    {
+        for (float t = 0f; t < seconds && !done(); t += Engine.FrameStep)
+        {
+            Engine.RunFrame();
+            world.Tick(Time.deltaTime);
+        }
+        Assert.True(done(), "not done in " + seconds + "s");
+    }
+
+    [Fact]
+    public void RaceAgainstAiRunsLapByLapToItsEndWithFinishingPositions()
+    {
+        var track = Config.Shared.GetTrackDatabaseById("track_harbour");
+        var world = WorldFactory.CreateWorld(Setup(track, Competitor(CompetitorType.localPlayer, 2), Competitor(CompetitorType.ai, 0, 0.8f), Competitor(CompetitorType.ai, 1, 0.9f)), BuildRing(12, 60f));
+        var states = new List<KartWorldState>();
+        world.OnStateChanged += (from, to) => states.Add(to);
+        var player = world.GetPlayerKart();
+        var lapsSeen = new List<int>();
+
+        Run(world, () =>
+        {
+            if (!lapsSeen.Contains(player.GetLap())) lapsSeen.Add(player.GetLap());
+            return world.State == KartWorldState.AllPlayersFinished;
+        }, 120f);
+
+        Assert.True(states.IndexOf(KartWorldState.MidRace) < states.IndexOf(KartWorldState.PlayerFinished));
+        Assert.Equal(KartWorldState.AllPlayersFinished, states[states.Count - 1]);
+        Assert.Contains(1, lapsSeen);
+        Assert.Contains(2, lapsSeen);
+        var karts = new List<KartEntity>(world.Karts.Karts);
+        Assert.All(karts, k => Assert.True(k.HasFinishedRace()));
+        karts.Sort((a, b) => a.GetcurrentPosition().CompareTo(b.GetcurrentPosition()));
+        Assert.Equal(new[] { 1, 2, 3 }, karts.ConvertAll(k => k.GetcurrentPosition()));
+        for (int i = 1; i < karts.Count; i++)
+        {
+            Assert.True(karts[i - 1].GetTotalTime() < karts[i].GetTotalTime());
+        }
+    }
+
+    [Fact]
+    public void BoostPadSpeedsAKartUpAndWaterSlowsItDown()
+    {
+        var track = Config.Shared.GetTrackDatabaseById("track_harbour");
+        var world = WorldFactory.CreateWorld(Setup(track, Competitor(CompetitorType.localPlayer, 0)), BuildRing(12, 60f));
+        var kart = world.GetPlayerKart();
+        float onTrack = 0f, onBoost = 0f, onWater = float.MaxValue;
+
+        Run(world, () =>
+        {
+            float speed = kart.GetSpeedInMetresPerSec();
+            switch (kart.GetCurrentSurfaceType())
+            {
+                case TrackEntitySurfaceType.Ontrack: onTrack = Mathf.Max(onTrack, speed); break;
+                case TrackEntitySurfaceType.BoostPad: onBoost = Mathf.Max(onBoost, speed); break;
+                case TrackEntitySurfaceType.Water: onWater = Mathf.Min(onWater, speed); break;
+            }
+            return kart.GetLap() == 2;
+        }, 60f);
+
+        float top = kart.GetMaxSpeed();
+        Assert.True(onBoost > top, "boost " + onBoost + " top " + top);
+        Assert.True(onWater < top * 0.6f, "water " + onWater + " top " + top);
+        Assert.True(onTrack >= top * 0.99f);
+    }
+
+    [Fact]
+    public void WeaponPickedFromABoxIsFiredAndHitsTheKartAhead()
+    {
+        // A box across the whole track holding only the missile.
+        var box = new WeaponBoxTemplate { id = "box", size = 20f, respawnTime = 0f, weapons = new[] { Config.Shared.GetWeightedWeaponDatabaseById("ww_missile") } };
+        var entities = new TrackEntityListTemplate { id = "entities", weaponBoxes = new[] { new TrackEntityWeaponBoxTemplate { id = "box_1", splineNodeId = 2, weaponBox = box } } };
+        var track = new TrackTemplate { id = "track", numLaps = 1, trackEntityList = entities };
+        var world = WorldFactory.CreateWorld(Setup(track, Competitor(CompetitorType.localPlayer, 1), Competitor(CompetitorType.ai, 0, 1.2f)), BuildRing(12, 60f));
+        var player = world.GetPlayerKart();
+        var ahead = world.Karts.Karts.Find(k => k != player);
+        WeaponTemplate picked = null;
+        world.Weapons.WeaponPickup += (kart, from, weapon) => picked = kart == player ? weapon : picked;
+        WeaponEntity hit = null;
+        KartEntity hitKart = null;
+        world.OnWeaponHit += (weapon, kart, shielded) =>
+        {
+            if (weapon.GetOwner() == player)
+            {
+                hit = weapon;
+                hitKart = kart;
+            }
+        };
+
+        Run(world, () => hit != null, 30f);
+
+        Assert.Equal("wpn_missile", picked.id);
+        Assert.Same(ahead, hitKart);
+        Assert.Equal(1, player.Weapons.GetNumWeaponsUsed());
+        Assert.Null(player.Weapons.GetCurrentWeapon());
+    }
+
+    [Fact]
+    public void KartsSideBySideArePushedApart()
+    {
+        // A grid with no spacing puts the two karts level, half a metre either side of the line.
+        var track = new TrackTemplate { id = "track", numLaps = 1, gridLeft = -0.5f, gridRight = 0.5f, gridSpacing = 0f };
+        var setup = Setup(track, Competitor(CompetitorType.localPlayer, 0), Competitor(CompetitorType.localPlayer, 1));
+        setup.AiPlayerController = false;
+        var world = WorldFactory.CreateWorld(setup, BuildRing(12, 60f));
+        var left = world.Karts.Karts[0];
+        var right = world.Karts.Karts[1];
+        Assert.Equal(-0.5f, left.GetLateralPosition());
+        Assert.Equal(0.5f, right.GetLateralPosition());
+
+        Run(world, () => world.State == KartWorldState.MidRace, 1f);
+        Run(world, () => right.GetLateralPosition() - left.GetLateralPosition() >= 1.2f, 2f);
+
+        Assert.True(left.GetLateralPosition() < -0.5f);
+        Assert.True(right.GetLateralPosition() > 0.5f);
+        Assert.Equal(left.GetTravelledOnLap(), right.GetTravelledOnLap(), 3);
+    }
+
+    [Fact]
+    public void GhostRecordsALapAndReplaysIt()
+    {
+        var setup = WorldSetup.CreateGhostSetup(Config.Shared.GetTrackDatabaseById("track_harbour"), Config.Shared.GetKartDatabaseById(1), 0, Config.Shared.GetCharacterDatabaseById("driver_ann"));
+        // The player's kart drives itself.
+        setup.AiPlayerController = true;
+        setup.Competitors[0].AiAbility = Config.Shared.GetAiAbilityById("ai_ability_standard");
+        setup.Competitors[0].Speed = 1f;
+        var world = WorldFactory.CreateWorld(setup, BuildRing(12, 60f));
+        var player = world.GetPlayerKart();
+        var driven = new Dictionary<long, Vector3>();
+        KartEntity ghost = null;
+        long replayStartMs = 0;
+        float spawnedAt = 0f;
+        // As WorldView.DoSpawnGhost: a replay kart added through the world's factory.
+        player.Ghost.OnSpawnGhost += (lap, kart) =>
+        {
+            var competitor = new CompetitorSetup { Kart = kart.Template, KartLevel = kart.Level, Character = kart.Owner.Character, Type = CompetitorType.ghostReplay };
+            ghost = world.Factory.Add(competitor, 100);
+            ((GhostReplayKartController)ghost.GetController()).SetReplay(lap);
+            replayStartMs = lap[0].KartSnapshot.timeMs;
+            spawnedAt = world.TimePassed;
+        };
+
+        Run(world, () =>
+        {
+            driven[(long)(world.TimePassed * 1000)] = player.WorldPosition;
+            return ghost != null && world.TimePassed - spawnedAt >= 10f;
+        }, 60f);
+
+        Assert.Equal(2, player.GetLap());
+        // Ten seconds into its replay the ghost is where the player was ten seconds into the lap.
+        long replayedMs = replayStartMs + (long)((world.TimePassed - spawnedAt) * 1000);
+        long nearest = 0;
+        foreach (long ms in driven.Keys)
+        {
+            if (Math.Abs(ms - replayedMs) < Math.Abs(nearest - replayedMs)) nearest = ms;
+        }
+        Assert.True(Vector3.Distance(driven[nearest], ghost.WorldPosition) < 1f, "ghost " + ghost.WorldPosition + " driven " + driven[nearest]);
+    }
+
+    [Fact]
+    public void RewardsOfARaceOfflineAreComputedAndSaved()
+    {
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        UserProfile.Clean();
+        // The game's mocked mode, as a mock start (ConnectionProvider) sets it up.
+        var session = Session.Instance;
+        session.Comms.Mocked = true;
+        var profile = session.InitUserProfile();
+        profile.Load();
+        int soft = profile.Resources.GetSoft();
+        int xp = profile.Resources.GetXp();
+        var arena = profile.Arena.GetCurrentArena();
+        // As SceneTransitions.GoToOfflineRace, with the player's kart driving itself.
+        var setup = WorldSetup.CreateOfflineSetup(profile, Config.Shared.GetTrackDatabaseById("track_harbour"));
+        setup.AiPlayerController = true;
+        var world = WorldFactory.CreateWorld(setup, BuildRing(12, 60f));
+        var player = world.GetPlayerKart();
+
+        Run(world, () => world.State == KartWorldState.AllPlayersFinished, 180f);
+
+        // The arena's reward for the player's place, kept in the saved profile.
+        var reward = arena.GetRewardForPosition(player.GetcurrentPosition());
+        Assert.Equal(soft + reward.softCurrency, profile.Resources.GetSoft());
+        Assert.Equal(xp + reward.xp, profile.Resources.GetXp());
+        var saved = new UserProfile();
+        saved.Load();
+        Assert.Equal(profile.Power, saved.Power);
+        Assert.Equal(profile.Resources.GetSoft(), saved.Resources.GetSoft());
+    }
+}
