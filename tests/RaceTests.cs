@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using com.torvinex.orca.config;
 using com.torvinex.orca.model;
+using com.torvinex.orca;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -30,6 +32,12 @@ public class RaceTests : IDisposable
     /// </summary>
     private static SplineMap BuildRing(int count, float radius)
     {
+        BuildRingView(count, radius);
+        return SplineMapView.Instance.CreateModelSpline(false);
+    }
+
+    private static void BuildRingView(int count, float radius)
+    {
         var track = new GameObject("Track");
         var views = new List<SplinePointView>();
         for (int i = 0; i < count; i++)
@@ -47,9 +55,7 @@ public class RaceTests : IDisposable
         {
             views[i].NextMain = new SplineConnectionView(views[i]) { Destination = views[(i + 1) % count] };
         }
-        var map = track.AddComponent<SplineMapView>();
-        map.PreparePoints();
-        return SplineMapView.Instance.CreateModelSpline(false);
+        track.AddComponent<SplineMapView>().PreparePoints();
     }
 
     private static CompetitorSetup Competitor(CompetitorType type, int start, float speed = 1f)
@@ -259,5 +265,93 @@ public class RaceTests : IDisposable
         saved.Load();
         Assert.Equal(profile.Power, saved.Power);
         Assert.Equal(profile.Resources.GetSoft(), saved.Resources.GetSoft());
+    }
+
+    /// <summary>
+    /// Each kind of race travels, as its menu's handler starts it, through SceneTransitions to
+    /// WorldView.LoadWorldView, which builds its world on the track scene's spline (a ring that
+    /// the test puts in the scene as it loads).
+    /// </summary>
+    [Theory]
+    [InlineData("debug level", WorldSetup.SetupType.Debug, 6)]
+    [InlineData("practice", WorldSetup.SetupType.Debug, 6)]
+    [InlineData("offline", WorldSetup.SetupType.Tutorial, 6)]
+    [InlineData("tutorial", WorldSetup.SetupType.MapNode, 4)]
+    [InlineData("ghost", WorldSetup.SetupType.Ghost, 1)]
+    [InlineData("random ghost", WorldSetup.SetupType.Ghost, 1)]
+    [InlineData("daily challenge", WorldSetup.SetupType.DailyChallenge, 4)]
+    [InlineData("map node", WorldSetup.SetupType.MapNode, 4)]
+    public void EachKindOfRaceTravelsToItsWorld(string kind, WorldSetup.SetupType type, int karts)
+    {
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        UserProfile.Clean();
+        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> trackScene = (scene, mode) =>
+        {
+            if (scene.name == "Harbour") BuildRingView(12, 60f);
+        };
+        SceneManager.sceneLoaded += trackScene;
+        try
+        {
+            if (kind == "debug level")
+            {
+                // The start with Main's LaunchDebugLevel set: offline, straight into a race.
+                new GameObject("Main").AddComponent<Main>().LaunchDebugLevel = true;
+            }
+            else
+            {
+                StartRace(kind);
+            }
+            for (int i = 0; i < 300 && (WorldView.Current == null || WorldView.Current.World == null); i++)
+            {
+                Engine.RunFrame();
+            }
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= trackScene;
+        }
+
+        var world = WorldView.Current.World;
+        Assert.Equal(type, world.Setup.Type);
+        Assert.Equal(karts, world.Karts.Karts.Count);
+        Assert.NotNull(world.GetPlayerKart());
+    }
+
+    /// <summary>
+    /// Calls SceneTransitions as the menu handler of that kind does (OfflineMenu.PracticeClick and
+    /// GhostClick, LoadOutMenuOffline, LoadOutMenuTutorial, LoadOutMenuDailyChallenge and
+    /// LoadOutMenuMapNode's ReadyClick, the debug console's ghost race).
+    /// </summary>
+    private static void StartRace(string kind)
+    {
+        var session = Session.Instance;
+        session.Comms.Mocked = true;
+        var profile = session.InitUserProfile();
+        profile.Load();
+        var config = Config.Shared;
+        switch (kind)
+        {
+            case "practice":
+                session.Scenes.GoToDebugRace(config.GetKartDatabaseById(1), config.CharacterDatabase[0], 800, 1, config.ArenaDatabase[0]);
+                break;
+            case "offline":
+                session.Scenes.GoToOfflineRace(profile, profile.Tracks.SelectNext(false));
+                break;
+            case "tutorial":
+                session.Scenes.GoToTutorialRace(profile);
+                break;
+            case "ghost":
+                session.Scenes.GoToGhostRace(profile.Tracks.GetSelectedTrack(), config.GetKartDatabaseById(1), config.CharacterDatabase[0], 1);
+                break;
+            case "random ghost":
+                session.Scenes.GoToGhostRace();
+                break;
+            case "daily challenge":
+                session.Scenes.GoToDailyChallengeRace(profile, config.DailyChallenges[0], DailyChallengeDifficulty.Easy);
+                break;
+            case "map node":
+                session.Scenes.GoToNodeRace(profile, config.MapNodes[0]);
+                break;
+        }
     }
 }
