@@ -1,11 +1,13 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace com.torvinex.unityui
 {
     /// <summary>
     /// The root canvas of the UI, kept across scene loads: it holds the HUD, the dialogs and the
     /// transitions each on its own layer, and the interaction lock that transitions (and anything
-    /// else) retain while the UI must not be touched.
+    /// else) retain while the UI must not be touched. The HUD holds the screens of the scene:
+    /// loading another scene clears it.
     /// </summary>
     public class SARootUI : MonoBehaviour
     {
@@ -56,12 +58,26 @@ namespace com.torvinex.unityui
         {
             InternalInstance = this;
             DontDestroyOnLoad (gameObject);
+            SceneManager.sceneLoaded += ClearHud;
             interactionLocker.Changed += locked => {
                 if (interactionBlocker)
                 {
                     interactionBlocker.SetActive (locked);
                 }
             };
+        }
+
+        private void OnDestroy()
+        {
+            SceneManager.sceneLoaded -= ClearHud;
+        }
+
+        private void ClearHud(Scene scene, LoadSceneMode mode)
+        {
+            if (hudLayer)
+            {
+                hudLayer.gameObject.DestroyImmediateChildren();
+            }
         }
 
         /// <summary>
