@@ -2,7 +2,8 @@
 // loads the first scene, "Main", runs frames at the fixed step in real time and prints the log,
 // and takes one command a line on standard input:
 //   frames N | seconds S       run frames
-//   click PATH                 click the active object whose name or path ends with PATH
+//   click PATH                 click the active object whose name or path ends with PATH (as in
+//                              Unity, the click goes to its nearest handler up the hierarchy)
 //   type PATH TEXT             set that input field's text
 //   gui LABEL                  press that immediate-mode button in the next OnGUI pass
 //   screen                     print what is on screen
@@ -131,7 +132,7 @@ public static class Program
         var target = Find(path);
         if (target != null)
         {
-            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             Frames(1);
         }
     }
