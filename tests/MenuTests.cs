@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using com.torvinex.orca;
+using com.torvinex.orca.config;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>
+/// The main menu and its jobs, on a mocked session's new player (the starter kart at level 1,
+/// given the initial setup's 500 coins and 20 gems), through the views that the game loads.
+/// </summary>
+public class MenuTests : IDisposable
+{
+    private readonly Session session;
+
+    public MenuTests()
+    {
+        Engine.Reset();
+        UserProfile.Clean();
+        session = Session.Instance;
+        AppConfig.EnvLogins.StartMode = LoginStartMode.Mock;
+        try
+        {
+            session.StartLoginFlow();
+        }
+        finally
+        {
+            AppConfig.EnvLogins.StartMode = LoginStartMode.Online;
+        }
+        Assert.True(Session.HasProfile);
+        session.Profile.Resources.SetSoft(500);
+        session.Profile.Resources.SetPremium(20);
+    }
+
+    public void Dispose()
+    {
+        if (Session.Exists)
+        {
+            Session.Instance.Destroy();
+        }
+        UserProfile.Clean();
+    }
+
+    private static void Click(Component root, string path)
+    {
+        ExecuteEvents.ExecuteHierarchy(root.transform.Find(path).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        for (int i = 0; i < 5; i++)
+        {
+            Engine.RunFrame();
+        }
+    }
+
+    private static T Top<T>() where T : Component
+    {
+        return RootUI.Instance.Dialogs.Top as T;
+    }
+
+    [Fact]
+    public void MainMenuShowsItsTabsAndTheirEntries()
+    {
+        var menu = MainMenu.Show();
+        Engine.RunFrame();
+
+        Assert.Equal(new[] { typeof(RaceTab), typeof(KartsTab), typeof(DriversTab), typeof(MultiplayerTab), typeof(ShopTab) }, menu.TabScroller.Tabs.Select(t => t.GetType()));
+        Assert.Equal(3, menu.GetComponentsInChildren<KartUpgradeEntry>().Length);
+        Assert.Equal(2, menu.GetComponentsInChildren<CharacterEntry>().Length);
+        Assert.Equal(2, menu.GetComponentsInChildren<ShopItemSymbol>().Length);
+        Assert.Equal("500", menu.transform.Find("TopBar/Soft/Amount").GetComponent<UnityEngine.UI.Text>().text);
+
+        Click(menu, "TabMenu/NavBar/ShopTab");
+        Assert.IsType<ShopTab>(menu.TabScroller.selectedTab);
+    }
+
+    [Fact]
+    public void KartUpgradeMenuStartsAnUpgradeThatGemsFinish()
+    {
+        var menu = MainMenu.Show();
+        var kartLevels = session.Profile.KartLevels;
+        menu.ShowKartUpgradeMenu(Config.Shared.GetKartDatabaseById(1), false);
+        Engine.RunFrame();
+
+        Click(Top<Component>(), "Upgrade");
+        Assert.True(kartLevels.IsUpgradingKart());
+        Assert.Equal(300, session.Profile.Resources.GetSoft());
+        var started = Top<KartUpgradeStarted>();
+        Assert.NotNull(started);
+
+        Click(started, "Progress/Skip");
+        var confirm = Top<ConfirmResourceSpendDialog>();
+        Assert.Equal("6", confirm.transform.Find("Amount").GetComponent<UnityEngine.UI.Text>().text);
+        Click(confirm, "Spend");
+        Engine.RunFrame();
+
+        Assert.False(kartLevels.IsUpgradingKart());
+        Assert.Equal(2, kartLevels.GetLevel(1));
+        Assert.Equal(14, session.Profile.Resources.GetPremium());
+    }
+
+    [Fact]
+    public void DriverEntryOpensTheDriversInfo()
+    {
+        var menu = MainMenu.Show();
+        var bo = menu.GetComponentsInChildren<CharacterEntry>().Last();
+        Click(bo, "NotOwned");
+
+        var info = Top<CharacterInfoDialog>();
+        Assert.Equal("Bo", info.CharacterName[0].text);
+    }
+
+    [Fact]
+    public void ShopItemIsBoughtOnceThenWaitsForItsCooldown()
+    {
+        var item = Config.Shared.GetShopItemById(1);
+        var tracker = session.Profile.ShopItemTracker;
+        var dialog = RootUI.Instance.AddDialogAsset<ShopItemDialog>(item.uiDialogPrefab);
+        dialog.Init(item);
+
+        Click(dialog, "Buy");
+        Click(Top<ConfirmResourceSpendDialog>(), "Spend");
+
+        Assert.Equal(15, session.Profile.Resources.GetPremium());
+        long now = ServerTime.NowMs;
+        Assert.False(tracker.IsItemAvailable(item.id, now));
+        Assert.True(tracker.IsItemAvailable(item.id, now + item.availableAgainAfterMsecs + 1000));
+
+        tracker.ItemClaimed(item.id, now, false);
+        Assert.Equal(15, session.Profile.Resources.GetPremium());
+    }
+
+    [Fact]
+    public void SettingsOpenFromTheTopBarAndSwitchMusic()
+    {
+        var menu = MainMenu.Show();
+        bool music = Sound.MusicEnabled;
+        Click(menu, "TopBar/Settings");
+
+        var settings = Top<SettingsDialog>();
+        settings.MusicToggle.isOn = !music;
+        Assert.Equal(!music, Sound.MusicEnabled);
+        settings.MusicToggle.isOn = music;
+    }
+
+    [Fact]
+    public void RequirementsPassWhenMetAndOfferConversionOrRefuseWhenNot()
+    {
+        var requirements = session.Requirements;
+        Assert.True(requirements.GetRequirementsToSpend(ResourceUtils.Create("soft", 500), false).Success);
+
+        bool? result = null;
+        requirements.GetRequirementsToSpend(ResourceUtils.Create("soft", 600), false).Action(ok => result = ok);
+        var convert = Top<ConvertResourceDialog>();
+        Assert.NotNull(convert);
+        Click(convert, "Convert");
+        Assert.Equal(true, result);
+        Assert.Equal(10, session.Profile.Resources.GetPremium());
+
+        result = null;
+        requirements.GetRequirementsToSpend(ResourceUtils.Create("premium", 50), false).Action(ok => result = ok);
+        var refused = Top<GenericDialog>();
+        Assert.NotNull(refused);
+        Assert.Null(result);
+        refused.Close();
+        Engine.RunFrame();
+        Assert.Equal(false, result);
+    }
+
+    [Fact]
+    public void KartCostsFollowTheUpgradePathAndSkipPricesTheTimeLeft()
+    {
+        var kartLevels = session.Profile.KartLevels;
+        Assert.Equal(200, kartLevels.GetSoftCurrencyCost(1));
+        Assert.Equal(100, kartLevels.GetSoftCurrencyCost(3));
+        Assert.Equal(PlayerKartLevels.State.BoughtCanUpgrade, kartLevels.GetState(1));
+        Assert.Equal(PlayerKartLevels.State.DisabledNotAtLevel, kartLevels.GetState(3));
+
+        var prices = Config.Shared.GetEconomyConfig().payToSkipPremiumPrices;
+        Assert.Equal(6, ResourceConversions.ConvertFromMilliseconds(prices, 59001));
+        Assert.Equal(30, ResourceConversions.ConvertFromMilliseconds(prices, 600000));
+        Assert.Equal(0, ResourceConversions.ConvertFromMilliseconds(prices, 0));
+    }
+
+    [Fact]
+    public void GachaRollsFollowTheWeightsAndRepeatWithASeed()
+    {
+        var prizes = Config.Shared.GachaPrize.Where(p => p.gachaSetId == "basic").ToList();
+        Func<List<string>> roll = () => Enumerable.Range(0, 400).Select(i => OpenGachaCommand.PickPrize(prizes).id).ToList();
+
+        UnityEngine.Random.InitState(7);
+        var first = roll();
+        UnityEngine.Random.InitState(7);
+        Assert.Equal(first, roll());
+        int coins = first.Count(id => id == "prize_coins");
+        Assert.InRange(coins, 250, 350);
+    }
+}
