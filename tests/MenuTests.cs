@@ -32,6 +32,11 @@ public class MenuTests : IDisposable
         Assert.True(Session.HasProfile);
         session.Profile.Resources.SetSoft(500);
         session.Profile.Resources.SetPremium(20);
+        // The travel to the main menu finishes first, as it would before any click.
+        for (int i = 0; i < 100 && session.Scenes.Travelling; i++)
+        {
+            Engine.RunFrame();
+        }
     }
 
     public void Dispose()
@@ -60,7 +65,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void MainMenuShowsItsTabsAndTheirEntries()
     {
-        var menu = MainMenu.Show();
+        var menu = MainMenu.Instance;
         Engine.RunFrame();
 
         Assert.Equal(new[] { typeof(RaceTab), typeof(KartsTab), typeof(DriversTab), typeof(MultiplayerTab), typeof(ShopTab) }, menu.TabScroller.Tabs.Select(t => t.GetType()));
@@ -76,7 +81,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void KartUpgradeMenuStartsAnUpgradeThatGemsFinish()
     {
-        var menu = MainMenu.Show();
+        var menu = MainMenu.Instance;
         var kartLevels = session.Profile.KartLevels;
         menu.ShowKartUpgradeMenu(Config.Shared.GetKartDatabaseById(1), false);
         Engine.RunFrame();
@@ -101,7 +106,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void DriverEntryOpensTheDriversInfo()
     {
-        var menu = MainMenu.Show();
+        var menu = MainMenu.Instance;
         var bo = menu.GetComponentsInChildren<CharacterEntry>().Last();
         Click(bo, "NotOwned");
 
@@ -132,7 +137,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void SettingsOpenFromTheTopBarAndSwitchMusic()
     {
-        var menu = MainMenu.Show();
+        var menu = MainMenu.Instance;
         bool music = Sound.MusicEnabled;
         Click(menu, "TopBar/Settings");
 
