@@ -837,7 +837,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 		var showMessage = Lang.Tran("dialog-multiplayer-disconnected", "Could not connect to multiplayer server. Please check your internet connection.");
 		var logMessage = "Photon connection " + cause + ", code: " + (int)cause + ", atConnectionTime = " + atConnectionTime;
 
-		Logger.DebugCh(logMessage);
+		Logger.DebugCh(LogChannels.Multiplayer, logMessage);
 
 		// can happen on first connect - eg airplane mode...
 		if (error && errCode != null) {

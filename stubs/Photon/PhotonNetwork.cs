@@ -1,7 +1,8 @@
 // Stand-in for PUN classic's PhotonNetwork, with an in-process server for this one client.
 // Connecting, the lobby and rooms work; no other client exists, so no room of anyone else is ever
 // found (joins fail, the room list is empty), this client is master of the rooms it creates and no
-// one else joins them. As in PUN, an operation is answered on the frame loop: each frame the
+// one else joins them. Only a test makes another client's room (listed in the lobby, never joined)
+// or a lost connection. As in PUN, an operation is answered on the frame loop: each frame the
 // PhotonMono object sends the callbacks due to every MonoBehaviour, by name.
 using System;
 using System.Collections.Generic;
@@ -14,6 +15,7 @@ public static class PhotonNetwork
 
     private static readonly Queue<Action> responses = new Queue<Action>();
     private static readonly List<GameObject> instantiated = new List<GameObject>();
+    private static readonly List<RoomInfo> otherClientsRooms = new List<RoomInfo>();
     private static GameObject mono;
     private static ConnectionState state = ConnectionState.Disconnected;
     private static bool ready;
@@ -109,7 +111,30 @@ public static class PhotonNetwork
         return true;
     }
 
-    public static RoomInfo[] GetRoomList() { return new RoomInfo[0]; }
+    /// <summary>The rooms of other clients, listed to a client inside a lobby.</summary>
+    public static RoomInfo[] GetRoomList() { return insideLobby ? otherClientsRooms.ToArray() : new RoomInfo[0]; }
+
+    /// <summary>For a test: another client has made a room of this name.</summary>
+    public static void AddOtherClientsRoom(string roomName, byte maxPlayers)
+    {
+        otherClientsRooms.Add(new RoomInfo(roomName, maxPlayers));
+    }
+
+    /// <summary>For a test: the connection is lost, and PUN's callbacks follow on the frame loop.</summary>
+    public static void LoseConnection(DisconnectCause cause)
+    {
+        if (state != ConnectionState.Connected) {
+            return;
+        }
+        ready = false;
+        Respond(delegate {
+            LeftRoom(true);
+            insideLobby = false;
+            state = ConnectionState.Disconnected;
+            Callback("OnConnectionFail", cause);
+            Callback("OnDisconnectedFromPhoton");
+        });
+    }
 
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
@@ -216,6 +241,7 @@ public static class PhotonNetwork
     {
         responses.Clear();
         instantiated.Clear();
+        otherClientsRooms.Clear();
         room = null;
         player = new PhotonPlayer(true, -1, string.Empty);
         insideLobby = offline = ready = false;

@@ -33,6 +33,16 @@ public class PhotonPlayer
 
 public class RoomInfo
 {
+    protected RoomInfo() { }
+
+    internal RoomInfo(string roomName, byte maxPlayers)
+    {
+        name = roomName;
+        this.maxPlayers = maxPlayers;
+        playerCount = 1;
+        open = true;
+    }
+
     public Hashtable customProperties { get; } = new Hashtable();
     public string name { get; protected set; }
     public int playerCount { get; protected set; }
