@@ -124,17 +124,18 @@ public class AppErrors
     }
 
     /// <summary>
-    /// An incident written for the player (with a button text) shows its message and button,
-    /// which restarts; any other shows its code in the error dialog.
+    /// An incident with a message for the player shows it with its button, which restarts; one
+    /// without shows its code in the error dialog.
     /// </summary>
     public void ShowIncident(ErrorIncident incident)
     {
-        if (incident.FriendlyButtonText == null)
+        if (incident.Message == null)
         {
             ErrorDialog.Show(incident);
             return;
         }
-        var dialog = GenericCharacterDialog.ShowNoTemplate(null, null, string.Empty, incident.Message, incident.FriendlyButtonText, null);
+        var dialog = GenericCharacterDialog.ShowNoTemplate(null, null, string.Empty, incident.Message,
+            incident.FriendlyButtonText ?? Lang.Tran("ok", "OK"), null);
         if (dialog != null)
         {
             dialog.ClickedPrimary += app.Restart;

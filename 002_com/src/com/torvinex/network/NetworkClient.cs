@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net.Security;
 using System.Net.Sockets;
-using System.Threading.Tasks;
+using System.Threading;
 using com.torvinex.network.proto;
 using raksha;
 
@@ -134,7 +134,8 @@ namespace com.torvinex.network
 			Connecting = true;
 			int gen = ++generation;
 			Log("connecting to " + config.host + ":" + config.port);
-			Task.Run(() => Open(gen));
+			// A thread of its own, as it blocks on the socket for the connection's life.
+			new Thread(() => Open(gen)) { IsBackground = true }.Start();
 		}
 
 		private void Open(int gen)
@@ -142,12 +143,10 @@ namespace com.torvinex.network
 			var tcp = new TcpClient();
 			try
 			{
-				if (!tcp.ConnectAsync(config.host, config.port).Wait(config.connectionTimeout))
+				// Closing the socket when the time is up makes the connect throw.
+				using (new Timer(_ => tcp.Close(), null, config.connectionTimeout, Timeout.Infinite))
 				{
-					tcp.Close();
-					events.Enqueue(() => LogError("connection timed out"));
-					events.Enqueue(() => ConnectionLost(gen, NetworkErrorType.Disconnected));
-					return;
+					tcp.Connect(config.host, config.port);
 				}
 				Stream s = tcp.GetStream();
 				if (config.useSsl)
