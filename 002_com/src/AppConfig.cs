@@ -37,9 +37,18 @@ public static class AppConfig
 		return settings.apps.TryGetValue(EnvironmentPrefs.environment, out config) ? config : settings.apps[settings.defaultEnvironment];
 	}
 
+	/// <summary>
+	/// Where the client sends its error log.
+	/// </summary>
+	public static LogstashConfig Logstash
+	{
+		get { return ((EnvironmentSettings)EnvLogins).logstash; }
+	}
+
 	private class EnvironmentSettings : IEnvLogins
 	{
 		public Dictionary<string, EnvConfig> apps = new Dictionary<string, EnvConfig>();
+		public LogstashConfig logstash = new LogstashConfig();
 		public LoginStartMode startMode;
 		public string defaultEnvironment;
 		public Dictionary<string, LoginConfig> environments = new Dictionary<string, LoginConfig>();
@@ -68,4 +77,13 @@ public static class AppConfig
 public class EnvConfig
 {
 	public string AppID;
+}
+
+/// <summary>
+/// The host and port of the log server.
+/// </summary>
+public class LogstashConfig
+{
+	public string host;
+	public int port;
 }

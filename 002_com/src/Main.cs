@@ -19,6 +19,7 @@ public class Main : MonoBehaviour
     [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     private static void EarlyLoad()
     {
+        OrcaLogging.Init();
     }
 
     /// <summary>
@@ -68,6 +69,7 @@ public class Main : MonoBehaviour
                 UnityEngine.Debug.LogError( "App.Instance or App.EnsureInit() should not be called before this point." );
 
             App.EnsureInit();
+            OrcaLogging.StartConsole();
 
             ErrorIncident incident = App.Instance.Errors.PopQueued();
 

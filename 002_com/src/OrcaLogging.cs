@@ -257,8 +257,8 @@ public class DebugToLogger : Loggable
 public class OrcaLogstashLogger : LogstashLogger
 {
 	public OrcaLogstashLogger() : base(
-		"client-logstash.orca.example",
-		9999, JsonFx.Json.JsonWriter.Serialize, null
+		AppConfig.Logstash.host,
+		AppConfig.Logstash.port, JsonFx.Json.JsonWriter.Serialize, null
 	)
 	{
 	}

@@ -140,6 +140,8 @@ public class Session : MonoBehaviour, ICoroutineRunner
         Requirements = new Requirements(this);
 
         _inited = true;
+
+        OrcaAnalytics.TrackSessionEvent("session.start");
     }
 
     private UserProfile _profile = null;

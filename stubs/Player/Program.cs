@@ -5,6 +5,7 @@
 //   click PATH                 click the active object whose name or path ends with PATH
 //   type PATH TEXT             set that input field's text
 //   gui LABEL                  press that immediate-mode button in the next OnGUI pass
+//   touch N                    hold N fingers on the screen for one frame
 //   screen                     print what is on screen
 //   quit
 // The player's data (PlayerPrefs, saved files) is kept in the folder given by --data (default
@@ -37,6 +38,11 @@ public static class Program
         };
 
         Initialize(RuntimeInitializeLoadType.BeforeSceneLoad);
+        // The game's own loggers (set up at its start) keep the log in the game; the player prints it too.
+        if (!Logger.Loggers.Any(l => l is ConsoleLogger))
+        {
+            Logger.Init(Logger.Loggers.Append(new ConsoleLogger()).ToArray());
+        }
         SceneManager.LoadScene("Main");
         Frames(1);
         Initialize(RuntimeInitializeLoadType.AfterSceneLoad);
@@ -70,6 +76,11 @@ public static class Program
                     GUI.Press(rest);
                     Frames(1);
                     break;
+                case "touch":
+                    Input.Touches = Enumerable.Range(0, int.Parse(rest)).Select(i => new Touch { fingerId = i, phase = TouchPhase.Began }).ToArray();
+                    Frames(1);
+                    Input.Touches = new Touch[0];
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
@@ -77,7 +88,7 @@ public static class Program
                     Engine.Broadcast("OnApplicationQuit");
                     return;
                 default:
-                    Console.WriteLine("commands: frames N, seconds S, click PATH, type PATH TEXT, gui LABEL, screen, quit");
+                    Console.WriteLine("commands: frames N, seconds S, click PATH, type PATH TEXT, gui LABEL, touch N, screen, quit");
                     break;
             }
         }
@@ -131,6 +142,9 @@ public static class Program
         var target = Find(path);
         if (target != null)
         {
+            // A click is a press and a release over the object, then the click itself.
+            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
             ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             Frames(1);
         }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Input: no mouse, keyboard or touch screen is attached, so nothing is ever
-// pressed and there are no touches.
+// Stand-in for Unity's Input: no mouse or keyboard is attached, so nothing is ever pressed; the
+// touches on the screen are those the player stand-in puts in Touches (none unless it does).
 using System;
 
 namespace UnityEngine
@@ -20,7 +20,9 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition { get { return Vector3.zero; } }
 
-        public static int touchCount { get { return 0; } }
+        public static Touch[] Touches = new Touch[0];
+
+        public static int touchCount { get { return Touches.Length; } }
 
         public static bool GetMouseButton(int button) { return false; }
 
@@ -30,6 +32,10 @@ namespace UnityEngine
 
         public static bool GetKeyUp(KeyCode key) { return false; }
 
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        public static Touch GetTouch(int index)
+        {
+            if (index < 0 || index >= Touches.Length) { throw new ArgumentException("Index out of bounds."); }
+            return Touches[index];
+        }
     }
 }

@@ -8,7 +8,8 @@ namespace Assets.Scripts.tests.Editor.apetesso
 {
     /// <summary>
     /// What the test harness sees of the running game: the errors logged since the first
-    /// inspection, the active buttons and the dialog on top, and the multiplayer state.
+    /// inspection, the active buttons (Unity's and the game's own) and the dialog on top, and the
+    /// multiplayer state.
     /// </summary>
     public static class ApetessoInspector
     {
@@ -34,7 +35,9 @@ namespace Assets.Scripts.tests.Editor.apetesso
                 errors = new List<TalmeniaUnityLog>(errors),
                 uiInspection = new TalmeniaUIInspection
                 {
-                    uiElements = Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled).Select(b => new TalmeniaUIElement(b)).ToArray(),
+                    uiElements = Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled).Select(b => new TalmeniaUIElement(b))
+                        .Concat(Object.FindObjectsOfType<OrcaButton>().Where(b => b.isActiveAndEnabled).Select(b => new TalmeniaUIElement(b) { interactable = b.interactable }))
+                        .ToArray(),
                     currentDialog = dialogs.HasDialog ? new TalmeniaUIElement(dialogs.Top) { type = TalmeniaUIElementType.Dialog } : null,
                 },
                 stateInspection = InspectState(),
