@@ -6,6 +6,7 @@
 //                              Unity, the click goes to its nearest handler up the hierarchy)
 //   type PATH TEXT             set that input field's text
 //   gui LABEL                  press that immediate-mode button in the next OnGUI pass
+//   touch N                    hold N fingers on the screen for one frame
 //   screen                     print what is on screen
 //   quit
 // The player's data (PlayerPrefs, saved files) is kept in the folder given by --data (default
@@ -38,6 +39,11 @@ public static class Program
         };
 
         Initialize(RuntimeInitializeLoadType.BeforeSceneLoad);
+        // The game's own loggers (set up at its start) keep the log in the game; the player prints it too.
+        if (!Logger.Loggers.Any(l => l is ConsoleLogger))
+        {
+            Logger.Init(Logger.Loggers.Append(new ConsoleLogger()).ToArray());
+        }
         SceneManager.LoadScene("Main");
         Frames(1);
         Initialize(RuntimeInitializeLoadType.AfterSceneLoad);
@@ -71,6 +77,11 @@ public static class Program
                     GUI.Press(rest);
                     Frames(1);
                     break;
+                case "touch":
+                    Input.Touches = Enumerable.Range(0, int.Parse(rest)).Select(i => new Touch { fingerId = i, phase = TouchPhase.Began }).ToArray();
+                    Frames(1);
+                    Input.Touches = new Touch[0];
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
@@ -78,7 +89,7 @@ public static class Program
                     Engine.Broadcast("OnApplicationQuit");
                     return;
                 default:
-                    Console.WriteLine("commands: frames N, seconds S, click PATH, type PATH TEXT, gui LABEL, screen, quit");
+                    Console.WriteLine("commands: frames N, seconds S, click PATH, type PATH TEXT, gui LABEL, touch N, screen, quit");
                     break;
             }
         }
@@ -132,7 +143,12 @@ public static class Program
         var target = Find(path);
         if (target != null)
         {
-            ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            // A click is a press and a release over the object, then the click itself, each going
+            // to the nearest handler up the hierarchy, as in Unity.
+            var data = new PointerEventData(EventSystem.current);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
             Frames(1);
         }
     }
