@@ -5,6 +5,7 @@ using com.torvinex.orca.config;
 using com.torvinex.orca.model;
 using com.torvinex.orca;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -270,7 +271,7 @@ public class RaceTests : IDisposable
     /// <summary>
     /// Each kind of race travels, as its menu's handler starts it, through SceneTransitions to
     /// WorldView.LoadWorldView, which builds its world on the track scene's spline (a ring that
-    /// the test puts in the scene as it loads).
+    /// the test puts in the scene as it loads) and adds its HUD, and the travel ends.
     /// </summary>
     [Theory]
     [InlineData("debug level", WorldSetup.SetupType.Debug, 6)]
@@ -312,9 +313,100 @@ public class RaceTests : IDisposable
         }
 
         var world = WorldView.Current.World;
+        Assert.False(Session.Instance.Scenes.Travelling);
         Assert.Equal(type, world.Setup.Type);
         Assert.Equal(karts, world.Karts.Karts.Count);
         Assert.NotNull(world.GetPlayerKart());
+    }
+
+    /// <summary>
+    /// The race HUD that WorldView adds runs the race through its panels: the countdown, the race
+    /// panel's lap and position, then at the end the results in finishing order, whose continue
+    /// ends the race. The player's kart drives itself, as the debug console's AI toggle makes it.
+    /// </summary>
+    [Fact]
+    public void RaceHudRunsTheRaceToItsResultsAndContinueEndsIt()
+    {
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        UserProfile.Clean();
+        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> trackScene = (scene, mode) =>
+        {
+            if (scene.name == "Harbour") BuildRingView(12, 60f);
+        };
+        SceneManager.sceneLoaded += trackScene;
+        LocalPlayerKartController.AiControl = true;
+        var lapTexts = new HashSet<string>();
+        RaceHudResults results = null;
+        try
+        {
+            StartRace("offline");
+            for (int i = 0; i < 9000 && (results == null || !results.isActiveAndEnabled); i++)
+            {
+                Engine.RunFrame();
+                var race = UnityEngine.Object.FindObjectOfType<RaceHudRace>();
+                if (race != null && race.isActiveAndEnabled) lapTexts.Add(race.LapCount.text);
+                results = UnityEngine.Object.FindObjectOfType<RaceHudResults>();
+            }
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= trackScene;
+            LocalPlayerKartController.AiControl = false;
+        }
+
+        // The results' rows fill in on its first update.
+        Engine.RunFrame();
+        var world = WorldView.Current.World;
+        Assert.Contains("Lap 1 of " + world.Setup.NumLaps, lapTexts);
+        Assert.NotNull(results);
+        Assert.Equal(KartWorldState.AllPlayersFinished, world.State);
+        var karts = new List<KartEntity>(world.Karts.Karts);
+        karts.Sort((a, b) => a.GetcurrentPosition().CompareTo(b.GetcurrentPosition()));
+        for (int i = 0; i < karts.Count; i++)
+        {
+            Assert.Equal(AppUtils.CreateRaceResultTimeSpanString(TimeSpan.FromSeconds(karts[i].GetTotalTime())), results.RaceFinishElements[i].Time[0].text);
+        }
+
+        ExecuteEvents.Execute(results.continueButton.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Engine.RunFrame();
+
+        Assert.True(world.HasRaceEnded);
+    }
+
+    /// <summary>
+    /// A track scene without a spline, as every track scene is in the Player, builds no world:
+    /// the travel still ends, on the race HUD's pre-race panel, which waits there.
+    /// </summary>
+    [Fact]
+    public void RaceOnATrackWithoutASplineEndsItsTravelOnTheRaceHudWithNoWorld()
+    {
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        UserProfile.Clean();
+        var exceptions = new List<string>();
+        Application.LogCallback log = (message, stackTrace, type) =>
+        {
+            if (type == LogType.Exception) exceptions.Add(message);
+        };
+        Application.logMessageReceived += log;
+        try
+        {
+            StartRace("practice");
+            for (int i = 0; i < 300 && (WorldView.Current == null || Session.Instance.Scenes.Travelling); i++)
+            {
+                Engine.RunFrame();
+            }
+            Engine.RunFrame();
+        }
+        finally
+        {
+            Application.logMessageReceived -= log;
+        }
+
+        Assert.Null(WorldView.Current.World);
+        Assert.False(Session.Instance.Scenes.Travelling);
+        Assert.Empty(exceptions);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<RaceHudPreRace>());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<RaceHudRace>());
     }
 
     /// <summary>

@@ -96,9 +96,12 @@ public class RaceHud : MonoBehaviour
         PhotoFinish.Init(kart, world);
 
         // Both flags are cleared before the first SetState, and entering RACING sets
-        // PreRaceIntroDone again.
-        world.PreRaceIntroDone = false;
-        world.RaceCountdownDone = false;
+        // PreRaceIntroDone again. Without a world the HUD stays in PRERACE, as Update needs one.
+        if (world != null)
+        {
+            world.PreRaceIntroDone = false;
+            world.RaceCountdownDone = false;
+        }
 
         SetState(State.PRERACE);
 

@@ -141,12 +141,12 @@ public class RaceHudRace : RaceHudBase
 
 		GameObjectUtils.SetAllActive(DeviceSettings.DebugMode, debugObjs);
 		// The quit button appears in debug mode or when spectating; the spectating marker appears
-		// only when spectating.
-		GameObjectUtils.SetActiveIfExists(quitBtn, DeviceSettings.DebugMode || world.Setup.Type == WorldSetup.SetupType.Spectate);
-		GameObjectUtils.SetActiveIfExists(spectatingGO, world.Setup.Type == WorldSetup.SetupType.Spectate);
+		// only when spectating. A missing world (a track without a spline) is neither.
+		GameObjectUtils.SetActiveIfExists(quitBtn, DeviceSettings.DebugMode || (world != null && world.Setup.Type == WorldSetup.SetupType.Spectate));
+		GameObjectUtils.SetActiveIfExists(spectatingGO, world != null && world.Setup.Type == WorldSetup.SetupType.Spectate);
 
 		//allow prerace camera info to enable/disable racehud elements if needed
-		if(world.Setup != null && world.Setup.Tutorial != null)
+		if(world != null && world.Setup != null && world.Setup.Tutorial != null)
 		{
 			GameObjectUtils.SetActiveIfExists(Position, world.Setup.Tutorial.showUIPositionIndicator);
 			GameObjectUtils.SetActiveIfExists(PositionOrdinal, world.Setup.Tutorial.showUIPositionIndicator);
