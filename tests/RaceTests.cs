@@ -322,7 +322,8 @@ public class RaceTests : IDisposable
     /// <summary>
     /// The race HUD that WorldView adds runs the race through its panels: the countdown, the race
     /// panel's lap and position, then at the end the results in finishing order, whose continue
-    /// ends the race. The player's kart drives itself, as the debug console's AI toggle makes it.
+    /// ends the race, with nothing thrown on the way (the player's controls among them). The
+    /// player's kart drives itself, as the debug console's AI toggle makes it.
     /// </summary>
     [Fact]
     public void RaceHudRunsTheRaceToItsResultsAndContinueEndsIt()
@@ -335,6 +336,12 @@ public class RaceTests : IDisposable
         };
         SceneManager.sceneLoaded += trackScene;
         LocalPlayerKartController.AiControl = true;
+        var exceptions = new List<string>();
+        Application.LogCallback log = (message, stackTrace, type) =>
+        {
+            if (type == LogType.Exception) exceptions.Add(message + stackTrace);
+        };
+        Application.logMessageReceived += log;
         var lapTexts = new HashSet<string>();
         RaceHudResults results = null;
         try
@@ -352,8 +359,10 @@ public class RaceTests : IDisposable
         {
             SceneManager.sceneLoaded -= trackScene;
             LocalPlayerKartController.AiControl = false;
+            Application.logMessageReceived -= log;
         }
 
+        Assert.Empty(exceptions);
         // The results' rows fill in on its first update.
         Engine.RunFrame();
         var world = WorldView.Current.World;
