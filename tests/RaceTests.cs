@@ -302,7 +302,7 @@ public class RaceTests : IDisposable
             {
                 StartRace(kind);
             }
-            for (int i = 0; i < 300 && (WorldView.Current == null || WorldView.Current.World == null); i++)
+            for (int i = 0; i < 300 && (WorldView.Current == null || WorldView.Current.World == null || Session.Instance.Scenes.Travelling); i++)
             {
                 Engine.RunFrame();
             }

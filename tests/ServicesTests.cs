@@ -256,6 +256,8 @@ public class ServicesTests : IDisposable
     [Fact]
     public void AnalyticsDropsAnEventThatTheSchemaDoesNotKnow()
     {
+        // Events that earlier tests left queued go out first.
+        Analytics.Flush();
         Logger.Init(new Loggable[] { new JBConsoleLogger() });
 
         Analytics.TrackEvent("no.such.event", new Dictionary<string, object>());

@@ -254,8 +254,11 @@ namespace UnityEngine
         /// <summary>Destroys everything and resets time: a fresh start for a test.</summary>
         public static void Reset()
         {
-            foreach (var go in GameObject.AllLive().Where(go => go.transform.parent == null).ToArray()) {
-                go.DestroyNow();
+            // An OnDestroy may make new objects (a singleton read as it goes): those go too.
+            for (int pass = 0; pass < 10 && GameObject.AllLive().Any(); pass++) {
+                foreach (var go in GameObject.AllLive().Where(go => go.transform.parent == null).ToArray()) {
+                    go.DestroyNow();
+                }
             }
             GameObject.ClearAll();
             destroyQueue.Clear();
