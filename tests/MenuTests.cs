@@ -199,4 +199,106 @@ public class MenuTests : IDisposable
         int coins = first.Count(id => id == "prize_coins");
         Assert.InRange(coins, 250, 350);
     }
+
+    [Fact]
+    public void KartsAreWonOnTheMapThenBoughtOnceTheMapIsDone()
+    {
+        var profile = session.Profile;
+        var kartLevels = profile.KartLevels;
+        // On the map, karts come as a node's bonus reward, never through a buy.
+        Assert.Equal(PlayerKartLevels.State.DisabledNotAtLevel, kartLevels.GetState(3));
+        profile.AddReward(Config.Shared.GetMapNodeById(2).bonusReward);
+        Assert.True(kartLevels.HasKart(2));
+
+        profile.MapProgress.CompletedNode(Config.Shared.GetMapNodeById(1));
+        profile.MapProgress.CompletedNode(Config.Shared.GetMapNodeById(2));
+        Assert.False(FeatureFlags.IsFeatureEnabled(FeatureFlags.FeatureType.MapMeta));
+        Assert.Equal(PlayerKartLevels.State.CanBuyForFirstTime, kartLevels.GetState(3));
+
+        profile.Resources.SetSoft(50);
+        Click(MainMenu.Instance.GetComponentsInChildren<KartUpgradeEntry>()[2], "");
+        var menu = Top<Component>();
+        Click(menu, "Buy");
+        var convert = Top<ConvertResourceDialog>();
+        Assert.NotNull(convert);
+        Click(convert, "Close");
+        Assert.False(kartLevels.HasKart(3));
+
+        profile.Resources.SetSoft(500);
+        Click(menu, "Buy");
+        Assert.Equal(1, kartLevels.GetLevel(3));
+        Assert.Equal(400, profile.Resources.GetSoft());
+    }
+
+    [Fact]
+    public void SessionGoalStartsIsClaimedAfterItsWinsAndItsCooldownIsSkipped()
+    {
+        var goals = session.Profile.SessionGoals;
+        Assert.Equal("win3", goals.GetCurrentSessionGoal().id);
+        var symbol = MainMenu.Instance.GetComponentInChildren<SessionGoalSymbol>();
+
+        Click(MainMenu.Instance, "TabMenu/Tabs/Content/Race/SessionGoal");
+        Click(Top<PlayerSessionGoalClaimDialog>(), "Claim");
+        Assert.True(goals.IsSessionGoalActive());
+        Assert.Equal(500, session.Profile.Resources.GetSoft());
+
+        for (int i = 0; i < 3; i++)
+        {
+            goals.UpdateSessionGoalFromRaceResult(1);
+        }
+        goals.UpdateSessionGoalFromRaceResult(2);
+        Assert.Equal(3, goals.GetSessionGoalProgress());
+        Click(symbol, "Claim");
+        Assert.False(Top<PlayerSessionGoalClaimDialog>().transform.Find("Video").gameObject.activeSelf);
+        Click(Top<PlayerSessionGoalClaimDialog>(), "Claim");
+        Assert.Equal(600, session.Profile.Resources.GetSoft());
+        Assert.True(goals.IsSessionGoalOnCooldown());
+
+        // Four minutes left cost 24 gems, more than the 20 held: the skip is refused.
+        symbol.SkipClicked();
+        Top<GenericDialog>().Close();
+        Engine.RunFrame();
+        Assert.True(goals.IsSessionGoalOnCooldown());
+
+        session.Profile.Resources.SetPremium(30);
+        symbol.SkipClicked();
+        Engine.RunFrame();
+        Assert.Equal(6, session.Profile.Resources.GetPremium());
+        Assert.Equal("win3", goals.GetCurrentSessionGoal().id);
+    }
+
+    [Fact]
+    public void GachaBoxFromTheShopOpensToItsPrizes()
+    {
+        var inventory = session.Profile.Inventory;
+        Assert.Null(OpenGachaDialog.ShowIfHasAnyBoxes());
+        inventory.AddNewGachaBoxes(new[] { Config.Shared.GetGachaBoxById(2), Config.Shared.GetGachaBoxById(1) });
+
+        var open = OpenGachaDialog.ShowIfHasAnyBoxes();
+        Assert.Equal("BIG CRATE", open.Title.text);
+        UnityEngine.Random.InitState(3);
+        Click(open, "Open");
+        var rewards = Top<GachaRewardDialog>();
+        Assert.Equal(2, rewards.GetComponentsInChildren<RewardTabItem>().Length);
+        Click(rewards, "Close");
+        Assert.Equal("BASIC CRATE", OpenGachaDialog.ShowIfHasAnyBoxes().Title.text);
+    }
+
+    [Fact]
+    public void PlayerIsNamedByTheGeneratorAndRenamedAfterTheTutorialRace()
+    {
+        // The name generator joins a prefix and a suffix of the translations, with a number if asked.
+        Assert.Matches("^(Turbo|Rapid)(Fox|Otter)$", NameGen.MakeName());
+        Assert.Matches("^(Turbo|Rapid)(Fox|Otter)07$", NameGen.MakeName(7));
+
+        session.Profile.MapProgress.CompletedNode(Config.Shared.GetMapNodeById(1));
+        var rename = PostTutorialDialog.ShowIfAppropriate();
+        rename.NameInput.text = "";
+        Click(rename, "Ok");
+        Assert.True(rename.InvalidName.activeSelf);
+        rename.NameInput.text = "Speedy";
+        Click(rename, "Ok");
+        Assert.Equal("Speedy", session.Profile.Name);
+        Assert.Null(PostTutorialDialog.ShowIfAppropriate());
+    }
 }
