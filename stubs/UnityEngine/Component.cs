@@ -97,6 +97,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken;
+        internal bool enableSent; // OnEnable sent and no OnDisable since: a behaviour activated inside another's activation gets it once
         internal bool started;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 

@@ -79,7 +79,8 @@ namespace UnityEngine
                 behaviour.awoken = true;
                 Call(behaviour, "Awake");
             }
-            if (behaviour.enabledFlag && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy) {
+            if (behaviour.enabledFlag && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy && !behaviour.enableSent) {
+                behaviour.enableSent = true;
                 Call(behaviour, "OnEnable");
             }
         }
@@ -101,6 +102,7 @@ namespace UnityEngine
                 foreach (var behaviour in t.gameObject.components.OfType<MonoBehaviour>().ToArray()) {
                     behaviour.StopAllCoroutines();
                     if (behaviour.awoken && behaviour.enabledFlag) {
+                        behaviour.enableSent = false;
                         Call(behaviour, "OnDisable");
                     }
                 }
@@ -114,6 +116,7 @@ namespace UnityEngine
                     Awaken(mono);
                 }
                 else if (mono.awoken) {
+                    mono.enableSent = false;
                     Call(mono, "OnDisable");
                 }
             }
