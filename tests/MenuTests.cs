@@ -18,6 +18,8 @@ public class MenuTests : IDisposable
     public MenuTests()
     {
         Engine.Reset();
+        // A fresh install: the once-only tutorial flags start unset.
+        Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
         UserProfile.Clean();
         session = Session.Instance;
         AppConfig.EnvLogins.StartMode = LoginStartMode.Mock;
@@ -76,6 +78,16 @@ public class MenuTests : IDisposable
 
         Click(menu, "TabMenu/NavBar/ShopTab");
         Assert.IsType<ShopTab>(menu.TabScroller.selectedTab);
+    }
+
+    [Fact]
+    public void NewPlayersFirstMenuTeachesTheSessionGoalsOnce()
+    {
+        var tryptic = Top<TutorialTrypticDialog>();
+        Assert.Equal(new[] { "Tryptic session goal 1", "Tryptic session goal 2", "Tryptic session goal 3" }, tryptic.Items.Select(i => i.Title.text));
+        Click(tryptic, "Continue");
+        Assert.False(RootUI.Instance.Dialogs.HasDialog);
+        Assert.Null(MainMenuTryptics.ShowSessionGoalsIfAppropriate("arena_1"));
     }
 
     [Fact]

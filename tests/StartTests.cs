@@ -101,6 +101,9 @@ public class StartTests : IDisposable
         Assert.Equal("tester on local", row.QuickLogin.GetDescription());
         row.DoLogin();
         RunUntil(AtTheMenu);
+        // A new player's first menu teaches the session goals; its continue button leaves the menu clear.
+        Click(TopDialog<TutorialTrypticDialog>(), "Continue");
+        Engine.RunFrame();
         Assert.False(RootUI.Instance.Dialogs.HasDialog);
     }
 

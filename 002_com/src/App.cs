@@ -54,19 +54,19 @@ public class App : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts the game over: the session stops, the dialogs close and the first scene loads
-    /// again, where Main shows any queued error and logs in.
+    /// Starts the game over: the dialogs close (their handlers still see the session), the session
+    /// stops and the first scene loads again, where Main shows any queued error and logs in.
     /// </summary>
     public void Restart()
     {
         Logger.Info("App.Restart");
-        if (Session.Exists)
-        {
-            Session.Instance.Destroy();
-        }
         if (RootUI.Exists)
         {
             RootUI.Instance.CloseAllDialogs();
+        }
+        if (Session.Exists)
+        {
+            Session.Instance.Destroy();
         }
         LoadScene("Main");
     }
