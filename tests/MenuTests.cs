@@ -116,6 +116,48 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void ArenaInfoListsTheArenasHighestFirst()
+    {
+        Click(MainMenu.Instance, "TabMenu/Tabs/Content/Race/ArenaInfo");
+        var items = Top<AllArenasInformationDialog>().GetComponentsInChildren<ArenaProgressItem>();
+        Assert.Equal(new[] { "Arena 2", "Arena 1" }, items.Select(i => i.transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text));
+        Assert.True(items[0].Lock.activeSelf);
+        Assert.Equal("0/2", items[0].LevelText.text);
+    }
+
+    [Fact]
+    public void FinishedUpgradeShowsTheGarageLevelThenItsRewards()
+    {
+        var profile = session.Profile;
+        Click(Top<TutorialTrypticDialog>(), "Continue");
+        // The racer won on the map takes the garage to level 1; the starter's upgrade to 2, where arena 2 opens.
+        profile.AddReward(Config.Shared.GetMapNodeById(2).bonusReward);
+        profile.KartLevels.UpgradeKart(1);
+        session.Comms.GameService.Queue(new PayToSkipKartCommand(profile));
+        for (int i = 0; i < 10; i++)
+        {
+            Engine.RunFrame();
+        }
+        Click(Top<KartUpgradedDialog>(), "Close");
+
+        var progress = Top<GarageLevelProgressDialog>();
+        // The level counts up from the one before after half a second.
+        Assert.Equal("1/2", progress.GetComponentsInChildren<ArenaProgressItem>()[0].LevelText.text);
+        for (int i = 0; i < 40; i++)
+        {
+            Engine.RunFrame();
+        }
+        Assert.Equal("2/2", progress.GetComponentsInChildren<ArenaProgressItem>()[0].LevelText.text);
+        Click(progress, "Close");
+
+        var rewards = Top<GarageLevelRewardDialog>();
+        Assert.Equal("CONTAINS A NEW ARENA", rewards.TitleText.text);
+        Assert.Equal(new[] { "Arena 2", "Racer", "Basic Crate" }, rewards.GetComponentsInChildren<RewardTabItem>().Select(r => r.RewardName.text));
+        Click(rewards, "Close");
+        Assert.False(RootUI.Instance.Dialogs.HasDialog);
+    }
+
+    [Fact]
     public void DriverEntryOpensTheDriversInfo()
     {
         var menu = MainMenu.Instance;
