@@ -158,6 +158,53 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void PlayerWithTheXpLevelsUpWithItsReward()
+    {
+        var profile = session.Profile;
+        Assert.Null(PlayerLevelUpDialog.ShowIfReadyToLevelUp());
+        profile.Resources.AddXp(100);
+
+        var dialog = PlayerLevelUpDialog.ShowIfReadyToLevelUp();
+        Assert.Equal("2", dialog.LevelText.text);
+        Assert.Equal("50", dialog.SoftReward.transform.Find("Amount").GetComponent<UnityEngine.UI.Text>().text);
+        Click(dialog, "Close");
+        Assert.Equal(2, profile.XpLevel.GetLevel());
+        Assert.Equal(550, profile.Resources.GetSoft());
+    }
+
+    [Fact]
+    public void HonorPastAnArenaPromotesAndClaimsItsRewardsOnClose()
+    {
+        var profile = session.Profile;
+        FeatureFlags.DebugForceFeatureEnabled(FeatureFlags.FeatureType.HonorBasedProgression, true);
+        try
+        {
+            Assert.False(HonorRewardDialog.ConsiderQueuing(0, 1));
+            profile.Resources.SetHonor(60);
+            Assert.True(HonorRewardDialog.ConsiderQueuing(0, 60));
+
+            var dialog = HonorRewardDialog.ShowIfQueued();
+            Assert.Null(HonorRewardDialog.ShowIfQueued());
+            Assert.Equal("Promoted to new Arena!", dialog.TitleText.text);
+            Assert.Equal(new[] { "Arena 2", "Racer", "100 Coins", "5 Gems", "Basic Crate" }, dialog.GetComponentsInChildren<RewardTabItem>().Select(r => r.RewardName.text));
+            for (int i = 0; i < 70; i++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.Equal("60", dialog.HonorAmount.text);
+
+            Click(dialog, "Close");
+            Assert.Equal(600, profile.Resources.GetSoft());
+            Assert.Equal(25, profile.Resources.GetPremium());
+            Assert.True(profile.Inventory.HasClaimedHonorReward(Config.Shared.HonorReward[1]));
+        }
+        finally
+        {
+            typeof(FeatureFlags).GetField("debugForcedFeatures", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
+    }
+
+    [Fact]
     public void DriverEntryOpensTheDriversInfo()
     {
         var menu = MainMenu.Instance;
