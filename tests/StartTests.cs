@@ -108,6 +108,26 @@ public class StartTests : IDisposable
     }
 
     [Fact]
+    public void DevLoginWithOverriddenABsOffersThemBeforeTheProfileLoads()
+    {
+        AppConfig.EnvLogins.StartMode = LoginStartMode.DevLogin;
+        Start();
+        var dialog = TopDialog<DevLoginDialog>();
+        Click(dialog, "QuickLogin/Options");
+        Click(dialog, "OptionsPanel/ToggleABs");
+        Assert.Equal("OVERRIDE ABs", dialog.transform.Find("OptionsPanel/AbLabel").GetComponent<UnityEngine.UI.Text>().text);
+        PickABsDialog picker = null;
+        RootUI.Instance.Dialogs.DialogOpened += opened => picker = picker ?? opened as PickABsDialog;
+        Click(dialog, "QuickLogin/Auto");
+
+        // The server runs no A/B tests: the picker closes by itself and the login goes on.
+        RunUntil(AtTheMenu);
+        Assert.NotNull(picker);
+        Assert.False(picker);
+        Assert.NotNull(TopDialog<TutorialTrypticDialog>());
+    }
+
+    [Fact]
     public void DevLoginOfflineOpensTheOfflineMenu()
     {
         AppConfig.EnvLogins.StartMode = LoginStartMode.DevLogin;

@@ -129,7 +129,15 @@ public class ConnectionProvider : IConnectionProvider
         switch (result.code)
         {
             case LoginResult.Code.Online:
-                Session.Instance.StartCoroutine(LoadOnlineProfile());
+                // A tester who asked at dev login picks the A/B variants before the profile loads.
+                if (DeviceSettings.OverrideABTests)
+                {
+                    PickABsDialog.Show(() => Session.Instance.StartCoroutine(LoadOnlineProfile()));
+                }
+                else
+                {
+                    Session.Instance.StartCoroutine(LoadOnlineProfile());
+                }
                 break;
             case LoginResult.Code.ShowDevLogin:
                 DevLoginDialog.Show(LoginManager, OnLoginResult);
