@@ -18,6 +18,8 @@ public class MenuTests : IDisposable
     public MenuTests()
     {
         Engine.Reset();
+        // A fresh install: the once-only tutorial flags start unset.
+        Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
         UserProfile.Clean();
         session = Session.Instance;
         AppConfig.EnvLogins.StartMode = LoginStartMode.Mock;
@@ -79,6 +81,16 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void NewPlayersFirstMenuTeachesTheSessionGoalsOnce()
+    {
+        var tryptic = Top<TutorialTrypticDialog>();
+        Assert.Equal(new[] { "Tryptic session goal 1", "Tryptic session goal 2", "Tryptic session goal 3" }, tryptic.Items.Select(i => i.Title.text));
+        Click(tryptic, "Continue");
+        Assert.False(RootUI.Instance.Dialogs.HasDialog);
+        Assert.Null(MainMenuTryptics.ShowSessionGoalsIfAppropriate("arena_1"));
+    }
+
+    [Fact]
     public void KartUpgradeMenuStartsAnUpgradeThatGemsFinish()
     {
         var menu = MainMenu.Instance;
@@ -101,6 +113,95 @@ public class MenuTests : IDisposable
         Assert.False(kartLevels.IsUpgradingKart());
         Assert.Equal(2, kartLevels.GetLevel(1));
         Assert.Equal(14, session.Profile.Resources.GetPremium());
+    }
+
+    [Fact]
+    public void ArenaInfoListsTheArenasHighestFirst()
+    {
+        Click(MainMenu.Instance, "TabMenu/Tabs/Content/Race/ArenaInfo");
+        var items = Top<AllArenasInformationDialog>().GetComponentsInChildren<ArenaProgressItem>();
+        Assert.Equal(new[] { "Arena 2", "Arena 1" }, items.Select(i => i.transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text));
+        Assert.True(items[0].Lock.activeSelf);
+        Assert.Equal("0/2", items[0].LevelText.text);
+    }
+
+    [Fact]
+    public void FinishedUpgradeShowsTheGarageLevelThenItsRewards()
+    {
+        var profile = session.Profile;
+        Click(Top<TutorialTrypticDialog>(), "Continue");
+        // The racer won on the map takes the garage to level 1; the starter's upgrade to 2, where arena 2 opens.
+        profile.AddReward(Config.Shared.GetMapNodeById(2).bonusReward);
+        profile.KartLevels.UpgradeKart(1);
+        session.Comms.GameService.Queue(new PayToSkipKartCommand(profile));
+        for (int i = 0; i < 10; i++)
+        {
+            Engine.RunFrame();
+        }
+        Click(Top<KartUpgradedDialog>(), "Close");
+
+        var progress = Top<GarageLevelProgressDialog>();
+        // The level counts up from the one before after half a second.
+        Assert.Equal("1/2", progress.GetComponentsInChildren<ArenaProgressItem>()[0].LevelText.text);
+        for (int i = 0; i < 40; i++)
+        {
+            Engine.RunFrame();
+        }
+        Assert.Equal("2/2", progress.GetComponentsInChildren<ArenaProgressItem>()[0].LevelText.text);
+        Click(progress, "Close");
+
+        var rewards = Top<GarageLevelRewardDialog>();
+        Assert.Equal("CONTAINS A NEW ARENA", rewards.TitleText.text);
+        Assert.Equal(new[] { "Arena 2", "Racer", "Basic Crate" }, rewards.GetComponentsInChildren<RewardTabItem>().Select(r => r.RewardName.text));
+        Click(rewards, "Close");
+        Assert.False(RootUI.Instance.Dialogs.HasDialog);
+    }
+
+    [Fact]
+    public void PlayerWithTheXpLevelsUpWithItsReward()
+    {
+        var profile = session.Profile;
+        Assert.Null(PlayerLevelUpDialog.ShowIfReadyToLevelUp());
+        profile.Resources.AddXp(100);
+
+        var dialog = PlayerLevelUpDialog.ShowIfReadyToLevelUp();
+        Assert.Equal("2", dialog.LevelText.text);
+        Assert.Equal("50", dialog.SoftReward.transform.Find("Amount").GetComponent<UnityEngine.UI.Text>().text);
+        Click(dialog, "Close");
+        Assert.Equal(2, profile.XpLevel.GetLevel());
+        Assert.Equal(550, profile.Resources.GetSoft());
+    }
+
+    [Fact]
+    public void HonorPastAnArenaPromotesAndClaimsItsRewardsOnClose()
+    {
+        var profile = session.Profile;
+        FeatureFlags.DebugForceFeatureEnabled(FeatureFlags.FeatureType.HonorBasedProgression, true);
+        try
+        {
+            Assert.False(HonorRewardDialog.ConsiderQueuing(0, 1));
+            profile.Resources.SetHonor(60);
+            Assert.True(HonorRewardDialog.ConsiderQueuing(0, 60));
+
+            var dialog = HonorRewardDialog.ShowIfQueued();
+            Assert.Null(HonorRewardDialog.ShowIfQueued());
+            Assert.Equal("Promoted to new Arena!", dialog.TitleText.text);
+            Assert.Equal(new[] { "Arena 2", "Racer", "100 Coins", "5 Gems", "Basic Crate" }, dialog.GetComponentsInChildren<RewardTabItem>().Select(r => r.RewardName.text));
+            for (int i = 0; i < 70; i++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.Equal("60", dialog.HonorAmount.text);
+
+            Click(dialog, "Close");
+            Assert.Equal(600, profile.Resources.GetSoft());
+            Assert.Equal(25, profile.Resources.GetPremium());
+            Assert.True(profile.Inventory.HasClaimedHonorReward(Config.Shared.HonorReward[1]));
+        }
+        finally
+        {
+            typeof(FeatureFlags).GetField("debugForcedFeatures", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
     }
 
     [Fact]

@@ -101,7 +101,30 @@ public class StartTests : IDisposable
         Assert.Equal("tester on local", row.QuickLogin.GetDescription());
         row.DoLogin();
         RunUntil(AtTheMenu);
+        // A new player's first menu teaches the session goals; its continue button leaves the menu clear.
+        Click(TopDialog<TutorialTrypticDialog>(), "Continue");
+        Engine.RunFrame();
         Assert.False(RootUI.Instance.Dialogs.HasDialog);
+    }
+
+    [Fact]
+    public void DevLoginWithOverriddenABsOffersThemBeforeTheProfileLoads()
+    {
+        AppConfig.EnvLogins.StartMode = LoginStartMode.DevLogin;
+        Start();
+        var dialog = TopDialog<DevLoginDialog>();
+        Click(dialog, "QuickLogin/Options");
+        Click(dialog, "OptionsPanel/ToggleABs");
+        Assert.Equal("OVERRIDE ABs", dialog.transform.Find("OptionsPanel/AbLabel").GetComponent<UnityEngine.UI.Text>().text);
+        PickABsDialog picker = null;
+        RootUI.Instance.Dialogs.DialogOpened += opened => picker = picker ?? opened as PickABsDialog;
+        Click(dialog, "QuickLogin/Auto");
+
+        // The server runs no A/B tests: the picker closes by itself and the login goes on.
+        RunUntil(AtTheMenu);
+        Assert.NotNull(picker);
+        Assert.False(picker);
+        Assert.NotNull(TopDialog<TutorialTrypticDialog>());
     }
 
     [Fact]
