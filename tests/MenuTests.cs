@@ -91,6 +91,27 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void BackButtonOffersTheQuitDialogOnlyWithNoOtherDialogOpen()
+    {
+        try
+        {
+            Input.KeyReleased = KeyCode.Escape;
+            Engine.RunFrame();
+            Assert.IsType<TutorialTrypticDialog>(RootUI.Instance.Dialogs.Top);
+
+            Input.KeyReleased = null;
+            Click(Top<TutorialTrypticDialog>(), "Continue");
+            Input.KeyReleased = KeyCode.Escape;
+            Engine.RunFrame();
+            Assert.Equal(Lang.Tran(Config.Shared.Settings.UI.appQuitDialog.message.id), Top<GenericCharacterDialog>().Message.text);
+        }
+        finally
+        {
+            Input.KeyReleased = null;
+        }
+    }
+
+    [Fact]
     public void KartUpgradeMenuStartsAnUpgradeThatGemsFinish()
     {
         var menu = MainMenu.Instance;

@@ -7,6 +7,7 @@
 //   type PATH TEXT             set that input field's text
 //   gui LABEL                  press that immediate-mode button in the next OnGUI pass
 //   touch N                    hold N fingers on the screen for one frame
+//   key NAME                   let go of a key (Escape: the device's back button) for one frame
 //   screen                     print what is on screen
 //   quit
 // The player's data (PlayerPrefs, saved files) is kept in the folder given by --data (default
@@ -82,6 +83,11 @@ public static class Program
                     Frames(1);
                     Input.Touches = new Touch[0];
                     break;
+                case "key":
+                    Input.KeyReleased = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);
+                    Frames(1);
+                    Input.KeyReleased = null;
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
@@ -89,7 +95,7 @@ public static class Program
                     Engine.Broadcast("OnApplicationQuit");
                     return;
                 default:
-                    Console.WriteLine("commands: frames N, seconds S, click PATH, type PATH TEXT, gui LABEL, touch N, screen, quit");
+                    Console.WriteLine("commands: frames N, seconds S, click PATH, type PATH TEXT, gui LABEL, touch N, key NAME, screen, quit");
                     break;
             }
         }

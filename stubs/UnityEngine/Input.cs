@@ -1,5 +1,5 @@
-// Stand-in for Unity's Input: no mouse or keyboard is attached, so nothing is ever pressed; the
-// touches on the screen are those the player stand-in puts in Touches (none unless it does).
+// Stand-in for Unity's Input: no mouse is attached; the touches on the screen and the key let go
+// this frame are those the player stand-in puts in Touches and KeyReleased (none unless it does).
 using System;
 
 namespace UnityEngine
@@ -30,7 +30,9 @@ namespace UnityEngine
 
         public static bool GetMouseButtonUp(int button) { return false; }
 
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static KeyCode? KeyReleased;
+
+        public static bool GetKeyUp(KeyCode key) { return KeyReleased == key; }
 
         public static Touch GetTouch(int index)
         {
