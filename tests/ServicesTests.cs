@@ -292,6 +292,28 @@ public class ServicesTests : IDisposable
     }
 
     [Fact]
+    public void FeedbackFromTheSettingsDialogOpensAMailWithItsIdAndThePlayersDetails()
+    {
+        OrcaLogging.Init();
+        var opened = new List<string>();
+        Application.LogCallback record = (message, trace, type) => { if (message.StartsWith("OpenURL ")) opened.Add(message); };
+        Application.logMessageReceived += record;
+        try {
+            var settings = SettingsDialog.Show();
+            ExecuteEvents.Execute(settings.transform.Find("Feedback").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            for (var frame = 0; frame * Engine.FrameStep < 1.5f; frame++) {
+                Engine.RunFrame();
+            }
+        }
+        finally {
+            Application.logMessageReceived -= record;
+        }
+
+        var url = Assert.Single(opened);
+        Assert.Matches(@"^OpenURL mailto:feedback@mail\.example\?subject=Game%20feedback%20\d+&body=Tell%20us%20what%20you%20think%3A%0A%0APlayer%20", url);
+    }
+
+    [Fact]
     public void ANotificationIsScheduledAtItsOffsetFromNow()
     {
         AndroidLocalNotifications.Scheduled.Clear();

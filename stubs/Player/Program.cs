@@ -31,6 +31,12 @@ public static class Program
         Directory.CreateDirectory(Application.persistentDataPath);
         Application.logMessageReceived += (message, trace, type) =>
         {
+            // Once the game's log is set up (OrcaLogging.Init), Unity's log reaches its loggers,
+            // and the console logger below prints it; the player prints only what it would not.
+            if (OrcaLogging.LogstashLogger != null && OrcaLogger.UnityLogsToLogger && Logger.Loggers.Any(l => l is ConsoleLogger))
+            {
+                return;
+            }
             Console.WriteLine("[" + type + "] " + message);
             if (type == LogType.Exception)
             {
