@@ -314,6 +314,20 @@ public class ServicesTests : IDisposable
     }
 
     [Fact]
+    public void TheOfflineMenuShowsItsKartInAPreviewThatTurns()
+    {
+        Session.Instance.Comms.Mocked = true;
+        Session.Instance.InitUserProfile().Load();
+
+        var menu = OfflineMenu.Show();
+        Engine.RunFrame();
+
+        var preview = UnityEngine.Object.FindObjectOfType<KartPreviewScene>();
+        Assert.Same(preview.cam.targetTexture, menu.transform.Find("KartPreview").GetComponent<UnityEngine.UI.RawImage>().texture);
+        Assert.True(preview.CameraRotator.enabled);
+    }
+
+    [Fact]
     public void ANotificationIsScheduledAtItsOffsetFromNow()
     {
         AndroidLocalNotifications.Scheduled.Clear();
