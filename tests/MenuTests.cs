@@ -406,6 +406,27 @@ public class MenuTests : IDisposable
         Assert.Equal("BASIC CRATE", OpenGachaDialog.ShowIfHasAnyBoxes().Title.text);
     }
 
+    /// <summary>
+    /// A won map node's bonus reward, queued by the race result, shows on the next main menu; the
+    /// queue empties and closing the dialog goes on to the map.
+    /// </summary>
+    [Fact]
+    public void QueuedMapNodeRewardShowsOnTheMainMenuThenTheMap()
+    {
+        GenericRewardDialog.QueueForMapNodeComplete(Config.Shared.GetMapNodeById(1));
+        session.Scenes.GoToMainMenu();
+        for (int i = 0; i < 100 && (session.Scenes.Travelling || !RootUI.Instance.Dialogs.HasDialog); i++)
+        {
+            Engine.RunFrame();
+        }
+
+        var dialog = Top<GenericRewardDialog>();
+        Assert.Equal(new[] { "50 Coins" }, dialog.GetComponentsInChildren<RewardTabItem>().Select(r => r.RewardName.text));
+        Assert.Null(GenericRewardDialog.ShowIFQueued());
+        Click(dialog, "Close");
+        Assert.NotNull(Top<MapMetaDialog>());
+    }
+
     [Fact]
     public void PlayerIsNamedByTheGeneratorAndRenamedAfterTheTutorialRace()
     {
