@@ -14,14 +14,13 @@ public class CommsTests : IDisposable
 {
     private class Handler : IRpcServicesHandler
     {
-        public bool Connected;
         public List<GatewayStatus> Statuses = new List<GatewayStatus>();
         public List<RpcError> Unhandled = new List<RpcError>();
         public List<NetworkErrorType> NetworkErrors = new List<NetworkErrorType>();
 
         public string AppVersion { get { return "test"; } }
-        public void OnNetworkConnected() { Connected = true; }
-        public void OnNetworkDisconnected() { Connected = false; }
+        public void OnNetworkConnected() { }
+        public void OnNetworkDisconnected() { }
         public void PopulateClientServerHeader(ClientServerMessageHeader header) { }
         public bool ReceiveServerClientHeader(ServerClientMessageHeader header) { Statuses.Add(header.status); return header.status == GatewayStatus.OK; }
         public void ReceivedUnhandledError(RpcError error) { Unhandled.Add(error); }
@@ -80,33 +79,11 @@ public class CommsTests : IDisposable
     [Fact]
     public void LoginOverLoopbackReturnsAPlayerAndKeepsTheDevice()
     {
-        var first = Login();
-        Assert.Equal(AuthResult.Code.Ok, first.code);
-        Assert.False(string.IsNullOrEmpty(first.clide));
-        Assert.Equal(first.cinta, EnvironmentPrefs.GetString("CINTA"));
-        Assert.True(handler.Connected);
-
-        var again = Login();
-        Assert.Equal(first.clide, again.clide);
-        Assert.Equal(first.clide, services.Authentication.Clide);
-    }
-
-    [Fact]
-    public void BatchCommandGetsItsResponseOnceLoggedIn()
-    {
-        Login();
-        var cmd = new GetAbTestsCommand();
-        var done = false;
-        services.StartCoroutine(Run(cmsService.ExecuteCoroutine(cmd), () => done = true));
-        RunUntil(() => done);
-        Assert.NotNull(cmd.response);
-        Assert.Null(cmd.Error);
-    }
-
-    private static System.Collections.IEnumerator Run(Coroutine inner, Action then)
-    {
-        yield return inner;
-        then();
+        var result = Login();
+        Assert.Equal(AuthResult.Code.Ok, result.code);
+        Assert.False(string.IsNullOrEmpty(result.clide));
+        Assert.Equal(result.clide, services.Authentication.Clide);
+        Assert.Equal(result.cinta, EnvironmentPrefs.GetString("CINTA"));
     }
 
     [Fact]

@@ -6,6 +6,16 @@ using UnityEngine;
 /// </summary>
 public static class DeviceSettings
 {
+	private static bool GetFlag(string key, bool defaultValue = false)
+	{
+		return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1;
+	}
+
+	private static void SetFlag(string key, bool value)
+	{
+		PlayerPrefs.SetInt(key, value ? 1 : 0);
+	}
+
 	/// <summary>
 	/// The language key that translations are looked up by; the fallback language until one is set.
 	/// </summary>
@@ -18,38 +28,25 @@ public static class DeviceSettings
 	/// <summary>
 	/// Set while the device plays offline, until its profile is reconciled with the server.
 	/// </summary>
-	public static bool OfflinePlay
-	{
-		get { return PlayerPrefs.GetInt("OfflinePlay", 0) == 1; }
-		set { PlayerPrefs.SetInt("OfflinePlay", value ? 1 : 0); }
-	}
+	public static bool OfflinePlay { get { return GetFlag("OfflinePlay"); } set { SetFlag("OfflinePlay", value); } }
 
 	/// <summary>
 	/// When the device last loaded its profile from the server (UTC).
 	/// </summary>
 	public static DateTime LastConnected
 	{
-		get { return raksha.RakshaConstants.Epoch.AddMilliseconds(double.Parse(PlayerPrefs.GetString("LastConnected", "0"))); }
 		set { PlayerPrefs.SetString("LastConnected", ((long)(value.ToUniversalTime() - raksha.RakshaConstants.Epoch).TotalMilliseconds).ToString()); }
 	}
 
 	/// <summary>
 	/// Keep the device's content rather than download the server's.
 	/// </summary>
-	public static bool KeepMyCms
-	{
-		get { return PlayerPrefs.GetInt("KeepMyCms", 0) == 1; }
-		set { PlayerPrefs.SetInt("KeepMyCms", value ? 1 : 0); }
-	}
+	public static bool KeepMyCms { get { return GetFlag("KeepMyCms"); } set { SetFlag("KeepMyCms", value); } }
 
 	/// <summary>
 	/// Pick the variant of each AB test by hand at login.
 	/// </summary>
-	public static bool OverrideABTests
-	{
-		get { return PlayerPrefs.GetInt("OverrideABTests", 0) == 1; }
-		set { PlayerPrefs.SetInt("OverrideABTests", value ? 1 : 0); }
-	}
+	public static bool OverrideABTests { get { return GetFlag("OverrideABTests"); } set { SetFlag("OverrideABTests", value); } }
 
 	/// <summary>
 	/// The graphics quality level last set; -1 until one is.
@@ -63,52 +60,21 @@ public static class DeviceSettings
 	/// <summary>
 	/// Whether the performance monitor shows its figures.
 	/// </summary>
-	public static bool ShowPerformance
-	{
-		get { return PlayerPrefs.GetInt("ShowPerformance", 0) == 1; }
-		set { PlayerPrefs.SetInt("ShowPerformance", value ? 1 : 0); }
-	}
+	public static bool ShowPerformance { get { return GetFlag("ShowPerformance"); } set { SetFlag("ShowPerformance", value); } }
 
 	/// <summary>
 	/// Debug switch: AI karts fire the weapons they pick up.
 	/// </summary>
-	public static bool AiUsesWeapons
-	{
-		get { return PlayerPrefs.GetInt("AiUsesWeapons", 1) == 1; }
-		set { PlayerPrefs.SetInt("AiUsesWeapons", value ? 1 : 0); }
-	}
+	public static bool AiUsesWeapons { get { return GetFlag("AiUsesWeapons", true); } set { SetFlag("AiUsesWeapons", value); } }
 
 	/// <summary>
 	/// Debug switch: AI karts keep pace with the player instead of racing at their own speed.
 	/// </summary>
-	public static bool CloseAi
-	{
-		get { return PlayerPrefs.GetInt("CloseAi", 0) == 1; }
-		set { PlayerPrefs.SetInt("CloseAi", value ? 1 : 0); }
-	}
+	public static bool CloseAi { get { return GetFlag("CloseAi"); } set { SetFlag("CloseAi", value); } }
 
-	/// <summary>
-	public static bool MusicEnabled
-	{
-		get { return PlayerPrefs.GetInt("MusicEnabled", 1) != 0; }
-		set { PlayerPrefs.SetInt("MusicEnabled", value ? 1 : 0); }
-	}
+	public static bool MusicEnabled { get { return GetFlag("MusicEnabled", true); } set { SetFlag("MusicEnabled", value); } }
 
-	public static bool SoundEffectsEnabled
-	{
-		get { return PlayerPrefs.GetInt("SoundEffectsEnabled", 1) != 0; }
-		set { PlayerPrefs.SetInt("SoundEffectsEnabled", value ? 1 : 0); }
-	}
-
-	private static bool GetFlag(string key, bool defaultValue = false)
-	{
-		return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1;
-	}
-
-	private static void SetFlag(string key, bool value)
-	{
-		PlayerPrefs.SetInt(key, value ? 1 : 0);
-	}
+	public static bool SoundEffectsEnabled { get { return GetFlag("SoundEffectsEnabled", true); } set { SetFlag("SoundEffectsEnabled", value); } }
 
 	/// <summary>
 	/// The debug tools of the menus and the race are shown.

@@ -30,23 +30,9 @@ public static class Program
         int data = Array.IndexOf(args, "--data");
         Application.persistentDataPath = Path.GetFullPath(data >= 0 ? args[data + 1] : "player-data");
         Directory.CreateDirectory(Application.persistentDataPath);
-        Application.logMessageReceived += (message, trace, type) =>
-        {
-            // Once the game's log is set up (OrcaLogging.Init), Unity's log reaches its loggers,
-            // and the console logger below prints it; the player prints only what it would not.
-            if (OrcaLogging.LogstashLogger != null && OrcaLogger.UnityLogsToLogger && Logger.Loggers.Any(l => l is ConsoleLogger))
-            {
-                return;
-            }
-            Console.WriteLine("[" + type + "] " + message);
-            if (type == LogType.Exception)
-            {
-                Console.WriteLine(trace);
-            }
-        };
-
         Initialize(RuntimeInitializeLoadType.BeforeSceneLoad);
-        // The game's own loggers (set up at its start) keep the log in the game; the player prints it too.
+        // The game's log setup (run at its start) forwards Unity's log to its loggers; the player
+        // adds a console logger to them, so it prints the whole log once.
         if (!Logger.Loggers.Any(l => l is ConsoleLogger))
         {
             Logger.Init(Logger.Loggers.Append(new ConsoleLogger()).ToArray());

@@ -113,7 +113,7 @@ namespace com.torvinex.network
 		private int generation;
 
 		public bool Connected { get; private set; }
-		public bool Connecting { get; private set; }
+		private bool connecting;
 
 		public NetworkClient(NetworkConfiguration config)
 		{
@@ -127,11 +127,11 @@ namespace com.torvinex.network
 
 		public void Connect()
 		{
-			if (Connected || Connecting)
+			if (Connected || connecting)
 			{
 				return;
 			}
-			Connecting = true;
+			connecting = true;
 			int gen = ++generation;
 			Log("connecting to " + config.host + ":" + config.port);
 			// A thread of its own, as it blocks on the socket for the connection's life.
@@ -184,7 +184,7 @@ namespace com.torvinex.network
 			}
 			socket = tcp;
 			stream = s;
-			Connecting = false;
+			connecting = false;
 			Connected = true;
 			Log("connected");
 			if (OnConnected != null)
@@ -294,7 +294,7 @@ namespace com.torvinex.network
 
 		public void Disconnect()
 		{
-			bool wasOpen = Connected || Connecting;
+			bool wasOpen = Connected || connecting;
 			Close();
 			FailAll(NetworkErrorType.Disconnected);
 			if (wasOpen && OnDisconnected != null)
@@ -322,7 +322,7 @@ namespace com.torvinex.network
 		{
 			generation++;
 			Connected = false;
-			Connecting = false;
+			connecting = false;
 			if (socket != null)
 			{
 				socket.Close();

@@ -47,12 +47,6 @@ namespace raksha.network {
 
         public RpcError Error { get; private set; }
 
-        public bool HasReceived {
-            get {
-                return CallStatus != null && CallStatus.Status == NetworkCallStatus.CALL_STATUS_RECEIVED;
-            }
-        }
-
         /// <summary>
         /// Answered, failed or timed out.
         /// </summary>

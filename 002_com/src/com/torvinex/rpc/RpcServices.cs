@@ -95,11 +95,6 @@ public enum AuthResponseStatus
             return rpc;
         }
 
-        public bool Connected
-        {
-            get { return client != null && client.Connected; }
-        }
-
         /// <summary>
         /// True while a request waits for its reply.
         /// </summary>
@@ -133,7 +128,7 @@ public enum AuthResponseStatus
 
         public ClientServerMessageHeader CreateClientServerHeader()
         {
-            return new ClientServerMessageHeader { appVersion = Handler.AppVersion };
+            return new ClientServerMessageHeader();
         }
 
         /// <summary>

@@ -10,8 +10,6 @@ namespace com.torvinex.network.proto {
 		OK = 0,
 		MAINTENANCE = 1,
 		UPGRADE = 2,
-		ERROR = 3,
-		GW_STATUS_OK = OK,
 		GW_STATUS_MAINTENANCE = MAINTENANCE,
 		GW_STATUS_NEW_VERSION = UPGRADE
 	}
@@ -20,9 +18,6 @@ namespace com.torvinex.network.proto {
 	/// The version the gateway asks the client to move to, with the store addresses.
 	/// </summary>
 	public class VersionInfoTO : ProtoItem {
-		[System.ComponentModel.DefaultValueAttribute("")]
-		public string version = string.Empty;
-		
 		[System.ComponentModel.DefaultValueAttribute("")]
 		public string appleUpgradeUrl = string.Empty;
 		
@@ -38,9 +33,6 @@ namespace com.torvinex.network.proto {
 		
 		protected override void ReadKey(int _key, ProtoInput _input) {
 			switch (_key) {
-				case 1:
-					version = _input.ReadString();
-					break;
 				case 2:
 					appleUpgradeUrl = _input.ReadString();
 					break;
@@ -58,9 +50,6 @@ namespace com.torvinex.network.proto {
 		}
 		
 		public override void Write(ProtoOutput _output) {
-			if (!string.IsNullOrEmpty(version)) {
-				_output.Write(1, this.version);
-			}
 			if (!string.IsNullOrEmpty(appleUpgradeUrl)) {
 				_output.Write(2, this.appleUpgradeUrl);
 			}
@@ -83,9 +72,6 @@ namespace com.torvinex.network.proto {
 		[System.ComponentModel.DefaultValueAttribute("")]
 		public string service = string.Empty;
 		
-		[System.ComponentModel.DefaultValueAttribute("")]
-		public string appVersion = string.Empty;
-		
 		
 		public ClientServerMessageHeader() {
 		}
@@ -98,9 +84,6 @@ namespace com.torvinex.network.proto {
 				case 2:
 					service = _input.ReadString();
 					break;
-				case 3:
-					appVersion = _input.ReadString();
-					break;
 				default:
 					_input.Skip();
 					break;
@@ -112,9 +95,6 @@ namespace com.torvinex.network.proto {
 			_output.Write(1, this.id);
 			if (!string.IsNullOrEmpty(service)) {
 				_output.Write(2, this.service);
-			}
-			if (!string.IsNullOrEmpty(appVersion)) {
-				_output.Write(3, this.appVersion);
 			}
 		}
 	}
