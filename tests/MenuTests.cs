@@ -73,7 +73,7 @@ public class MenuTests : IDisposable
         Assert.Equal(new[] { typeof(RaceTab), typeof(KartsTab), typeof(DriversTab), typeof(MultiplayerTab), typeof(ShopTab) }, menu.TabScroller.Tabs.Select(t => t.GetType()));
         Assert.Equal(3, menu.GetComponentsInChildren<KartUpgradeEntry>().Length);
         Assert.Equal(2, menu.GetComponentsInChildren<CharacterEntry>().Length);
-        Assert.Equal(2, menu.GetComponentsInChildren<ShopItemSymbol>().Length);
+        Assert.Equal(3, menu.GetComponentsInChildren<ShopItemSymbol>().Length);
         Assert.Equal("500", menu.transform.Find("TopBar/Soft/Amount").GetComponent<UnityEngine.UI.Text>().text);
 
         Click(menu, "TabMenu/NavBar/ShopTab");
@@ -254,6 +254,28 @@ public class MenuTests : IDisposable
 
         tracker.ItemClaimed(item.id, now, false);
         Assert.Equal(15, session.Profile.Resources.GetPremium());
+
+        // During the cooldown a watched video claims the item once more (at its price), but only
+        // when an ad is ready: the ad stand-in has none unless a test says so.
+        dialog = RootUI.Instance.AddDialogAsset<ShopItemDialog>(item.uiDialogPrefab);
+        dialog.Init(item);
+        Engine.RunFrame();
+        Assert.False(dialog.VideoButton.activeSelf);
+        try
+        {
+            UnityEngine.Advertisements.Advertisement.Ready = true;
+            UnityEngine.Advertisements.Advertisement.Result = UnityEngine.Advertisements.ShowResult.Finished;
+            Engine.RunFrame();
+            Click(dialog, "Video");
+            Click(Top<ConfirmResourceSpendDialog>(), "Spend");
+            Assert.Equal(10, session.Profile.Resources.GetPremium());
+            Assert.False(tracker.IsVideoExtraAvailable(item.id, ServerTime.NowMs));
+        }
+        finally
+        {
+            UnityEngine.Advertisements.Advertisement.Ready = false;
+            UnityEngine.Advertisements.Advertisement.Result = UnityEngine.Advertisements.ShowResult.Skipped;
+        }
     }
 
     [Fact]
@@ -404,6 +426,47 @@ public class MenuTests : IDisposable
         Assert.Equal(2, rewards.GetComponentsInChildren<RewardTabItem>().Length);
         Click(rewards, "Close");
         Assert.Equal("BASIC CRATE", OpenGachaDialog.ShowIfHasAnyBoxes().Title.text);
+    }
+
+    [Fact]
+    public void PaintCrateGivesAKartSkinAndAPaintThatTheKartMarksNew()
+    {
+        var starter = MainMenu.Instance.GetComponentsInChildren<KartUpgradeEntry>().First();
+        Assert.False(starter.TintOrSkinRooster.gameObject.activeSelf);
+        session.Profile.Inventory.AddNewGachaBoxes(new[] { Config.Shared.GetGachaBoxById(3) });
+
+        Click(OpenGachaDialog.ShowIfHasAnyBoxes(), "Open");
+        Assert.Equal(new[] { "Flames", "Red Paint" }, Top<GachaRewardDialog>().GetComponentsInChildren<RewardTabItem>().Select(r => r.RewardName.text));
+        Assert.True(session.Profile.KartLevels.OwnsKartSkin(Config.Shared.GetKartSkinById(1)));
+        Assert.True(session.Profile.KartLevels.OwnsKartTint(Config.Shared.GetKartTintById(1)));
+        Assert.True(starter.TintOrSkinRooster.gameObject.activeSelf);
+    }
+
+    /// <summary>
+    /// The race tab opens the running challenge's loadout at the difficulty pressed; Ready audits
+    /// the start, which is free the first time and counts it, so the next retry costs gems.
+    /// </summary>
+    [Fact]
+    public void DailyChallengeOpensFromTheRaceTabAndCountsItsRetries()
+    {
+        var challenges = Config.Shared.DailyChallenges;
+        Assert.Same(challenges[0], DailyChallenge.GetTodaysChallenge(challenges, ServerTime.Now));
+        Assert.Null(DailyChallenge.GetTodaysChallenge(challenges, challenges[1].startTime));
+        // Counts left from an earlier challenge do not make the first go of this one a retry.
+        session.Profile.DailyChallengeState.EventId = "dc_0";
+        session.Profile.DailyChallengeState.MediumCount = 3;
+        Click(MainMenu.Instance, "TabMenu/Tabs/Content/Race/DailyMedium");
+
+        var loadout = Top<LoadOutMenuDailyChallenge>();
+        Assert.Equal(com.torvinex.orca.model.DailyChallengeDifficulty.Medium, loadout.Difficulty);
+        Assert.Equal("Harbour", loadout.transform.Find("TrackName").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.False(loadout.transform.Find("NextKart").gameObject.activeSelf);
+        Click(loadout, "Ready");
+
+        Assert.Equal(1, session.Profile.DailyChallengeState.MediumCount);
+        Assert.Equal(20, session.Profile.Resources.GetPremium());
+        Assert.Equal(10, DailyChallenge.GetRetryCost(session.Profile, challenges[0], challenges[0].medium));
+        Assert.Equal(5, DailyChallenge.GetRetryCost(session.Profile, challenges[0], challenges[0].hard));
     }
 
     /// <summary>

@@ -483,6 +483,34 @@ public class RaceTab : TabBase {
 		MapMetaDialog.Show();
 	}
 
+	public void DailyChallengeEasyClick()
+	{
+		ShowDailyChallenge(com.torvinex.orca.model.DailyChallengeDifficulty.Easy);
+	}
+
+	public void DailyChallengeMediumClick()
+	{
+		ShowDailyChallenge(com.torvinex.orca.model.DailyChallengeDifficulty.Medium);
+	}
+
+	public void DailyChallengeHardClick()
+	{
+		ShowDailyChallenge(com.torvinex.orca.model.DailyChallengeDifficulty.Hard);
+	}
+
+	/// <summary>
+	/// Opens the loadout of the challenge running now at that difficulty; nothing opens when no
+	/// challenge runs.
+	/// </summary>
+	private void ShowDailyChallenge(com.torvinex.orca.model.DailyChallengeDifficulty difficulty)
+	{
+		DailyChallengeTemplate challenge = DailyChallenge.GetTodaysChallenge(Config.Shared.DailyChallenges, ServerTime.Now);
+		if (challenge != null)
+		{
+			LoadOutMenuDailyChallenge.Show(challenge, difficulty);
+		}
+	}
+
 	public void ArenaInformationClick()
 	{
 		AllArenasInformationDialog.Show(this.profile);

@@ -215,6 +215,11 @@ public class SceneTransitions : MonoBehaviour
         // begins.
         if ( setup == null ) return null;
 
+        // The challenge's race id is the local one that setting the type makes; the start is
+        // audited so that the retry is charged and counted.
+        Session.Instance.Multiplayer.MultiplayerType = RaceType.DailyChallenge;
+        Session.Instance.Comms.GameService.Queue(new StartRaceCommand(profile, Session.Instance.Multiplayer.GetRaceID(), challengeTemplate.id, setup.DlyChallengeDifficultyTemplate, difficulty));
+
         return GoToRaceWithSetup(setup);
     }
 

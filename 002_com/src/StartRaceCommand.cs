@@ -69,14 +69,14 @@ public class StartRaceCommand : AbstractGameServiceAudit<StartRaceAudit>
 			return;
 		}
 
-		Profile.DailyChallengeState.EventId = EventId;
-
 		Profile.DailyChallengeState.EnrollTime = ServerTime.Now;
 		// DateTime.Millisecond holds only the 0-999 part of the current second, not epoch
 		// milliseconds.
 		Profile.DailyChallengeState.EnrollTimeMsecs = ServerTime.Now.Millisecond;
 		DailyChallengeTemplate dailyChallenge = Config.Shared.GetDailyChallengeById(EventId);
 		int cost = DailyChallenge.GetRetryCost(Profile, dailyChallenge, Difficulty);
+		// Set after the cost, so that a new challenge first resets the counts of the last one.
+		Profile.DailyChallengeState.EventId = EventId;
 		Resource retryCost = new Resource();
 		retryCost.amount = cost;
 		retryCost.type = Config.Shared.Settings.Currencies.premium.id;

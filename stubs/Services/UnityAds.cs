@@ -1,6 +1,6 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements) as an unpaid ad service answers: it is
-// initialised but never has an ad ready, and Show answers at once that the ad was skipped, so no
-// reward is earned. Only a test sets Result to anything else.
+// initialised but has no ad ready, and Show answers at once that the ad was skipped, so no reward
+// is earned. Only a test sets Ready or Result to anything else.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -19,7 +19,10 @@ namespace UnityEngine.Advertisements
 
         public static bool isInitialized { get { return true; } }
 
-        public static bool IsReady() { return false; }
+        /// <summary>What IsReady answers.</summary>
+        public static bool Ready;
+
+        public static bool IsReady() { return Ready; }
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
