@@ -245,6 +245,22 @@ public class GameServer
                 return new SaveRaceResultResp { power = player.profile.power };
             case RpcType.OpenGacha:
                 return new OpenGachaResp { rewards = Gacha(ProtoInput.FromBytes<OpenGachaReq>(request.body).gachaBoxId) };
+            case RpcType.StartRace:
+                // A daily challenge's start is counted by difficulty; another challenge counts anew.
+                var start = ProtoInput.FromBytes<StartRaceAudit>(request.body);
+                if (start.raceType == RaceType.DailyChallenge)
+                {
+                    var daily = player.profile.dailyChallenge;
+                    if (daily == null || daily.eventId != start.eventId)
+                    {
+                        daily = player.profile.dailyChallenge = new DailyChallengeTO { eventId = start.eventId };
+                    }
+                    daily.enrollTimeMsecs = start.startTimeMsecs;
+                    daily.easyCount += start.difficulty == DailyChallengeDifficulty.Easy ? 1 : 0;
+                    daily.mediumCount += start.difficulty == DailyChallengeDifficulty.Medium ? 1 : 0;
+                    daily.hardCount += start.difficulty == DailyChallengeDifficulty.Hard ? 1 : 0;
+                }
+                goto default;
             case RpcType.NA:
                 throw new InvalidOperationException("unknown rpc type " + request.rpcType);
             default:
