@@ -159,6 +159,25 @@ public class CommsTests : IDisposable
         Assert.NotEmpty(cmd.Rewards);
     }
 
+    /// <summary>
+    /// An audit makes its local change when queued, as its callers read the result at once (the
+    /// conversion dialog's callback spends the converted coins); it goes out with the next batch.
+    /// </summary>
+    [Fact]
+    public void QueuedAuditChangesTheProfileAtOnceAndGoesOutLater()
+    {
+        var session = OnlineSession();
+        var profile = session.InitUserProfile();
+        profile.Load();
+        var resources = profile.Resources;
+        int soft = resources.GetSoft();
+        var cmd = new ConvertResourceCommand(profile, ResourceUtils.Create("premium", 5), ResourceUtils.Create("soft", 50));
+        session.Comms.GameService.Queue(cmd);
+        Assert.Equal(soft + 50, resources.GetSoft());
+        Assert.Null(cmd.CallStatus);
+        RunUntil(() => cmd.CallStatus != null && !session.Comms.Services.Sending);
+    }
+
     [Fact]
     public void MockedGameCommandRunsItsMockedPath()
     {

@@ -6,10 +6,11 @@ namespace com.torvinex.rpc {
     using raksha;
 
     /// <summary>
-    /// Base for batched services. Audits wait in a queue and go out with the next batch: on
-    /// Flush, with the next executed command, or at the next Update. Each request carries its own
-    /// header, filled before and after the command fills its body. Replies are matched to their
-    /// commands by request id.
+    /// Base for batched services. An audit fills its request when queued, as its local change
+    /// happens there and callers read the result at once; it waits in the queue and goes out with
+    /// the next batch: on Flush, with the next executed command, or at the next Update. Each
+    /// request carries its own header, filled before and after the command fills its body.
+    /// Replies are matched to their commands by request id.
     /// </summary>
     public abstract class AbstractRpcService<TBatchReqHdr, TBatchRespHdr, TReqHdr, TRespHdr> : IRpcService
         where TBatchReqHdr : ProtoItem, new()
@@ -19,7 +20,7 @@ namespace com.torvinex.rpc {
     {
         public RpcServices Parent { get; set; }
 
-        private readonly List<IAuditCommand> queued = new List<IAuditCommand>();
+        private readonly List<KeyValuePair<IAuditCommand, Request>> queued = new List<KeyValuePair<IAuditCommand, Request>>();
         private int batchSequenceId = 0;
         private int requestSequenceId = 0;
 
@@ -56,7 +57,7 @@ namespace com.torvinex.rpc {
                 RunMocked(cmd);
                 return;
             }
-            queued.Add(cmd);
+            queued.Add(Build(cmd));
         }
 
         public virtual void Execute(IRpcCommand cmd) {
@@ -65,9 +66,9 @@ namespace com.torvinex.rpc {
                 RunMocked(cmd);
                 return;
             }
-            var commands = new List<IAuditCommand>(queued);
+            var commands = new List<KeyValuePair<IAuditCommand, Request>>(queued);
             queued.Clear();
-            commands.Add(cmd);
+            commands.Add(Build(cmd));
             Send(commands, cmd.CustomTimeoutSeconds);
         }
 
@@ -93,7 +94,7 @@ namespace com.torvinex.rpc {
             if (queued.Count == 0) {
                 return;
             }
-            var commands = new List<IAuditCommand>(queued);
+            var commands = new List<KeyValuePair<IAuditCommand, Request>>(queued);
             queued.Clear();
             Send(commands, float.NaN);
         }
@@ -110,18 +111,21 @@ namespace com.torvinex.rpc {
             batch.batchHeader = header.ToBytes();
         }
 
-        private void Send(List<IAuditCommand> commands, float timeoutSeconds) {
+        private KeyValuePair<IAuditCommand, Request> Build(IAuditCommand cmd) {
+            var header = new TReqHdr();
+            PopulatePreRequestHeader(header);
+            var body = cmd.GetRequestBody();
+            PopulatePostRequestHeader(header);
+            return new KeyValuePair<IAuditCommand, Request>(cmd, new Request { id = ++requestSequenceId, header = header.ToBytes(), rpcType = cmd.RpcTypeCode, body = body.ToBytes() });
+        }
+
+        private void Send(List<KeyValuePair<IAuditCommand, Request>> commands, float timeoutSeconds) {
             var batch = new BatchRequest();
             var requests = new Request[commands.Count];
             var byId = new Dictionary<int, IAuditCommand>();
             for (int i = 0; i < commands.Count; i++) {
-                var cmd = commands[i];
-                var header = new TReqHdr();
-                PopulatePreRequestHeader(header);
-                var body = cmd.GetRequestBody();
-                PopulatePostRequestHeader(header);
-                requests[i] = new Request { id = ++requestSequenceId, header = header.ToBytes(), rpcType = cmd.RpcTypeCode, body = body.ToBytes() };
-                byId[requests[i].id] = cmd;
+                requests[i] = commands[i].Value;
+                byId[requests[i].id] = commands[i].Key;
             }
             batch.requests = requests;
             PopulateBatchRequest(batch);
@@ -132,7 +136,7 @@ namespace com.torvinex.rpc {
             var call = Parent.Send(netHeader, batch.ToBytes(), (networkResp) => Received(networkResp, byId), timeoutMs,
                 (error) => Failed(error, byId.Values));
             foreach (var cmd in commands) {
-                cmd.CallStatus = call;
+                cmd.Key.CallStatus = call;
             }
         }
 
