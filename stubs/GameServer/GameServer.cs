@@ -215,7 +215,8 @@ public class GameServer
 
     /// <summary>
     /// Audits need no answer: the resources that the client sends beside each one are kept as the
-    /// player's.
+    /// player's, and the player level, the shop's boxes, kart upgrades and daily challenge tries as
+    /// they change.
     /// </summary>
     private ProtoItem Game(Player player, Request request)
     {
@@ -244,7 +245,38 @@ public class GameServer
             case RpcType.SaveRaceResult:
                 return new SaveRaceResultResp { power = player.profile.power };
             case RpcType.OpenGacha:
-                return new OpenGachaResp { rewards = Gacha(ProtoInput.FromBytes<OpenGachaReq>(request.body).gachaBoxId) };
+                uint boxId = ProtoInput.FromBytes<OpenGachaReq>(request.body).gachaBoxId;
+                AddBox(player, boxId, -1);
+                var rewards = Gacha(boxId);
+                var characters = player.profile.characters;
+                var karts = player.profile.karts;
+                characters.ownedCharacters = characters.ownedCharacters.Union(rewards.SelectMany(r => r.characterIds)).ToArray();
+                karts.ownedSkins = karts.ownedSkins.Union(rewards.SelectMany(r => r.kartSkinIds)).ToArray();
+                karts.ownedTints = karts.ownedTints.Union(rewards.SelectMany(r => r.kartTintIds)).ToArray();
+                return new OpenGachaResp { rewards = rewards };
+            case RpcType.PlayerLevelUp:
+                player.profile.playerLevel = ProtoInput.FromBytes<PlayerLevelUpAudit>(request.body).fromLevel + 1;
+                goto default;
+            case RpcType.BuyShopItem:
+                AddBox(player, Config.Shared.GetShopItemById(ProtoInput.FromBytes<BuyShopItemAudit>(request.body).shopItemId).gachaBox.id, 1);
+                goto default;
+            case RpcType.KartLevelUp:
+                var levelUp = ProtoInput.FromBytes<KartLevelUpAudit>(request.body);
+                player.profile.karts.kartUpgradingId = levelUp.kartId;
+                player.profile.karts.kartUpgradeStartTimeMsecs = levelUp.startTimeMsecs;
+                goto default;
+            case RpcType.KartUpgradeComplete:
+            case RpcType.PayToSkipKart:
+                // The kart that was upgrading goes up a level.
+                var upgraded = player.profile.karts.kartLevels.FirstOrDefault(k => k.kartId == player.profile.karts.kartUpgradingId);
+                if (upgraded == null)
+                {
+                    upgraded = new KartLevels { kartId = player.profile.karts.kartUpgradingId };
+                    player.profile.karts.kartLevels = player.profile.karts.kartLevels.Concat(new[] { upgraded }).ToArray();
+                }
+                upgraded.level++;
+                player.profile.karts.kartUpgradingId = 0;
+                goto default;
             case RpcType.StartRace:
                 // A daily challenge's start is counted by difficulty; another challenge counts anew.
                 var start = ProtoInput.FromBytes<StartRaceAudit>(request.body);
@@ -271,6 +303,21 @@ public class GameServer
                 }
                 return null;
         }
+    }
+
+    /// <summary>
+    /// The player's count of that box changes by count, never below none.
+    /// </summary>
+    private static void AddBox(Player player, uint boxId, int count)
+    {
+        var inventory = player.profile.inventory ?? (player.profile.inventory = new UserInventoryTO());
+        var item = inventory.gachaBoxes.FirstOrDefault(b => b.itemId == boxId);
+        if (item == null)
+        {
+            item = new UserInventoryItem { itemId = boxId };
+            inventory.gachaBoxes = inventory.gachaBoxes.Concat(new[] { item }).ToArray();
+        }
+        item.itemCount = Math.Max(0, item.itemCount + count);
     }
 
     /// <summary>
