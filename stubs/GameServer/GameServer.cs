@@ -215,8 +215,8 @@ public class GameServer
 
     /// <summary>
     /// Audits need no answer: the resources that the client sends beside each one are kept as the
-    /// player's, and the player level, the shop's boxes, kart upgrades and daily challenge tries as
-    /// they change.
+    /// player's, and the name, the player level, the shop's boxes, kart upgrades and daily
+    /// challenge tries as they change.
     /// </summary>
     private ProtoItem Game(Player player, Request request)
     {
@@ -254,6 +254,9 @@ public class GameServer
                 karts.ownedSkins = karts.ownedSkins.Union(rewards.SelectMany(r => r.kartSkinIds)).ToArray();
                 karts.ownedTints = karts.ownedTints.Union(rewards.SelectMany(r => r.kartTintIds)).ToArray();
                 return new OpenGachaResp { rewards = rewards };
+            case RpcType.SavePlayerName:
+                player.profile.username = ProtoInput.FromBytes<SavePlayerName>(request.body).username;
+                goto default;
             case RpcType.PlayerLevelUp:
                 player.profile.playerLevel = ProtoInput.FromBytes<PlayerLevelUpAudit>(request.body).fromLevel + 1;
                 goto default;
