@@ -2,8 +2,9 @@
 // loads the first scene, "Main", runs frames at the fixed step in real time and prints the log,
 // and takes one command a line on standard input:
 //   frames N | seconds S       run frames
-//   click PATH                 click the active object whose name or path ends with PATH (as in
-//                              Unity, the click goes to its nearest handler up the hierarchy)
+//   click PATH[#N]             click the active object whose name or path ends with PATH, with
+//                              #N the Nth such object in the order they were made (as in Unity,
+//                              the click goes to its nearest handler up the hierarchy)
 //   type PATH TEXT             set that input field's text
 //   gui LABEL                  press that immediate-mode button in the next OnGUI pass
 //   touch N                    hold N fingers on the screen for one frame
@@ -126,9 +127,16 @@ public static class Program
 
     private static GameObject Find(string path)
     {
+        int hash = path.LastIndexOf('#'), index;
+        if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out index))
+        {
+            hash = path.Length;
+            index = 1;
+        }
+        string end = path.Substring(0, hash);
         var found = UnityEngine.Object.FindObjectsOfType<GameObject>()
-            .Where(go => go.activeInHierarchy && PathOf(go.transform).EndsWith(path, StringComparison.OrdinalIgnoreCase))
-            .FirstOrDefault();
+            .Where(go => go.activeInHierarchy && PathOf(go.transform).EndsWith(end, StringComparison.OrdinalIgnoreCase))
+            .Skip(index - 1).FirstOrDefault();
         if (found == null)
         {
             Console.WriteLine("nothing active ends with " + path);
