@@ -116,14 +116,17 @@ public class StartTests : IDisposable
         Click(dialog, "QuickLogin/Options");
         Click(dialog, "OptionsPanel/ToggleABs");
         Assert.Equal("OVERRIDE ABs", dialog.transform.Find("OptionsPanel/AbLabel").GetComponent<UnityEngine.UI.Text>().text);
-        PickABsDialog picker = null;
-        RootUI.Instance.Dialogs.DialogOpened += opened => picker = picker ?? opened as PickABsDialog;
+        server.RunAbTest("first_kart", new[] { "starter", "racer" });
         Click(dialog, "QuickLogin/Auto");
 
-        // The server runs no A/B tests: the picker closes by itself and the login goes on.
+        // The picker lists the server's running tests; overriding with the chosen variants goes on
+        // to the profile.
+        RunUntil(() => TopDialog<PickABsDialog>() != null && TopDialog<PickABsDialog>().GetComponentsInChildren<ABTestItem>().Length > 0);
+        var picker = TopDialog<PickABsDialog>();
+        Assert.Equal("first_kart", picker.GetComponentInChildren<ABTestItem>().transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.False(Session.HasProfile);
+        Click(picker, "Override");
         RunUntil(AtTheMenu);
-        Assert.NotNull(picker);
-        Assert.False(picker);
         Assert.NotNull(TopDialog<TutorialTrypticDialog>());
     }
 

@@ -11,6 +11,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using com.torvinex.cms;
+using com.torvinex.cms.model;
 using com.torvinex.network;
 using com.torvinex.network.proto;
 using com.torvinex.orca.commands;
@@ -35,6 +36,7 @@ public class GameServer
     private readonly Random random = new Random();
     private GatewayStatus status = GatewayStatus.OK;
     private VersionInfoTO newVersion;
+    private readonly List<ABTest> abTests = new List<ABTest>();
 
     public GameServer(int port)
     {
@@ -67,6 +69,17 @@ public class GameServer
         {
             status = answer;
             newVersion = upgradeUrl == null ? null : new VersionInfoTO { appleUpgradeUrl = upgradeUrl, androidUpgradeUrl = upgradeUrl, forcedUpgrade = forced };
+        }
+    }
+
+    /// <summary>
+    /// Runs an A/B test with these variants, shared evenly; clients list the running tests.
+    /// </summary>
+    public void RunAbTest(string id, string[] variants)
+    {
+        lock (gate)
+        {
+            abTests.Add(new ABTest { id = id, state = ABTestState.ABTestRunning, variants = variants.Select(v => new ABTestVariant { id = v, percent = (uint)(100 / variants.Length) }).ToArray() });
         }
     }
 
@@ -203,7 +216,7 @@ public class GameServer
         switch ((CMSType)request.rpcType)
         {
             case CMSType.GetABTests:
-                return new GetABTestsResp();
+                return new GetABTestsResp { abTests = abTests.ToArray() };
             case CMSType.AllocateABTests:
                 return null;
             case CMSType.GetCMSMetaInfo:

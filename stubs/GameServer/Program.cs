@@ -2,8 +2,10 @@
 // (7450 when none is), then takes one command a line on standard input:
 //   ok | maintenance | upgrade URL     what the gateway answers from then on
 //   newversion URL                     OK, with an optional new version
+//   abtest ID VARIANT VARIANT...       run an A/B test with those variants
 //   quit
 using System;
+using System.Linq;
 
 public static class Program
 {
@@ -35,11 +37,21 @@ public static class Program
                 case "newversion":
                     server.Answer(com.torvinex.network.proto.GatewayStatus.OK, words.Length > 1 ? words[1] : string.Empty, false);
                     break;
+                case "abtest":
+                    string[] test = words.Length > 1 ? words[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                    if (test.Length < 3)
+                    {
+                        Console.WriteLine("abtest ID VARIANT VARIANT...");
+                        continue;
+                    }
+                    server.RunAbTest(test[0], test.Skip(1).ToArray());
+                    Console.WriteLine("running A/B test " + test[0]);
+                    continue;
                 case "quit":
                     server.Stop();
                     return;
                 default:
-                    Console.WriteLine("commands: ok, maintenance, upgrade URL, newversion URL, quit");
+                    Console.WriteLine("commands: ok, maintenance, upgrade URL, newversion URL, abtest ID VARIANT..., quit");
                     continue;
             }
             Console.WriteLine("gateway answers " + words[0]);
