@@ -85,11 +85,17 @@ public static class Program
                     PrintScreen();
                     break;
                 case "quit":
-                    Engine.Broadcast("OnApplicationQuit");
-                    return;
+                    Application.Quit();
+                    break;
                 default:
                     Console.WriteLine("commands: frames N, seconds S, click PATH, type PATH TEXT, gui LABEL, touch N, key NAME, screen, quit");
                     break;
+            }
+            // The game may quit too (Application.Quit), which ends the player as it ends Unity's.
+            if (Application.isQuitting)
+            {
+                Console.WriteLine("application quit");
+                return;
             }
         }
     }
