@@ -37,6 +37,7 @@ public class GameServer
     private GatewayStatus status = GatewayStatus.OK;
     private VersionInfoTO newVersion;
     private readonly List<ABTest> abTests = new List<ABTest>();
+    private readonly List<TcpClient> clients = new List<TcpClient>();
 
     public GameServer(int port)
     {
@@ -54,9 +55,17 @@ public class GameServer
         new Thread(AcceptLoop) { IsBackground = true }.Start();
     }
 
+    /// <summary>
+    /// Stops listening and drops the connected clients.
+    /// </summary>
     public void Stop()
     {
         listener.Stop();
+        lock (clients)
+        {
+            clients.ForEach(c => c.Close());
+            clients.Clear();
+        }
     }
 
     /// <summary>
@@ -90,6 +99,10 @@ public class GameServer
             while (true)
             {
                 TcpClient client = listener.AcceptTcpClient();
+                lock (clients)
+                {
+                    clients.Add(client);
+                }
                 new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
@@ -133,6 +146,15 @@ public class GameServer
             }
             catch (IOException)
             {
+            }
+            catch (ObjectDisposedException)
+            {
+                // Stopped while serving.
+            }
+            catch (Exception e)
+            {
+                // A message that cannot be read ends this client's connection, not the server.
+                Console.Error.WriteLine("game server: " + e);
             }
         }
     }
