@@ -100,25 +100,25 @@ public class MultiplayerTests : System.IDisposable
         // What the protocol wrote, as MultiplayerRoom reads it.
         var room = protocol.Room;
         var written = PhotonNetwork.room.customProperties;
-        Assert.Equal(RaceType.Arena, written[PhotonHashPropertyStrings.RaceTypeKey]);
+        Assert.Equal(RaceType.Arena, written[MultiplayerRoom.KEY_TYPE]);
         Assert.Equal(session.Profile.Arena.GetCurrentArena().id, room.ArenaId);
-        Assert.Equal(room.ArenaId, written[PhotonHashPropertyStrings.ArenaKey]);
+        Assert.Equal(room.ArenaId, written[MultiplayerRoom.KEY_ARENA_ID]);
         Assert.Equal(session.Profile.Power, room.Power);
-        Assert.Equal(room.Power, written[PhotonHashPropertyStrings.PowerKey]);
-        Assert.Equal(room.Track.id, written[PhotonHashPropertyStrings.TrackKey]);
+        Assert.Equal(room.Power, written[MultiplayerRoom.KEY_ROOM_POWER]);
+        Assert.Equal(room.Track.id, written[MultiplayerRoom.KEY_TRACK_ID]);
         Assert.Equal(MultiplayerRoom.RoomState.Room, room.State);
         Assert.False(string.IsNullOrEmpty(room.RoomId));
-        Assert.Equal(room.RoomId, written[PhotonHashPropertyStrings.RoomIDKey]);
+        Assert.Equal(room.RoomId, written[MultiplayerRoom.KEY_ROOM_ID]);
         // The AI count and the numbered AI entries share a prefix but not a key.
         var ai = room.GetAiPlayers();
-        Assert.Equal(ai.Length, written[PhotonHashPropertyStrings.AiCountKey]);
-        Assert.Equal(ai[1].Multiplayer.GetData(), written[PhotonHashPropertyStrings.AiValueKey + 1]);
+        Assert.Equal(ai.Length, written[MultiplayerRoom.KEY_AI]);
+        Assert.Equal(ai[1].Multiplayer.GetData(), written[MultiplayerRoom.KEY_AI + 1]);
 
         // What MultiplayerRoom writes, under the protocol's keys.
         room.State = MultiplayerRoom.RoomState.LoadOut;
-        Assert.Equal(MultiplayerRoom.RoomState.LoadOut, written[PhotonHashPropertyStrings.ServerStateKey]);
+        Assert.Equal(MultiplayerRoom.RoomState.LoadOut, written[MultiplayerRoom.KEY_STATE]);
         room.Track = null;
-        Assert.False(written.ContainsKey(PhotonHashPropertyStrings.TrackKey));
+        Assert.False(written.ContainsKey(MultiplayerRoom.KEY_TRACK_ID));
     }
 
     [Fact]

@@ -11,8 +11,6 @@ using UnityEngine;
 /// </summary>
 public class ConnectionProvider : IConnectionProvider
 {
-    public const string LOG_CH = "comms";
-
     private readonly OrcaComms comms;
     private readonly Multiplayer multiplayer;
     private Action<LoginResult> pendingLogin;
@@ -63,7 +61,7 @@ public class ConnectionProvider : IConnectionProvider
     /// </summary>
     public void Connect(LoginConfig loginConfig, Action<LoginResult> loginCallback)
     {
-        Logger.InfoCh(LOG_CH, "Connecting to", loginConfig.environment, loginConfig.host, loginConfig.port);
+        Logger.InfoCh(LogChannels.Comms, "Connecting to", loginConfig.environment, loginConfig.host, loginConfig.port);
         var net = comms.Config.NetConfig;
         net.host = loginConfig.host;
         net.port = loginConfig.port;
@@ -124,7 +122,7 @@ public class ConnectionProvider : IConnectionProvider
 
     private void OnLoginResult(LoginResult result)
     {
-        Logger.InfoCh(LOG_CH, "Login result", result.code);
+        Logger.InfoCh(LogChannels.Comms, "Login result", result.code);
         OfflineMode = false;
         switch (result.code)
         {
@@ -155,15 +153,7 @@ public class ConnectionProvider : IConnectionProvider
                 AppInMaintenanceDialog.Show();
                 break;
             case LoginResult.Code.ForceUpgrade:
-                string url = result.versionInfo.androidUpgradeUrl;
-                if (result.versionInfo.forcedUpgrade)
-                {
-                    AppForcedUpgradeDialog.Show(url);
-                }
-                else
-                {
-                    AppOptionalUpgradeDialog.Show(url);
-                }
+                comms.ShowUpgrade(result.versionInfo);
                 break;
             default:
                 ShowNoServer();
@@ -204,7 +194,6 @@ public class ConnectionProvider : IConnectionProvider
         profile.PopulateFromTO(loaded);
         profile.Save();
         DeviceSettings.OfflinePlay = false;
-        DeviceSettings.LastConnected = DateTime.UtcNow;
         multiplayer.Init(true);
         Session.Instance.Scenes.GoToMainMenu();
     }

@@ -14,7 +14,7 @@ public static class Constants
     public const string SPIN_ANIM_TRIGGER = "Spin";
 
     /// <summary>
-    /// Seconds between kart syncs, one per send at Photon's default send rate of 8 a second.
+    /// Seconds between kart syncs: 8 a second.
     /// </summary>
     public const float KART_SYNC_INTERVAL = 1f / 8f;
 }

@@ -6,21 +6,19 @@ using System.Collections.Generic;
 /// </summary>
 public static class DateUtils
 {
-	private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-
 	public static DateTime UnixMsToDateTime(long milliseconds)
 	{
-		return Epoch.AddMilliseconds(milliseconds);
+		return raksha.RakshaConstants.Epoch.AddMilliseconds(milliseconds);
 	}
 
 	public static long DateTimeToUnixMs(DateTime time)
 	{
-		return (long)(time.ToUniversalTime() - Epoch).TotalMilliseconds;
+		return (long)(time.ToUniversalTime() - raksha.RakshaConstants.Epoch).TotalMilliseconds;
 	}
 
 	public static int DateTimeToUnixSecs(DateTime time)
 	{
-		return (int)(time.ToUniversalTime() - Epoch).TotalSeconds;
+		return (int)(time.ToUniversalTime() - raksha.RakshaConstants.Epoch).TotalSeconds;
 	}
 
 	/// <summary>

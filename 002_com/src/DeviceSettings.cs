@@ -35,7 +35,7 @@ public static class DeviceSettings
 	/// </summary>
 	public static DateTime LastConnected
 	{
-		set { PlayerPrefs.SetString("LastConnected", ((long)(value.ToUniversalTime() - raksha.RakshaConstants.Epoch).TotalMilliseconds).ToString()); }
+		set { PlayerPrefs.SetString("LastConnected", DateUtils.DateTimeToUnixMs(value).ToString()); }
 	}
 
 	/// <summary>

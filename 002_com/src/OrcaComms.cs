@@ -117,7 +117,7 @@ public class OrcaComms : INetworkLoggable, IRpcServicesHandler
         }
         else if (header.status == GatewayStatus.UPGRADE)
         {
-            ShowUpgrade();
+            ShowUpgrade(latestVersion);
         }
         else
         {
@@ -135,21 +135,21 @@ public class OrcaComms : INetworkLoggable, IRpcServicesHandler
     {
         if ((latestVersion != null) && (!shownUpgrade))
         {
-            return ShowUpgrade();
+            return ShowUpgrade(latestVersion);
         }
         return null;
     }
 
-    private OrcaDialog ShowUpgrade()
+    public OrcaDialog ShowUpgrade(VersionInfoTO version)
     {
         shownUpgrade = true;
 
-        string url = latestVersion.appleUpgradeUrl;
+        string url = version.appleUpgradeUrl;
 #if !UNITY_IOS
-        url = latestVersion.androidUpgradeUrl;
+        url = version.androidUpgradeUrl;
 #endif
 
-        if (latestVersion.forcedUpgrade)
+        if (version.forcedUpgrade)
         {
             return AppForcedUpgradeDialog.Show(url);
         }

@@ -207,17 +207,17 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 			// match; power range and track are added only when given. Example: arena "a1", power
 			// 100 to 200 gives "ArenaKey = 'a1' and PowerKey >= 100 and PowerKey <= 200" with the
 			// real key names.
-			String sqlLobbyFilter = String.Format("{0} = '{1}'", PhotonHashPropertyStrings.ArenaKey, EscapeSqlValue(Session.Instance.Profile.Arena.GetCurrentArena().id));
+			String sqlLobbyFilter = String.Format("{0} = '{1}'", MultiplayerRoom.KEY_ARENA_ID, EscapeSqlValue(Session.Instance.Profile.Arena.GetCurrentArena().id));
 
 			if(FeatureFlags.IsFeatureEnabled(FeatureFlags.FeatureType.PowerMatching)){
 				if(lowerPower.HasValue && upperPower.HasValue) {
-					sqlLobbyFilter += String.Format(" and {0} >= {1} and {0} <= {2}", PhotonHashPropertyStrings.PowerKey, lowerPower.Value, upperPower.Value);
+					sqlLobbyFilter += String.Format(" and {0} >= {1} and {0} <= {2}", MultiplayerRoom.KEY_ROOM_POWER, lowerPower.Value, upperPower.Value);
 				}
 			} 
 
 			if (track != null)
 			{
-				sqlLobbyFilter += String.Format(" and {0} = '{1}'", PhotonHashPropertyStrings.TrackKey, EscapeSqlValue(track.id));
+				sqlLobbyFilter += String.Format(" and {0} = '{1}'", MultiplayerRoom.KEY_TRACK_ID, EscapeSqlValue(track.id));
 			}
 
 			Logger.DebugCh(LogChannels.Multiplayer, sqlLobbyFilter);
@@ -282,38 +282,38 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 				// power and track so JoinRoom's filter can match them. Other race types expose
 				// race type and server state only.
 				roomOptions.customRoomPropertiesForLobby = new string[]{
-					PhotonHashPropertyStrings.RaceTypeKey, PhotonHashPropertyStrings.ArenaKey, PhotonHashPropertyStrings.PowerKey, PhotonHashPropertyStrings.TrackKey
+					MultiplayerRoom.KEY_TYPE, MultiplayerRoom.KEY_ARENA_ID, MultiplayerRoom.KEY_ROOM_POWER, MultiplayerRoom.KEY_TRACK_ID
 				};
-				roomProperties[PhotonHashPropertyStrings.ArenaKey] = arena.id;
-				roomProperties[PhotonHashPropertyStrings.PowerKey] = power;
+				roomProperties[MultiplayerRoom.KEY_ARENA_ID] = arena.id;
+				roomProperties[MultiplayerRoom.KEY_ROOM_POWER] = power;
 				roomOptions.maxPlayers = (byte)arena.maxPlayers;
 			}
 			else
 			{
 				roomOptions.customRoomPropertiesForLobby = new string[]{
-					PhotonHashPropertyStrings.RaceTypeKey,
-					PhotonHashPropertyStrings.ServerStateKey
+					MultiplayerRoom.KEY_TYPE,
+					MultiplayerRoom.KEY_STATE
 				};
 				roomOptions.maxPlayers = (byte)(Config.Shared.Settings.Multiplayer.maxPlayers);
 			}
 
-			roomProperties[PhotonHashPropertyStrings.RaceTypeKey] = multiplayer.MultiplayerType;
+			roomProperties[MultiplayerRoom.KEY_TYPE] = multiplayer.MultiplayerType;
 			var track = explicitTrack ?? MultiplayerRoom.PickNextTrack(null, arena);
-			roomProperties[PhotonHashPropertyStrings.TrackKey] = track.id;
-			roomProperties[PhotonHashPropertyStrings.ServerStateKey] = MultiplayerRoom.RoomState.Room;
+			roomProperties[MultiplayerRoom.KEY_TRACK_ID] = track.id;
+			roomProperties[MultiplayerRoom.KEY_STATE] = MultiplayerRoom.RoomState.Room;
 
 			// AI profiles are generated once by the creator and stored as numbered properties
 			// (AiValueKey0, AiValueKey1, ...), with AiCountKey holding how many there are, so
 			// every client reads the same AI.
 			var aiValues = AiUtils.GenerateAiProfiles(Session.Instance.Profile.Power, Session.Instance.Profile.Arena.GetCurrentArena(), Config.Shared, 5, track);
-			roomProperties[PhotonHashPropertyStrings.AiCountKey] = aiValues.Count;
+			roomProperties[MultiplayerRoom.KEY_AI] = aiValues.Count;
 			for (int i = 0; i < aiValues.Count; i++)
 			{
-				roomProperties[PhotonHashPropertyStrings.AiValueKey + i] = aiValues[i].Multiplayer.GetData();
+				roomProperties[MultiplayerRoom.KEY_AI + i] = aiValues[i].Multiplayer.GetData();
 			}
 
 			RoomID roomId = new RoomID();
-			roomProperties[PhotonHashPropertyStrings.RoomIDKey] = roomId.Id;
+			roomProperties[MultiplayerRoom.KEY_ROOM_ID] = roomId.Id;
 			roomOptions.customRoomProperties = roomProperties;
 
 			awaitingRoomJoinResults.Add(resultOutput);

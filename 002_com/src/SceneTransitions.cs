@@ -215,11 +215,6 @@ public class SceneTransitions : MonoBehaviour
         // begins.
         if ( setup == null ) return null;
 
-        // The challenge's race id is the local one that setting the type makes; the start is
-        // audited so that the retry is charged and counted.
-        Session.Instance.Multiplayer.MultiplayerType = RaceType.DailyChallenge;
-        Session.Instance.Comms.GameService.Queue(new StartRaceCommand(profile, Session.Instance.Multiplayer.GetRaceID(), challengeTemplate.id, setup.DlyChallengeDifficultyTemplate, difficulty));
-
         return GoToRaceWithSetup(setup);
     }
 
@@ -317,6 +312,9 @@ public class SceneTransitions : MonoBehaviour
         if (setup.Type == WorldSetup.SetupType.DailyChallenge)
         {
             Session.Instance.Multiplayer.MultiplayerType = RaceType.DailyChallenge;
+            // The start is audited under the race id that setting the type made, so that the try
+            // is charged and counted.
+            Session.Instance.Comms.GameService.Queue(new StartRaceCommand(Session.Instance.Profile, Session.Instance.Multiplayer.GetRaceID(), setup.DailyChallengeEventId, setup.DlyChallengeDifficultyTemplate, setup.DailyChallengeDifficulty));
         }
         else if (setup.Type == WorldSetup.SetupType.Tutorial)
         {

@@ -92,7 +92,7 @@ public class WorldSetup
             var state = player.State;
             if (withPlayers.Contains(player.Id))
             {
-                Logger.DebugCh(MultiplayerLog.LOG_CHANNEL, "<color=blue>Human player: " + player + "</color> @ " + state);
+                Logger.DebugCh(LogChannels.Multiplayer, "<color=blue>Human player: " + player + "</color> @ " + state);
                 var comp = new CompetitorSetup();
                 player.Profile.PopulateToCompetitor(comp, isParty);
                 // Index i counts every player in the sorted list, including dropped ones, so human
@@ -107,7 +107,7 @@ public class WorldSetup
             }
             else
             {
-                Logger.DebugCh(MultiplayerLog.LOG_CHANNEL, "<color=blue>Dropped human player: " + player + "</color> @ " + state);
+                Logger.DebugCh(LogChannels.Multiplayer, "<color=blue>Dropped human player: " + player + "</color> @ " + state);
             }
         }
 
@@ -128,7 +128,7 @@ public class WorldSetup
         for (int i = 0; i < numPlayersToCreateAI; i++)
         {
             var playerProfile = aiPlayers[i];
-            Logger.DebugCh(MultiplayerLog.LOG_CHANNEL, "<color=cyan>RemoteAI: " + playerProfile + "</color>");
+            Logger.DebugCh(LogChannels.Multiplayer, "<color=cyan>RemoteAI: " + playerProfile + "</color>");
             // Only entries flagged RemoteAI become competitors, but every counted entry still
             // reserves its slot, so an unflagged entry leaves its start position empty.
             if (playerProfile.RemoteAI == true)
@@ -336,7 +336,7 @@ public class WorldSetup
 
     private void DoPostRaceRewarding(KartWorld world)
     {
-        Logger.InfoCh(KartLog.Channel.World, "Post race rewarding - arena is " + (arena == null ? "null" : arena.id) + " and world is " + world);
+        Logger.InfoCh(LogChannels.World, "Post race rewarding - arena is " + (arena == null ? "null" : arena.id) + " and world is " + world);
         if (world != null)
         {
             DoRewarding(world);
@@ -345,10 +345,10 @@ public class WorldSetup
 
     private void DoRewarding(KartWorld world)
     {
-        Logger.InfoCh(KartLog.Channel.World, "Doing rewarding");
+        Logger.InfoCh(LogChannels.World, "Doing rewarding");
         if (!Session.HasProfile)
         {
-            Logger.ErrorCh(KartLog.Channel.World, "No session when doing rewards. Aborting.");
+            Logger.ErrorCh(LogChannels.World, "No session when doing rewards. Aborting.");
             return;
         }
 
@@ -364,7 +364,7 @@ public class WorldSetup
         {
             if (kart.Owner == null)
             {
-                Logger.ErrorCh(KartLog.Channel.World, "kart doesn't have an owner to do rewards.", kart);
+                Logger.ErrorCh(LogChannels.World, "kart doesn't have an owner to do rewards.", kart);
                 // Returning true keeps ForEachKart iterating, so one kart without an owner skips
                 // only itself and is left out of the results.
                 return true;
@@ -408,13 +408,13 @@ public class WorldSetup
         else if (world.Setup.Type != SetupType.Spectate)
         {
             // spectator mode has no player
-            Logger.WarnCh(KartLog.Channel.World, "Couldn't find kart with the same clide as the player in order to do rewards.");
+            Logger.WarnCh(LogChannels.World, "Couldn't find kart with the same clide as the player in order to do rewards.");
             // Logs each player kart's clide comparison to show why no match was found.
             world.Karts.ForEachKart((kart) =>
             {
                 if (kart.Owner.Player != null)
                 {
-                    Logger.WarnCh(KartLog.Channel.World, "Kart " + kart.Owner.Clide + " equals player " + Session.Instance.Profile.Clide + "? " + kart.Owner.Clide.Equals(Session.Instance.Profile.Clide));
+                    Logger.WarnCh(LogChannels.World, "Kart " + kart.Owner.Clide + " equals player " + Session.Instance.Profile.Clide + "? " + kart.Owner.Clide.Equals(Session.Instance.Profile.Clide));
                 }
                 return true;
             });

@@ -33,7 +33,6 @@ public class GameServer
     private readonly TcpListener listener;
     private readonly object gate = new object();
     private readonly List<Player> players = new List<Player>();
-    private readonly Random random = new Random();
     private GatewayStatus status = GatewayStatus.OK;
     private VersionInfoTO newVersion;
     private readonly List<ABTest> abTests = new List<ABTest>();
@@ -209,7 +208,7 @@ public class GameServer
     private byte[] Batch(string service, byte[] payload)
     {
         var batch = ProtoInput.FromBytes<BatchRequest>(payload);
-        var response = new BatchResponse { id = batch.id, serverTime = (long)(DateTime.UtcNow - RakshaConstants.Epoch).TotalMilliseconds };
+        var response = new BatchResponse { id = batch.id, serverTime = DateUtils.DateTimeToUnixMs(DateTime.UtcNow) };
         Player player = players.FirstOrDefault(p => !string.IsNullOrEmpty(batch.authenticationTicket) && p.ticket == batch.authenticationTicket);
         if (player == null)
         {
@@ -257,14 +256,6 @@ public class GameServer
     {
         switch ((RpcType)request.rpcType)
         {
-            case RpcType.GetPlayer:
-                string clide = ProtoInput.FromBytes<GetPlayerReq>(request.body).clide;
-                Player found = players.FirstOrDefault(p => p.profile.clide == clide);
-                if (found == null)
-                {
-                    throw new InvalidOperationException("no player " + clide);
-                }
-                return new GetPlayerResp { player = found.profile };
             case RpcType.SyncPlayer:
                 string name = ProtoInput.FromBytes<SyncReq>(request.body).newPlayerName;
                 if (!string.IsNullOrEmpty(name))
@@ -359,7 +350,8 @@ public class GameServer
     }
 
     /// <summary>
-    /// Each unit of each output of the box draws one prize of its set, by weight.
+    /// Each unit of each output of the box draws one prize of its set, by weight, as the game
+    /// draws offline.
     /// </summary>
     private RewardTO[] Gacha(uint boxId)
     {
@@ -375,8 +367,7 @@ public class GameServer
             var prizes = Config.Shared.GachaPrize.Where(p => p.gachaSetId == output.gachaSetId && p.weight > 0).ToList();
             for (int i = 0; i < output.quantity && prizes.Count > 0; i++)
             {
-                int roll = random.Next(prizes.Sum(p => p.weight));
-                var prize = prizes.First(p => (roll -= p.weight) < 0);
+                var prize = OpenGachaCommand.PickPrize(prizes);
                 rewards.Add(new RewardTO
                 {
                     resources = new[] { new Resource { type = currencies.soft.id, amount = prize.soft }, new Resource { type = currencies.premium.id, amount = prize.premium } }.Where(r => r.amount > 0).ToArray(),

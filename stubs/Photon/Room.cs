@@ -81,12 +81,10 @@ public class RoomOptions
 public class TypedLobby
 {
     public string Name;
-    public LobbyType Type;
 
     public TypedLobby(string name, LobbyType type)
     {
         Name = name;
-        Type = type;
     }
 }
 

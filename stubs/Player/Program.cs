@@ -34,10 +34,7 @@ public static class Program
         Initialize(RuntimeInitializeLoadType.BeforeSceneLoad);
         // The game's log setup (run at its start) forwards Unity's log to its loggers; the player
         // adds a console logger to them, so it prints the whole log once.
-        if (!Logger.Loggers.Any(l => l is ConsoleLogger))
-        {
-            Logger.Init(Logger.Loggers.Append(new ConsoleLogger()).ToArray());
-        }
+        Logger.Init(Logger.Loggers.Append(new ConsoleLogger()).ToArray());
         SceneManager.LoadScene("Main");
         Frames(1);
         Initialize(RuntimeInitializeLoadType.AfterSceneLoad);

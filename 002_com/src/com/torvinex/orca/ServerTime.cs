@@ -3,7 +3,6 @@
 global using ServerTime = com.torvinex.orca.ServerTime;
 
 using System;
-using raksha;
 
 namespace com.torvinex.orca
 {
@@ -17,7 +16,7 @@ namespace com.torvinex.orca
 
 		private static long LocalNowMs
 		{
-			get { return (long)(DateTime.UtcNow - RakshaConstants.Epoch).TotalMilliseconds; }
+			get { return DateUtils.DateTimeToUnixMs(DateTime.UtcNow); }
 		}
 
 		public static long NowMs
@@ -27,7 +26,7 @@ namespace com.torvinex.orca
 
 		public static DateTime Now
 		{
-			get { return RakshaConstants.Epoch.AddMilliseconds(NowMs); }
+			get { return DateUtils.UnixMsToDateTime(NowMs); }
 		}
 
 		/// <summary>

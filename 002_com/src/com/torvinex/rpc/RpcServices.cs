@@ -216,22 +216,6 @@ public enum AuthResponseStatus
             }
         }
 
-        private void OnApplicationPause(bool pause)
-        {
-            if (!Config.AutoPauseResume)
-            {
-                return;
-            }
-            if (pause)
-            {
-                Pause(Config.DefaultSecondsGivenToPause);
-            }
-            else
-            {
-                Resume();
-            }
-        }
-
         private void OnDestroy()
         {
             if (client != null)

@@ -1,5 +1,3 @@
-// Stand-in for the ExitGames.Client.Photon enums JoinMode, MatchmakingMode, PropertyTypeFlag and
-// ReceiverGroup (this file came with the game's sources).
 using System;
 
 namespace ExitGames.Client.Photon
@@ -13,13 +11,6 @@ namespace ExitGames.Client.Photon
         CreateIfNotExists = 1,
         JoinOrRejoin = 2,
         RejoinOnly = 3,
-    }
-
-    public enum MatchmakingMode : byte
-    {
-        FillRoom = 0,
-        SerialMatching = 1,
-        RandomMatching = 2,
     }
 
     /// <summary>
