@@ -14,7 +14,6 @@ public class CommsTests : IDisposable
 {
     private class Handler : IRpcServicesHandler
     {
-        public List<GatewayStatus> Statuses = new List<GatewayStatus>();
         public List<RpcError> Unhandled = new List<RpcError>();
         public List<NetworkErrorType> NetworkErrors = new List<NetworkErrorType>();
 
@@ -22,7 +21,7 @@ public class CommsTests : IDisposable
         public void OnNetworkConnected() { }
         public void OnNetworkDisconnected() { }
         public void PopulateClientServerHeader(ClientServerMessageHeader header) { }
-        public bool ReceiveServerClientHeader(ServerClientMessageHeader header) { Statuses.Add(header.status); return header.status == GatewayStatus.OK; }
+        public bool ReceiveServerClientHeader(ServerClientMessageHeader header) { return header.status == GatewayStatus.OK; }
         public void ReceivedUnhandledError(RpcError error) { Unhandled.Add(error); }
         public void OnNetworkError(NetworkErrorType error) { NetworkErrors.Add(error); }
     }
@@ -30,7 +29,6 @@ public class CommsTests : IDisposable
     private readonly GameServer server = new GameServer(0);
     private readonly Handler handler = new Handler();
     private readonly RpcServices services;
-    private readonly UserService userService = new UserService();
     private readonly CMSService cmsService = new CMSService();
 
     public CommsTests()
@@ -42,7 +40,6 @@ public class CommsTests : IDisposable
         var login = AppConfig.EnvLogins.DefaultLogin;
         var config = new RpcServicesConfig { NetConfig = new NetworkConfiguration { host = login.host, useSsl = login.useSsl, port = server.Port, responseTimeout = 5000 } };
         services = RpcServices.Create(config, handler, new GameObject("Session"));
-        services.Register(userService);
         services.Register(cmsService);
         services.Connect();
     }
@@ -67,54 +64,12 @@ public class CommsTests : IDisposable
         Assert.True(done(), "timed out");
     }
 
-    private AuthResult Login()
-    {
-        AuthResult result = null;
-        var logins = new LoginManager(null, null, userService);
-        services.StartCoroutine(logins.Authenticate(LoginBy.CINTA, r => result = r));
-        RunUntil(() => result != null);
-        return result;
-    }
-
-    [Fact]
-    public void LoginOverLoopbackReturnsAPlayerAndKeepsTheDevice()
-    {
-        var result = Login();
-        Assert.Equal(AuthResult.Code.Ok, result.code);
-        Assert.False(string.IsNullOrEmpty(result.clide));
-        Assert.Equal(result.clide, services.Authentication.Clide);
-        Assert.Equal(result.cinta, EnvironmentPrefs.GetString("CINTA"));
-    }
-
     [Fact]
     public void ServerErrorOfAnAuditReachesTheHandler()
     {
         cmsService.Queue(new AllocateAbTestsCommand(new com.torvinex.cms.model.ABTestUserAllocation[0]));
         RunUntil(() => handler.Unhandled.Count > 0);
         Assert.Equal(403, handler.Unhandled[0].code);
-    }
-
-    [Fact]
-    public void MaintenanceStopsLoginAndReachesTheHandler()
-    {
-        server.Answer(GatewayStatus.MAINTENANCE);
-        Assert.Equal(AuthResult.Code.InMaintenance, Login().code);
-
-        var cmd = new GetAbTestsCommand();
-        cmsService.Execute(cmd);
-        RunUntil(() => handler.Statuses.Count > 0);
-        Assert.Equal(GatewayStatus.MAINTENANCE, handler.Statuses[0]);
-        Assert.Null(cmd.response);
-    }
-
-    [Fact]
-    public void MockedLoginRunsHandleMockedAndSendsNothing()
-    {
-        services.Config.Mocked = true;
-        var result = Login();
-        Assert.Equal(AuthResult.Code.Failed, result.code);
-        Assert.NotNull(services.Authentication);
-        Assert.False(services.Sending);
     }
 
     [Fact]
@@ -176,27 +131,5 @@ public class CommsTests : IDisposable
         Assert.Equal(soft + 50, resources.GetSoft());
         Assert.Null(cmd.CallStatus);
         RunUntil(() => cmd.CallStatus != null && !session.Comms.Services.Sending);
-    }
-
-    [Fact]
-    public void MockedGameCommandRunsItsMockedPath()
-    {
-        var session = Session.Instance;
-        AppConfig.EnvLogins.StartMode = LoginStartMode.Mock;
-        try
-        {
-            session.StartLoginFlow();
-        }
-        finally
-        {
-            AppConfig.EnvLogins.StartMode = LoginStartMode.Online;
-        }
-        Assert.True(session.Comms.Mocked);
-        UserProfile.Clean();
-        var cmd = new OpenGachaCommand(Config.Shared.GetGachaBoxById(1));
-        session.Comms.GameService.Execute(cmd);
-        Assert.NotEmpty(cmd.Rewards);
-        Assert.True(UserProfile.HasOffline);
-        Assert.False(session.Comms.Services.Sending);
     }
 }

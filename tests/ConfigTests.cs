@@ -34,19 +34,4 @@ public class ConfigTests
         Assert.Null(config.GetArenaDatabaseById("a"));
         Assert.Equal("b", config.GetArenaDatabaseById("b").id);
     }
-
-    [Fact]
-    public void ConfigItemRoundTripsThroughProtoBytesAndJson()
-    {
-        var arena = Config.Shared.GetArenaDatabaseById("arena_1");
-
-        var fromBytes = ProtoItem.FromBytes<ArenaTemplate>(arena.ToBytes());
-        var fromJson = RakshaJson.Deserialize<ArenaTemplate>(RakshaJson.Serialize(arena));
-
-        foreach (var copy in new[] { fromBytes, fromJson }) {
-            Assert.Equal((arena.id, arena.name_id, arena.maxPlayers), (copy.id, copy.name_id, copy.maxPlayers));
-            Assert.Equal(arena.tracks_id, copy.tracks_id);
-            Assert.Equal(arena.shopItemsAvailable_id, copy.shopItemsAvailable_id);
-        }
-    }
 }

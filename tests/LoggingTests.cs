@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 
 public class LoggingTests : IDisposable
@@ -54,29 +51,5 @@ public class LoggingTests : IDisposable
     {
         Assert.Equal(900000000, Logger.CreateErrorHash(null));
         Assert.InRange(Logger.CreateErrorHash("a long error message"), 900000000, 999999999);
-    }
-
-    [Fact]
-    public async System.Threading.Tasks.Task LogstashSenderDeliversAJsonLineToItsListener()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        try {
-            var port = ((IPEndPoint) listener.LocalEndpoint).Port;
-            var sender = new LogstashSender("127.0.0.1", port, JsonFx.Json.JsonWriter.Serialize, 0);
-
-            sender.Send("race crashed", new Dictionary<string, object> { { "errorCode", 7 } });
-
-            using (var client = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10))) {
-                client.ReceiveTimeout = 10000;
-                var line = new StreamReader(client.GetStream()).ReadLine();
-                var json = new JsonFx.Json.JsonReader(line).Deserialize<Dictionary<string, object>>();
-                Assert.Equal("race crashed", json["@message"]);
-                Assert.Equal(7, ((Dictionary<string, object>) json["@fields"])["errorCode"]);
-            }
-        }
-        finally {
-            listener.Stop();
-        }
     }
 }

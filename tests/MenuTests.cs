@@ -241,8 +241,8 @@ public class MenuTests : IDisposable
     {
         var item = Config.Shared.GetShopItemById(1);
         var tracker = session.Profile.ShopItemTracker;
-        var dialog = RootUI.Instance.AddDialogAsset<ShopItemDialog>(item.uiDialogPrefab);
-        dialog.Init(item);
+        Click(MainMenu.Instance.GetComponentsInChildren<ShopItemSymbol>()[0], "");
+        var dialog = Top<ShopItemDialog>();
 
         Click(dialog, "Buy");
         Click(Top<ConfirmResourceSpendDialog>(), "Spend");
@@ -257,8 +257,8 @@ public class MenuTests : IDisposable
 
         // During the cooldown a watched video claims the item once more (at its price), but only
         // when an ad is ready: the ad stand-in has none unless a test says so.
-        dialog = RootUI.Instance.AddDialogAsset<ShopItemDialog>(item.uiDialogPrefab);
-        dialog.Init(item);
+        Click(MainMenu.Instance.GetComponentsInChildren<ShopItemSymbol>()[0], "");
+        dialog = Top<ShopItemDialog>();
         Engine.RunFrame();
         Assert.False(dialog.VideoButton.activeSelf);
         try

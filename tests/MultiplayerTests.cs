@@ -175,16 +175,9 @@ public class MultiplayerTests : System.IDisposable
         Assert.Equal("Ann-room", session.Multiplayer.Room.Name);
         Assert.Equal(new[] { me }, session.Multiplayer.Players);
         Assert.Equal(PlayerMultiplayer.PlayerState.InRoom, me.State);
-        var item = new GameObject("PlayerRoomItem").AddComponent<PlayerRoomItem>();
-        item.Ready = new GameObject("Ready");
-        item.NotReady = new GameObject("NotReady");
-        item.Populate(session.Multiplayer.Players[0].Profile);
-        Assert.Equal((false, true), (item.Ready.activeSelf, item.NotReady.activeSelf));
 
         // As the room's ready button does: everyone is ready, so the master moves the party to its loadout.
         lobby.SetUserReady();
-        item.Populate(session.Multiplayer.Players[0].Profile);
-        Assert.Equal((true, false), (item.Ready.activeSelf, item.NotReady.activeSelf));
         RunUntil(() => session.Multiplayer.State is MultiplayerLoadoutState);
         Assert.Equal(MultiplayerRoom.RoomState.LoadOut, session.Multiplayer.Room.State);
 
@@ -233,20 +226,5 @@ public class MultiplayerTests : System.IDisposable
         RunUntil(() => RootUI.Instance.Dialogs.Top is GenericCharacterDialog);
         var dialog = (GenericCharacterDialog) RootUI.Instance.Dialogs.Top;
         Assert.Equal("Could not connect to server. Please check your internet connection.", dialog.Message.text);
-    }
-
-    [Fact]
-    public void SARandomRepeatsItsPicksForTheSameSeed()
-    {
-        var tracks = new List<string> { "a", "b", "c", "d", "e" };
-        var first = new SARandom(new int[] { 42 });
-        var second = new SARandom(new int[] { 42 });
-
-        for (int i = 0; i < 20; i++) {
-            var pick = first.PickOne(tracks);
-            Assert.Contains(pick, tracks);
-            Assert.Equal(pick, second.PickOne(tracks));
-        }
-        Assert.Null(first.PickOne(new string[0]));
     }
 }

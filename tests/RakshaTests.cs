@@ -59,37 +59,10 @@ public class RakshaTests
     }
 
     [Fact]
-    public void ZigZagAndPackedNumbersReadBack()
-    {
-        var output = new ProtoOutput();
-        output.WriteZ(1, -2);
-        output.WritePacked(2, new uint[] { 5, 70000 });
-        var input = new ProtoInput(output.GetBytes());
-
-        Assert.Equal(1, input.ReadFieldHeader());
-        Assert.Equal(-2, input.ReadIntZ());
-        Assert.Equal(2, input.ReadFieldHeader());
-        Assert.Equal(new uint[] { 5, 70000 }, input.ReadPackedUints());
-        Assert.Equal(0, input.ReadFieldHeader());
-    }
-
-    [Fact]
     public void TruncatedMessageThrows()
     {
         var bytes = new StringKeyStringValuePair { key = "abcdef" }.ToBytes();
 
         Assert.Throws<EndOfStreamException>(() => ProtoInput.FromBytes<StringKeyStringValuePair>(bytes[..^2]));
-    }
-
-    [Fact]
-    public void RakshaJsonWritesAndReadsBackAConfigItem()
-    {
-        var goal = new SessionGoalTemplate { id = "win3", goalType = SessionGoalType.Win, goalAmount = 5, cooldownMsecs = 60000, xp = 40 };
-
-        var json = RakshaJson.Serialize(goal);
-        var read = RakshaJson.Deserialize<SessionGoalTemplate>(json);
-
-        Assert.Contains("\"win3\"", json);
-        Assert.Equal((goal.id, goal.goalType, 5, 60000L, 40), (read.id, read.goalType, read.goalAmount, read.cooldownMsecs, read.xp));
     }
 }

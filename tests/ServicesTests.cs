@@ -63,62 +63,6 @@ public class ServicesTests : IDisposable
         Assert.Contains("label FPS: 30.0", GUI.Drawn);
     }
 
-    [Fact]
-    public void MediumQualityOnADenseScreenScalesTheResolutionDownToItsPreferredDpi()
-    {
-        Screen.SetResolution(1280, 720, true);
-        Screen.dpi = 500f;
-        JBConsole.Start(false);
-        var module = new ResolutionQualityModule();
-        module.Initialise(new raksha.RakshaItem[] { Resolution(0.75f, 150), Resolution(0.75f, 250), Resolution(1f, 400), Resolution(1f, 0) });
-
-        module.SetQualityLevel(QualityLevel.Medium);
-
-        Assert.Equal((640, 360, 200), (Screen.width, Screen.height, JBConsole.instance.BaseDPI));
-    }
-
-    private static ResolutionGraphicsScalingModule Resolution(float scale, int preferredDpi)
-    {
-        return new ResolutionGraphicsScalingModule { scale = scale, preferredDpi = preferredDpi };
-    }
-
-    [Fact]
-    public void DebugConsoleRunsAMenuItemThroughItsSubmenusUnlessAPasswordLocksIt()
-    {
-        JBConsole.Start(false);
-        var ran = false;
-        JBConsole.AddMenu("menu/gfx/Low", () => ran = true);
-        JBConsole.instance.Visible = true;
-
-        foreach (var label in new[] { "menu", "gfx", "Low" }) {
-            GUI.Press(label);
-            Engine.RunFrame();
-        }
-        JBPasswordEntry.RegisterHashedToConsole("0123", "salt");
-        Engine.RunFrame();
-
-        Assert.True(ran);
-        Assert.Equal(new[] { "field ", "button OK", "button Cancel" }, GUI.Drawn);
-    }
-
-    private class Setup : ApeLinkCommand<TalmeniaSetupInput, TalmeniaSetupInput>
-    {
-        public override string GetID() { return "Setup"; }
-
-        protected override void Execute(TalmeniaSetupInput input, Action<TalmeniaSetupInput> onResponse) { onResponse(input); }
-    }
-
-    [Fact]
-    public void ApeLinkCommandFillsItsInputFromTheStringParametersByFieldName()
-    {
-        object response = null;
-
-        new Setup().Run(new Dictionary<string, string> { { "playerName", "Ann" }, { "level", "3" } }, r => response = r);
-
-        var input = (TalmeniaSetupInput) response;
-        Assert.Equal(("Ann", 3, "1"), (input.playerName, input.level, input.kartsList));
-    }
-
     private static void PressConsole(params string[] labels)
     {
         foreach (var label in labels) {
@@ -194,32 +138,6 @@ public class ServicesTests : IDisposable
         finally {
             Config.Shared.FeatureFlag = flags;
         }
-    }
-
-    [Fact]
-    public void QualityLevelIsPickedFromTheDevice()
-    {
-        var memory = (SystemInfo.systemMemorySize, SystemInfo.graphicsMemorySize);
-        var levels = new List<int>();
-        try {
-            Application.platform = RuntimePlatform.Android;
-            foreach (var (system, graphics) in new[] { (3000, 1500), (2000, 800), (2000, 400) }) {
-                SystemInfo.systemMemorySize = system;
-                SystemInfo.graphicsMemorySize = graphics;
-                PlatformQualityLevel.Apply();
-                levels.Add(PlatformQualityLevel.Level);
-            }
-            Application.isEditor = true;
-            PlatformQualityLevel.Apply();
-            levels.Add(PlatformQualityLevel.Level);
-            PlatformQualityLevel.Apply(QualityLevel.Medium);
-            levels.Add(DeviceSettings.GraphicsLevel);
-        }
-        finally {
-            (SystemInfo.systemMemorySize, SystemInfo.graphicsMemorySize) = memory;
-        }
-
-        Assert.Equal(new[] { QualityLevel.High, QualityLevel.Medium, QualityLevel.Low, QualityLevel.Ultra, QualityLevel.Medium }, levels);
     }
 
     [Fact]

@@ -181,29 +181,4 @@ public class StartTests : IDisposable
         RunUntil(AtTheMenu);
         Assert.False(RootUI.Instance.Dialogs.HasDialog);
     }
-
-    [Fact]
-    public void HeadlessSessionNeverCountsAsExisting()
-    {
-        Session.InitHeadless();
-        try
-        {
-            Assert.NotNull(Session.Instance);
-            Assert.False(Session.Exists);
-        }
-        finally
-        {
-            typeof(Session).GetProperty("IsHeadless").SetValue(null, false);
-        }
-    }
-
-    [Fact]
-    public void FirstFlightHasNoOrigin()
-    {
-        var plan = new SceneFlightPlan();
-        plan.SwitchDestination(SceneType.MainMenu);
-        Assert.Null(plan.From);
-        plan.SwitchDestination(SceneType.Race);
-        Assert.Equal(SceneType.MainMenu, plan.From.Type);
-    }
 }

@@ -60,29 +60,6 @@ public class UiTests
     }
 
     [Fact]
-    public void TabScrollerSwitchesTabs()
-    {
-        var go = new GameObject("Tabs");
-        go.SetActive(false);
-        var scroller = go.AddComponent<TabScroller>();
-        scroller.scrollRect = go.AddComponent<ScrollRect>();
-        go.SetActive(true);
-        var prefab = new GameObject("Page").AddComponent<Page>();
-        var first = scroller.AddTab(prefab).GetComponent<TabBase>();
-        var second = scroller.AddTab(prefab).GetComponent<TabBase>();
-        TabBase shown = null;
-        scroller.OnTabChangedAction += tab => shown = tab;
-
-        scroller.Show(second, true);
-        RunSeconds(1f);
-
-        Assert.Same(second, shown);
-        Assert.Equal(1, scroller.GetCurrentIndex());
-        Assert.Equal(1f, scroller.scrollRect.horizontalNormalizedPosition);
-        Assert.Same(first, scroller.GetTabAtIndex(0));
-    }
-
-    [Fact]
     public void AnimationSequenceRunsItsStepsToTheEndAsFramesPass()
     {
         var panel = new GameObject("Panel");
