@@ -136,6 +136,21 @@ public class MenuTests : IDisposable
         Assert.Equal(14, session.Profile.Resources.GetPremium());
     }
 
+    /// <summary>
+    /// Race first offers the selected kart's affordable upgrade; upgrading skips the race.
+    /// </summary>
+    [Fact]
+    public void RaceOffersTheKartsUpgradeAndUpgradingSkipsTheRace()
+    {
+        Click(MainMenu.Instance.GetComponentInChildren<RaceTab>(), "Race");
+        var offer = Top<KartUpgradePreRace>();
+        Assert.Equal("Upgrade Starter to level 2?", offer.Message.text);
+
+        Click(offer, "Upgrade");
+        Assert.True(session.Profile.KartLevels.IsUpgradingKart());
+        Assert.False(RootUI.Instance.Dialogs.Top is LoadOutMenu);
+    }
+
     [Fact]
     public void ArenaInfoListsTheArenasHighestFirst()
     {

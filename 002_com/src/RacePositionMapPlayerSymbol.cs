@@ -23,14 +23,14 @@ public class RacePositionMapPlayerSymbol : MonoBehaviour {
 		this.kart = kart;
 
 		if(transform.parent == null) {
-			Logger.Error(LogChannels.UI, "No parent on the RacePositionMapPlayerSymbol");
+			Logger.ErrorCh(LogChannels.UI, "No parent on the RacePositionMapPlayerSymbol");
 			return;
 		}
 
 		var parentRectTransform = transform.parent.GetComponent<RectTransform>();
 
 		if(parentRectTransform == null) {
-			Logger.Error(LogChannels.UI, "No rect transform on the RacePositionMapPlayerSymbol");
+			Logger.ErrorCh(LogChannels.UI, "No rect transform on the RacePositionMapPlayerSymbol");
 			return;
 		}
 
