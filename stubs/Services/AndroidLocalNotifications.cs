@@ -13,11 +13,6 @@ public static class AndroidLocalNotifications
         public int id;
         public DateTime time;
         public string title;
-        public string message;
-        public string ticker;
-        public Color32 colour;
-        public string bigIcon;
-        public string smallIcon;
     }
 
     public static readonly List<Notification> Scheduled = new List<Notification>();
@@ -26,8 +21,7 @@ public static class AndroidLocalNotifications
         bool sound, bool vibrate, bool lights, string bigIcon, string smallIcon, NotificationExecuteMode executeMode)
     {
         CancelNotification(id);
-        Scheduled.Add(new Notification { id = id, time = DateTime.Now + delay, title = title, message = message, ticker = ticker,
-            colour = bgColor, bigIcon = bigIcon, smallIcon = smallIcon });
+        Scheduled.Add(new Notification { id = id, time = DateTime.Now + delay, title = title });
     }
 
     public static void CancelNotification(int id) { Scheduled.RemoveAll(n => n.id == id); }

@@ -55,7 +55,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { values[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { values[id] = value; }
-        public bool GetBool(string name) { return Get(StringToHash(name), false); }
 
         public void SetFloat(string name, float value) { values[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { values[id] = value; }
@@ -63,7 +62,6 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value) { values[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { values[id] = value; }
-        public int GetInteger(string name) { return Get(StringToHash(name), 0); }
 
         T Get<T>(int id, T fallback) { return values.TryGetValue(id, out object value) && value is T t ? t : fallback; }
     }
@@ -78,7 +76,5 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 }

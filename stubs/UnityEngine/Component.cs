@@ -25,15 +25,9 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return attachedTo.GetComponent(type); }
 
-        public Component GetComponent(string type) { return attachedTo.GetComponent(type); }
-
-        public bool TryGetComponent<T>(out T component) { return attachedTo.TryGetComponent(out component); }
-
         public T[] GetComponents<T>() { return attachedTo.GetComponents<T>(); }
 
         public Component[] GetComponents(Type type) { return attachedTo.GetComponents(type); }
-
-        public void GetComponents<T>(List<T> results) { attachedTo.GetComponents(results); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return attachedTo.GetComponentInChildren<T>(includeInactive); }
 
@@ -42,10 +36,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return attachedTo.GetComponentsInChildren<T>(includeInactive); }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return attachedTo.GetComponentsInChildren(type, includeInactive); }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { attachedTo.GetComponentsInChildren(includeInactive, results); }
-
-        public void GetComponentsInChildren<T>(List<T> results) { attachedTo.GetComponentsInChildren(results); }
 
         public T GetComponentInParent<T>() { return attachedTo.GetComponentInParent<T>(); }
 
@@ -58,8 +48,6 @@ namespace UnityEngine
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { attachedTo.BroadcastMessage(methodName, parameter, options); }
 
         public void BroadcastMessage(string methodName, SendMessageOptions options) { attachedTo.BroadcastMessage(methodName, options); }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { attachedTo.SendMessageUpwards(methodName, value, options); }
 
         internal override void DestroyNow()
         {
@@ -101,8 +89,6 @@ namespace UnityEngine
         internal bool started;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) {
@@ -118,11 +104,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            return StartCoroutine((IEnumerator) Engine.Call(this, methodName, value));
-        }
-
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (var coroutine in coroutines.ToArray()) {
@@ -134,15 +115,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var coroutine in coroutines.ToArray()) {
-                if (coroutine.methodName == methodName) {
-                    coroutine.Stop();
-                }
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var coroutine in coroutines.ToArray()) {
@@ -150,26 +122,14 @@ namespace UnityEngine
             }
         }
 
-        public void Invoke(string methodName, float time) { Engine.ScheduleInvoke(this, methodName, time, -1f); }
+        public void Invoke(string methodName, float time) { Engine.ScheduleInvoke(this, methodName, time); }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.ScheduleInvoke(this, methodName, time, repeatRate); }
-
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-
-        public static void print(object message) { Debug.Log(message); }
+        public void CancelInvoke() { Engine.CancelInvoke(this); }
     }
 
     public class YieldInstruction { }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class WaitForSeconds : YieldInstruction
     {
@@ -178,57 +138,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current { get { return null; } }
-
-        public bool MoveNext() { return keepWaiting; }
-
-        public virtual void Reset() { }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float until;
-
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
-        internal Action<AsyncOperation> onCompleted;
-        private bool done;
-
-        public bool allowSceneActivation = true;
-        public int priority;
-
-        public bool isDone { get { return done; } internal set { done = value; if (value) { onCompleted?.Invoke(this); } } }
-
-        public float progress { get { return done ? 1f : 0f; } }
-
-        public event Action<AsyncOperation> completed { add { onCompleted += value; if (done) { value(this); } } remove { onCompleted -= value; } }
+        public bool isDone { get; internal set; }
     }
 
     /// <summary>
@@ -239,7 +151,6 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal string methodName;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private object waitingOn;
         private float resumeAt;

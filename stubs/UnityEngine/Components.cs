@@ -59,8 +59,6 @@ namespace UnityEngine
         private Material instance;
 
         public bool enabled = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
         public Material[] sharedMaterials = new Material[0];
         public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
         public bool receiveShadows = true;
@@ -115,7 +113,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public Bounds bounds;
     }
 }

@@ -12,46 +12,25 @@ namespace UnityEngine
 
     public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Spanish = 34, Unknown = 42 }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
     public static class Debug
     {
-        public static bool isDebugBuild = true;
-
         public static void Log(object message) { Application.Emit(message, LogType.Log); }
 
         public static void Log(object message, Object context) { Log(message); }
-
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
         public static void LogWarning(object message) { Application.Emit(message, LogType.Warning); }
 
         public static void LogWarning(object message, Object context) { LogWarning(message); }
 
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-
         public static void LogError(object message) { Application.Emit(message, LogType.Error); }
 
         public static void LogError(object message, Object context) { LogError(message); }
-
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
         public static void LogException(Exception exception) { Application.Emit(exception, LogType.Exception); }
 
         public static void LogException(Exception exception, Object context) { LogException(exception); }
 
-        public static void Assert(bool condition, object message = null)
-        {
-            if (!condition) {
-                Application.Emit(message ?? "Assertion failed", LogType.Assert);
-            }
-        }
-
-        public static void Break() { }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
     }
 
     public static class Application
@@ -59,24 +38,17 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
 
         private static string dataFolder;
 
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static bool isEditor;
         public static bool isPlaying = true;
-        public static bool isMobilePlatform;
-        public static bool runInBackground;
         public static int targetFrameRate = -1;
         public static string version = "1.0.0";
         public static string unityVersion = "stand-in";
         public static string identifier = "com.game.client";
-        public static string productName = "Game";
-        public static string companyName = "Company";
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>The folder that PlayerPrefs and persistentDataPath use; the Player sets it.</summary>
         public static string persistentDataPath
@@ -92,11 +64,7 @@ namespace UnityEngine
             set { dataFolder = value; }
         }
 
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
-
         public static string dataPath { get { return AppContext.BaseDirectory; } }
-
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
         public static bool isQuitting { get; private set; }
 
@@ -105,7 +73,6 @@ namespace UnityEngine
             if (!isQuitting) {
                 isQuitting = true;
                 Engine.Broadcast("OnApplicationQuit");
-                quitting?.Invoke();
             }
         }
 
@@ -125,7 +92,6 @@ namespace UnityEngine
             var text = message is Exception e ? e.GetType().Name + ": " + e.Message : message == null ? "Null" : message.ToString();
             var stack = message is Exception ex ? ex.StackTrace ?? string.Empty : string.Empty;
             logMessageReceived?.Invoke(text, stack, type);
-            logMessageReceivedThreaded?.Invoke(text, stack, type);
         }
     }
 
@@ -143,19 +109,11 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float timeSinceLevelLoad { get; private set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedTime { get { return time; } }
-        public static float fixedUnscaledTime { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 0.3333333f;
 
         /// <summary>Game time: it advances with the frames, so runs repeat.</summary>
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-
-        public static float fixedUnscaledDeltaTime { get { return unscaledDeltaTime; } }
 
         internal static void Advance(float step)
         {
@@ -164,14 +122,11 @@ namespace UnityEngine
             unscaledTime += step;
             deltaTime = step * timeScale;
             time += deltaTime;
-            timeSinceLevelLoad += deltaTime;
         }
-
-        internal static void LevelLoaded() { timeSinceLevelLoad = 0f; }
 
         internal static void ResetClock()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = timeSinceLevelLoad = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
             frameCount = 0;
             timeScale = 1f;
         }

@@ -20,7 +20,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float at;
-            public float repeat;
         }
 
         /// <summary>The fixed step each frame advances Time by.</summary>
@@ -129,7 +128,7 @@ namespace UnityEngine
             }
             if (component is MonoBehaviour behaviour) {
                 behaviour.StopAllCoroutines();
-                CancelInvoke(behaviour, null);
+                CancelInvoke(behaviour);
                 if (behaviour.awoken) {
                     if (behaviour.enabledFlag && behaviour.gameObject.activeInHierarchy) {
                         Call(behaviour, "OnDisable");
@@ -148,19 +147,14 @@ namespace UnityEngine
             destroyQueue.Add((target, Time.time + delay));
         }
 
-        internal static void ScheduleInvoke(MonoBehaviour target, string method, float delay, float repeat)
+        internal static void ScheduleInvoke(MonoBehaviour target, string method, float delay)
         {
-            invocations.Add(new Invocation { target = target, method = method, at = Time.time + delay, repeat = repeat });
+            invocations.Add(new Invocation { target = target, method = method, at = Time.time + delay });
         }
 
-        internal static void CancelInvoke(MonoBehaviour target, string method)
+        internal static void CancelInvoke(MonoBehaviour target)
         {
-            invocations.RemoveAll(i => i.target == target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invocations.Any(i => i.target == target && (method == null || i.method == method));
+            invocations.RemoveAll(i => i.target == target);
         }
 
         private static IEnumerable<MonoBehaviour> ActiveBehaviours()
@@ -187,12 +181,7 @@ namespace UnityEngine
             RunPhase("FixedUpdate");
             RunPhase("Update");
             foreach (var invocation in invocations.Where(i => i.at <= Time.time).ToArray()) {
-                if (invocation.repeat > 0f) {
-                    invocation.at += invocation.repeat;
-                }
-                else {
-                    invocations.Remove(invocation);
-                }
+                invocations.Remove(invocation);
                 if (invocation.target) {
                     Call(invocation.target, invocation.method);
                 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         private string tagName = "Untagged";
 
         public int layer;
-        public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
 
@@ -114,25 +113,15 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => c && type.IsInstanceOfType(c)); }
 
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c && c.GetType().Name == type); }
-
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-
         public T[] GetComponents<T>() { return components.Where(c => c && c is T).Cast<T>().ToArray(); }
 
         public Component[] GetComponents(Type type) { return components.Where(c => c && type.IsInstanceOfType(c)).ToArray(); }
-
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 
         public Component GetComponentInChildren(Type type, bool includeInactive = false) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
@@ -189,13 +178,6 @@ namespace UnityEngine
 
         public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (var t = transform; t != null; t = t.parent) {
-                t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
         /// <summary>
         /// A name finds an active object anywhere; a path with "/" is followed from a root ("/A/B"
         /// must start at a root, "A/B" may start at any object named A).
@@ -224,15 +206,9 @@ namespace UnityEngine
             return AllLive().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return AllLive().Where(go => go.tag == tag && go.activeInHierarchy).ToArray(); }
-
         internal GameObject CloneTree(Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(name, false) { layer = layer, tagName = tagName, active = active, isStatic = isStatic, hideFlags = hideFlags };
+            var copy = new GameObject(name, false) { layer = layer, tagName = tagName, active = active, hideFlags = hideFlags };
             map[this] = copy;
             map[transform] = copy.transform;
             if (transform.GetType() != typeof(Transform)) {

@@ -1,6 +1,6 @@
-// Stand-ins for Unity's meshes and mesh, skinned, line and trail renderers (UnityEngine): nothing is
-// drawn. A mesh holds its vertex data and computes its bounds and combined copies; the renderers
-// only hold their settings.
+// Stand-ins for Unity's meshes and mesh and skinned renderers (UnityEngine): nothing is drawn. A
+// mesh holds its vertex data and computes its bounds and combined copies; the renderers only hold
+// their settings.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -69,36 +69,5 @@ namespace UnityEngine
     {
         public Mesh sharedMesh;
         public Transform rootBone;
-    }
-
-    public sealed class LineRenderer : Renderer
-    {
-        Vector3[] points = new Vector3[0];
-
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public bool useWorldSpace = true;
-
-        public int positionCount
-        {
-            get { return points.Length; }
-            set { System.Array.Resize(ref points, value); }
-        }
-
-        public void SetPosition(int index, Vector3 position) { points[index] = position; }
-
-        public Vector3 GetPosition(int index) { return points[index]; }
-
-        public void SetPositions(Vector3[] positions) { points = (Vector3[]) positions.Clone(); }
-    }
-
-    public sealed class TrailRenderer : Renderer
-    {
-        public float time = 5f;
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public bool emitting = true;
-
-        public void Clear() { }
     }
 }

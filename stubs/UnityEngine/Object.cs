@@ -61,8 +61,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
-
         internal virtual void DestroyNow() { destroyed = true; }
 
         public static void DontDestroyOnLoad(Object target)

@@ -16,15 +16,9 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset() : this(string.Empty) { }
-
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? string.Empty); }
-
         internal TextAsset(byte[] bytes) { data = bytes; }
 
         public string text { get { return Encoding.UTF8.GetString(data); } }
-
-        public byte[] bytes { get { return data; } }
 
         public override string ToString() { return text; }
     }
@@ -35,8 +29,8 @@ namespace UnityEngine
         private static readonly string[] ViewExtensions = { Views.Extension };
         private static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
 
-        /// <summary>The folder that holds the resources; the Player and the tests may point it elsewhere.</summary>
-        public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        /// <summary>The folder that holds the resources, beside the program.</summary>
+        private static readonly string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 

@@ -51,7 +51,6 @@ namespace UnityEngine.SceneManagement
             active = new Scene { name = pending, isLoaded = true };
             pending = null;
             Engine.UnloadScene();
-            Time.LevelLoaded();
             var main = active.name == MainScene ? Views.ComponentType(MainScene) : null;
             if (main != null) {
                 new GameObject(MainScene, main);

@@ -106,13 +106,6 @@ namespace UnityEngine
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-        public void DetachChildren()
-        {
-            foreach (var child in children.ToArray()) {
-                child.SetParent(null);
-            }
-        }
-
         public bool IsChildOf(Transform other)
         {
             for (var t = this; t != null; t = t.parentTransform) {
@@ -140,8 +133,6 @@ namespace UnityEngine
             }
             return current;
         }
-
-        public Transform FindChild(string path) { return Find(path); }
 
         public Vector3 position
         {
@@ -184,21 +175,9 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-
-        public Vector3 TransformVector(Vector3 vector) { return TransformPoint(vector) - TransformPoint(Vector3.zero); }
-
-        public Vector3 InverseTransformVector(Vector3 vector) { return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero); }
-
         public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
 
         public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
@@ -229,13 +208,6 @@ namespace UnityEngine
             else {
                 rotation = turn * rotation;
             }
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var turn = Quaternion.AngleAxis(angle, axis);
-            position = point + turn * (position - point);
-            rotation = turn * rotation;
         }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }

@@ -1,6 +1,6 @@
 // Stand-ins for Unity's cameras, physics and gizmos (UnityEngine): nothing is rendered and there is
 // no physics world. A camera holds its settings and projects points with real maths; Raycast hits
-// nothing; Rigidbody and the collider shapes only hold their values; Gizmos draw nothing.
+// nothing; the mesh collider only holds its mesh; Gizmos draw nothing.
 using System.Linq;
 
 namespace UnityEngine
@@ -18,8 +18,6 @@ namespace UnityEngine
         public float farClipPlane = 1000f;
         public float depth;
         public float aspect = 16f / 9f;
-        public int cullingMask = -1;
-        public bool orthographic;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public DepthTextureMode depthTextureMode;
@@ -59,43 +57,11 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             return false;
         }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return false;
-        }
-    }
-
-    public sealed class Rigidbody : Component
-    {
-        public Vector3 velocity;
-        public Vector3 angularVelocity;
-        public float mass = 1f;
-        public bool isKinematic;
-        public bool useGravity = true;
-    }
-
-    public sealed class BoxCollider : Collider
-    {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
-    }
-
-    public sealed class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
     }
 
     public sealed class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
     }
 
     public static class Gizmos
@@ -105,8 +71,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
 
         public static void DrawSphere(Vector3 center, float radius) { }
-
-        public static void DrawWireSphere(Vector3 center, float radius) { }
 
         public static void DrawCube(Vector3 center, Vector3 size) { }
     }

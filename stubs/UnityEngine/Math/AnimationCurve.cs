@@ -10,9 +10,6 @@ namespace UnityEngine
     {
         readonly List<Keyframe> m_Keys = new List<Keyframe>();
 
-        public WrapMode preWrapMode { get; set; } = WrapMode.Clamp;
-        public WrapMode postWrapMode { get; set; } = WrapMode.Clamp;
-
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
@@ -36,9 +33,9 @@ namespace UnityEngine
             m_Keys.Clear();
             m_Keys.AddRange(sorted);
         }
-        int IndexOfTime(float time, int ignore = -1)
+        int IndexOfTime(float time)
         {
-            for (int i = 0; i < m_Keys.Count; i++) if (i != ignore && m_Keys[i].time == time) return i;
+            for (int i = 0; i < m_Keys.Count; i++) if (m_Keys[i].time == time) return i;
             return -1;
         }
         int Insert(Keyframe key)
@@ -59,20 +56,6 @@ namespace UnityEngine
             return i;
         }
         public int AddKey(Keyframe key) => IndexOfTime(key.time) >= 0 ? -1 : Insert(key);
-        // Replaces the key at index; if another key already sits at key.time the old time is kept. Returns the key's new index.
-        public int MoveKey(int index, Keyframe key)
-        {
-            if (index < 0 || index >= m_Keys.Count) throw new ArgumentOutOfRangeException(nameof(index));
-            if (IndexOfTime(key.time, index) >= 0) key.time = m_Keys[index].time;
-            m_Keys.RemoveAt(index);
-            return Insert(key);
-        }
-        public void RemoveKey(int index)
-        {
-            if (index < 0 || index >= m_Keys.Count) throw new ArgumentOutOfRangeException(nameof(index));
-            m_Keys.RemoveAt(index);
-        }
-        public void ClearKeys() => m_Keys.Clear();
 
         // Slope through the neighbours, flat at the ends and at local extrema (avoids overshoot).
         float AutoTangent(int i)
@@ -84,24 +67,13 @@ namespace UnityEngine
             float limit = 3f * Math.Min(Math.Abs((k.value - p.value) / (k.time - p.time)), Math.Abs((n.value - k.value) / (n.time - k.time)));
             return Math.Sign(slope) * Math.Min(Math.Abs(slope), limit);
         }
-        // weight 0 evens the in and out tangents (their average); weight is otherwise ignored.
-        public void SmoothTangents(int index, float weight)
-        {
-            if (index < 0 || index >= m_Keys.Count) throw new ArgumentOutOfRangeException(nameof(index));
-            Keyframe k = m_Keys[index];
-            float t = (k.inTangent + k.outTangent) * 0.5f;
-            k.inTangent = t; k.outTangent = t;
-            m_Keys[index] = k;
-        }
 
         public float Evaluate(float time)
         {
             int count = m_Keys.Count;
             if (count == 0) return 0f;
             if (count == 1) return m_Keys[0].value;
-            float start = m_Keys[0].time, end = m_Keys[count - 1].time, span = end - start;
-            if (time < start) time = Wrap(time, start, span, preWrapMode);
-            else if (time > end) time = Wrap(time, start, span, postWrapMode);
+            float start = m_Keys[0].time, end = m_Keys[count - 1].time;
             if (time <= start) return m_Keys[0].value;
             if (time >= end) return m_Keys[count - 1].value;
 
@@ -115,27 +87,12 @@ namespace UnityEngine
             float h00 = 2f * s3 - 3f * s2 + 1f, h10 = s3 - 2f * s2 + s, h01 = -2f * s3 + 3f * s2, h11 = s3 - s2;
             return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
         }
-        static float Wrap(float time, float start, float span, WrapMode mode)
-        {
-            if (span <= 0f) return time;
-            switch (mode)
-            {
-                case WrapMode.Loop: return start + Mathf.Repeat(time - start, span);
-                case WrapMode.PingPong: return start + Mathf.PingPong(time - start, span);
-                default: return time;   // Default / Once / Clamp / ClampForever: hold the end values
-            }
-        }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
             float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => Linear(timeStart, value, timeEnd, value);
 
@@ -144,7 +101,7 @@ namespace UnityEngine
         {
             if (other is null) return false;
             if (ReferenceEquals(this, other)) return true;
-            if (other.m_Keys.Count != m_Keys.Count || other.preWrapMode != preWrapMode || other.postWrapMode != postWrapMode) return false;
+            if (other.m_Keys.Count != m_Keys.Count) return false;
             for (int i = 0; i < m_Keys.Count; i++)
             {
                 Keyframe a = m_Keys[i], b = other.m_Keys[i];

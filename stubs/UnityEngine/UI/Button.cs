@@ -15,23 +15,11 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
-    public class UnityEventBase
-    {
-        public void RemoveAllListeners() { Clear(); }
-
-        internal virtual void Clear() { }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-
-        internal override void Clear() { listeners.Clear(); }
 
         public void Invoke()
         {
@@ -42,15 +30,11 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-
-        internal override void Clear() { listeners.Clear(); }
 
         public void Invoke(T0 arg0)
         {
