@@ -14,11 +14,6 @@ public class Signal<T>
 		listeners += listener;
 	}
 
-	public void RemoveListener(Action<T> listener)
-	{
-		listeners -= listener;
-	}
-
 	public void Dispatch(T value)
 	{
 		if (listeners != null)

@@ -58,7 +58,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { values[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { values[id] = value; }
-        public float GetFloat(string name) { return Get(StringToHash(name), 0f); }
 
         public void SetInteger(string name, int value) { values[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { values[id] = value; }

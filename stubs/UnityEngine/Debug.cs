@@ -30,7 +30,6 @@ namespace UnityEngine
 
         public static void LogException(Exception exception, Object context) { LogException(exception); }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
     }
 
     public static class Application
@@ -103,7 +102,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        private static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }

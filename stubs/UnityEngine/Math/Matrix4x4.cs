@@ -79,18 +79,6 @@ namespace UnityEngine
             return m;
         }
 
-        // Object-to-world matrix placed at `from` looking at `to`.
-        public static Matrix4x4 LookAt(Vector3 from, Vector3 to, Vector3 up) => TRS(from, Quaternion.LookRotation(to - from, up), Vector3.one);
-
-        public static float Determinant(Matrix4x4 m)
-        {
-            float s0 = m.m00 * m.m11 - m.m10 * m.m01, s1 = m.m00 * m.m12 - m.m10 * m.m02, s2 = m.m00 * m.m13 - m.m10 * m.m03;
-            float s3 = m.m01 * m.m12 - m.m11 * m.m02, s4 = m.m01 * m.m13 - m.m11 * m.m03, s5 = m.m02 * m.m13 - m.m12 * m.m03;
-            float c5 = m.m22 * m.m33 - m.m32 * m.m23, c4 = m.m21 * m.m33 - m.m31 * m.m23, c3 = m.m21 * m.m32 - m.m31 * m.m22;
-            float c2 = m.m20 * m.m33 - m.m30 * m.m23, c1 = m.m20 * m.m32 - m.m30 * m.m22, c0 = m.m20 * m.m31 - m.m30 * m.m21;
-            return s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0;
-        }
-
         // General inverse (cofactors); a singular matrix gives Matrix4x4.zero.
         public Matrix4x4 inverse => Inverse(this);
         public static Matrix4x4 Inverse(Matrix4x4 m)
@@ -120,23 +108,6 @@ namespace UnityEngine
             r.m32 = (-m.m30 * s3 + m.m31 * s1 - m.m32 * s0) * inv;
             r.m33 = (m.m20 * s3 - m.m21 * s1 + m.m22 * s0) * inv;
             return r;
-        }
-
-        public Quaternion rotation
-        {
-            get
-            {
-                Vector3 c0 = Vector3.Normalize(new Vector3(m00, m10, m20)), c1 = Vector3.Normalize(new Vector3(m01, m11, m21)), c2 = Vector3.Normalize(new Vector3(m02, m12, m22));
-                return Quaternion.FromBasis(c0.x, c1.x, c2.x, c0.y, c1.y, c2.y, c0.z, c1.z, c2.z);
-            }
-        }
-        public Vector3 lossyScale
-        {
-            get
-            {
-                float sx = new Vector3(m00, m10, m20).magnitude, sy = new Vector3(m01, m11, m21).magnitude, sz = new Vector3(m02, m12, m22).magnitude;
-                return Determinant(this) < 0f ? new Vector3(-sx, sy, sz) : new Vector3(sx, sy, sz);
-            }
         }
 
         public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
