@@ -138,6 +138,18 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
+    /// <summary>Waits while keepWaiting, as a nested IEnumerator (a yield type DESIGN names).</summary>
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current { get { return null; } }
+
+        public bool MoveNext() { return keepWaiting; }
+
+        public virtual void Reset() { }
+    }
+
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
