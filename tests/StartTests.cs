@@ -167,6 +167,38 @@ public class StartTests : IDisposable
     }
 
     [Fact]
+    public void PublishedContentIsDownloadedAtLoginAndLaterContentRestartsAtARaceStart()
+    {
+        string shipped = Resources.Load<TextAsset>("config/GameConfig").text;
+        try
+        {
+            // A kart renamed in a new version reaches the live config before the menu; the baked
+            // copy stays.
+            server.Publish("GameConfig", shipped.Replace("\"version\": \"1\"", "\"version\": \"2\"").Replace("\"name_id\": \"kart_starter\"", "\"name_id\": \"kart_speedster\""));
+            Start();
+            RunUntil(AtTheMenu);
+            Assert.Equal("2", Config.Shared.GetVersion());
+            Assert.Equal("Speedster", Lang.Tran(Config.Shared.GetKartDatabaseById(1).name.id));
+            Assert.Equal("1", Config.SharedBaked.GetVersion());
+
+            // Content published while on the menu is found as a race loads: GO restarts, and the
+            // login downloads it.
+            server.Publish("GameConfig", shipped.Replace("\"version\": \"1\"", "\"version\": \"3\""));
+            UnityEngine.Object.FindObjectOfType<RaceTab>().PracticeClick();
+            var dialog = TopDialog<GenericCharacterDialog>();
+            Assert.Equal(Lang.Tran("new-cms-available-message", "There's new content available. Restart required."), dialog.Message.text);
+            Click(dialog, "ButtonPrimary");
+            Engine.RunFrame();
+            RunUntil(AtTheMenu);
+            Assert.Equal("3", Config.Shared.GetVersion());
+        }
+        finally
+        {
+            Config.GameHandle.LoadBaked();
+        }
+    }
+
+    [Fact]
     public void CriticalIncidentRestartsAndShowsItsCode()
     {
         Start();

@@ -52,6 +52,56 @@ public class CMSManager
         }
     }
 
+    /// <summary>
+    /// Downloads each content type whose server version differs from the one held and makes it
+    /// the live config.
+    /// </summary>
+    public IEnumerator DownloadNewerContent()
+    {
+        CMSMetaInfo[] newer = null;
+        yield return FetchNewerContent(result => newer = result);
+        if (newer == null)
+        {
+            yield break;
+        }
+        foreach (var info in newer)
+        {
+            var cmd = new GetCMSCommand(info.type);
+            yield return Service.ExecuteCoroutine(cmd);
+            if (cmd.response != null)
+            {
+                Logger.InfoCh(LogChannels.Comms, "Downloaded content", info.type, info.version);
+                Config.Populate(info.type, cmd.response.payload);
+            }
+        }
+    }
+
+    private class GetCMSCommand : AbstractRpcCommand<GetCMSReq, GetCMSResp>
+    {
+        private readonly string type;
+        public GetCMSResp response;
+
+        public GetCMSCommand(string type)
+        {
+            this.type = type;
+        }
+
+        public override int RpcTypeCode
+        {
+            get { return (int)CMSType.GetCMS; }
+        }
+
+        protected override void PopulateRequest(GetCMSReq request)
+        {
+            request.cmsType = type;
+        }
+
+        protected override void HandleResponse(GetCMSResp response)
+        {
+            this.response = response;
+        }
+    }
+
     private class GetCMSMetaInfoCommand : AbstractRpcCommand<GetCMSMetaInfoReq, GetCMSMetaInfoResp>
     {
         private readonly CMSMetaInfo[] held;

@@ -59,6 +59,26 @@ public static class Config
 		}
 	}
 
+	/// <summary>
+	/// Content downloaded for a config type (its proto bytes) becomes that config's live copy.
+	/// </summary>
+	public static void Populate(string type, byte[] payload)
+	{
+		if (type == GameHandle.Name)
+		{
+			Populate(GameHandle, payload);
+		}
+		else if (type == LangHandle.Name)
+		{
+			Populate(LangHandle, payload);
+		}
+	}
+
+	private static void Populate<T>(CMSHandle<T> handle, byte[] payload) where T : RakshaDatabase, new()
+	{
+		handle.Populate(ProtoInput.FromBytes<T>(payload, Root));
+	}
+
 	public static GameConfig Shared
 	{
 		get { return GameHandle.Data; }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// One config database: the baked copy shipped in Resources ("config/" + Name, in JSON) and the
 /// live copy the game reads, each registered to its own root so that ids resolve within it.
 /// </summary>
-public class ConfigHandle<T> where T : RakshaDatabase, new()
+public class ConfigHandle<T> : CMSHandle<T> where T : RakshaDatabase, new()
 {
 	public readonly RakshaRoot Root;
 	public readonly RakshaRoot BakedRoot;
@@ -43,6 +43,15 @@ public class ConfigHandle<T> where T : RakshaDatabase, new()
 	{
 		Baked = Load(BakedRoot);
 		Data = Load(Root);
+	}
+
+	/// <summary>
+	/// Downloaded content becomes the live copy; the baked copy stays.
+	/// </summary>
+	public void Populate(T config)
+	{
+		config.RegisterToRoot(Root);
+		Data = config;
 	}
 
 	private T Load(RakshaRoot root)

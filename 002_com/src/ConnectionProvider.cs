@@ -163,10 +163,15 @@ public class ConnectionProvider : IConnectionProvider
 
     /// <summary>
     /// A device that played offline hands its profile to the server to reconcile; otherwise the
-    /// server's profile is loaded.
+    /// server's profile is loaded, after its newer content.
     /// </summary>
     private IEnumerator LoadOnlineProfile()
     {
+        if (DownloadsContent)
+        {
+            yield return comms.CmsManager.DownloadNewerContent();
+        }
+
         UserProfileTO loaded;
         if (DeviceSettings.OfflinePlay && UserProfile.HasOffline)
         {
@@ -221,13 +226,22 @@ public class ConnectionProvider : IConnectionProvider
     }
 
     /// <summary>
+    /// The server's content replaces what the device holds, unless a tester keeps the device's
+    /// (overriding A/B tests needs the server's).
+    /// </summary>
+    private static bool DownloadsContent
+    {
+        get { return !DeviceSettings.KeepMyCms || DeviceSettings.OverrideABTests; }
+    }
+
+    /// <summary>
     /// Asks the content service whether it holds newer content than the client; the callback
-    /// gets the newer entries, and is not called when there are none. Offline there is nothing
-    /// to ask.
+    /// gets the newer entries, and is not called when there are none. Offline, or keeping the
+    /// device's content, there is nothing to ask.
     /// </summary>
     public Coroutine NewCMSAvailable(Action<CMSMetaInfo[]> onNewContent)
     {
-        if (OfflineMode || !HasConnection)
+        if (OfflineMode || !HasConnection || !DownloadsContent)
         {
             return null;
         }

@@ -2,7 +2,7 @@
 // client's own messages (the gateway headers, the user-service envelopes and the batches of
 // com.torvinex.rpc, in the framing of com.torvinex.network.NetworkClient), keeps players in
 // memory, and answers login and each command with what that command needs. It can be told to
-// answer maintenance or a new version for every message.
+// answer maintenance or a new version for every message, and serves the content published to it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +37,12 @@ public class GameServer
     private VersionInfoTO newVersion;
     private readonly List<ABTest> abTests = new List<ABTest>();
     private readonly List<TcpClient> clients = new List<TcpClient>();
+    // The content served, by config type: the shipped config until other content is published.
+    private readonly Dictionary<string, RakshaDatabase> content = new Dictionary<string, RakshaDatabase>
+    {
+        { Config.GameHandle.Name, Config.SharedBaked },
+        { Config.LangHandle.Name, Config.LangHandle.Baked },
+    };
 
     public GameServer(int port)
     {
@@ -89,6 +95,38 @@ public class GameServer
         {
             abTests.Add(new ABTest { id = id, state = ABTestState.ABTestRunning, variants = variants.Select(v => new ABTestVariant { id = v, percent = (uint)(100 / variants.Length) }).ToArray() });
         }
+    }
+
+    /// <summary>
+    /// What the admin's publish carries, a config type and its proto bytes, is served from now on.
+    /// </summary>
+    public void Publish(PublishCMS publish)
+    {
+        lock (gate)
+        {
+            RakshaDatabase held;
+            if (!content.TryGetValue(publish.cmsType, out held))
+            {
+                throw new ArgumentException("no content type " + publish.cmsType);
+            }
+            content[publish.cmsType] = (RakshaDatabase)ProtoInput.FromBytes(publish.cmsContent, held.GetType(), new RakshaRoot());
+        }
+    }
+
+    /// <summary>
+    /// The JSON of a config type, as in Resources/config, made into what a publish carries.
+    /// </summary>
+    public void Publish(string type, string json)
+    {
+        RakshaDatabase held;
+        lock (gate)
+        {
+            if (!content.TryGetValue(type, out held))
+            {
+                throw new ArgumentException("no content type " + type);
+            }
+        }
+        Publish(new PublishCMS { cmsType = type, cmsContent = ((ProtoItem)RakshaJson.Deserialize(json, held.GetType())).ToBytes() });
     }
 
     private void AcceptLoop()
@@ -241,7 +279,9 @@ public class GameServer
             case CMSType.AllocateABTests:
                 return null;
             case CMSType.GetCMSMetaInfo:
-                return new GetCMSMetaInfoResp { serverCmsMetaInfos = ProtoInput.FromBytes<GetCMSMetaInfoReq>(request.body).clientCmsMetaInfos };
+                return new GetCMSMetaInfoResp { serverCmsMetaInfos = content.Select(c => new CMSMetaInfo { type = c.Key, version = c.Value.GetVersion() ?? string.Empty }).ToArray() };
+            case CMSType.GetCMS:
+                return new GetCMSResp { payload = content[ProtoInput.FromBytes<GetCMSReq>(request.body).cmsType].ToBytes() };
             default:
                 throw new InvalidOperationException("unknown cms type " + request.rpcType);
         }

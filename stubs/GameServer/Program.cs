@@ -3,6 +3,7 @@
 //   ok | maintenance | upgrade URL     what the gateway answers from then on
 //   newversion URL                     OK, with an optional new version
 //   abtest ID VARIANT VARIANT...       run an A/B test with those variants
+//   publish TYPE FILE                  serve FILE, that config type's JSON, as its content
 //   quit
 using System;
 using System.Linq;
@@ -47,11 +48,28 @@ public static class Program
                     server.RunAbTest(test[0], test.Skip(1).ToArray());
                     Console.WriteLine("running A/B test " + test[0]);
                     continue;
+                case "publish":
+                    string[] publish = words.Length > 1 ? words[1].Split(' ', 2, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                    if (publish.Length < 2)
+                    {
+                        Console.WriteLine("publish TYPE FILE");
+                        continue;
+                    }
+                    try
+                    {
+                        server.Publish(publish[0], System.IO.File.ReadAllText(publish[1]));
+                        Console.WriteLine("publishing " + publish[0] + " from " + publish[1]);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine("cannot publish: " + e.Message);
+                    }
+                    continue;
                 case "quit":
                     server.Stop();
                     return;
                 default:
-                    Console.WriteLine("commands: ok, maintenance, upgrade URL, newversion URL, abtest ID VARIANT..., quit");
+                    Console.WriteLine("commands: ok, maintenance, upgrade URL, newversion URL, abtest ID VARIANT..., publish TYPE FILE, quit");
                     continue;
             }
             Console.WriteLine("gateway answers " + words[0]);
