@@ -12,7 +12,7 @@
 //   screen                     print what is on screen
 //   quit
 // The player's data (PlayerPrefs, saved files) is kept in the folder given by --data (default
-// ./player-data).
+// ./player-data). --editor plays as the Unity editor's play mode does (Application.isEditor).
 using System;
 using System.IO;
 using System.Linq;
@@ -31,6 +31,7 @@ public static class Program
         int data = Array.IndexOf(args, "--data");
         Application.persistentDataPath = Path.GetFullPath(data >= 0 ? args[data + 1] : "player-data");
         Directory.CreateDirectory(Application.persistentDataPath);
+        Application.isEditor = args.Contains("--editor");
         Initialize(RuntimeInitializeLoadType.BeforeSceneLoad);
         // The game's log setup (run at its start) forwards Unity's log to its loggers; the player
         // adds a console logger to them, so it prints the whole log once.
