@@ -250,7 +250,7 @@ public class GameServer
     /// <summary>
     /// Audits need no answer: the resources that the client sends beside each one are kept as the
     /// player's, and the name, the player level, the shop's boxes, kart upgrades and daily
-    /// challenge tries as they change.
+    /// challenge tries as they change; the debug console's profile replaces the player's.
     /// </summary>
     private ProtoItem Game(Player player, Request request)
     {
@@ -268,6 +268,12 @@ public class GameServer
                 offline.clide = player.profile.clide;
                 player.profile = offline;
                 return new ReconcileOfflinePlayResp { player = offline };
+            case RpcType.DebugSetPlayerProfile:
+                // The debug console's cheat: the profile it sends becomes the player's.
+                UserProfileTO debug = ProtoInput.FromBytes<DebugSetPlayerProfileAudit>(request.body).debugPlayer;
+                debug.clide = player.profile.clide;
+                player.profile = debug;
+                goto default;
             case RpcType.SaveRaceResult:
                 return new SaveRaceResultResp { power = player.profile.power };
             case RpcType.OpenGacha:
