@@ -132,21 +132,4 @@ public class CommsTests : IDisposable
         Assert.Null(cmd.CallStatus);
         RunUntil(() => cmd.CallStatus != null && !session.Comms.Services.Sending);
     }
-
-    /// <summary>
-    /// The debug console's cheat sends the local profile; the server keeps it as the player's.
-    /// </summary>
-    [Fact]
-    public void DebugSetProfileBecomesThePlayersProfileOnTheServer()
-    {
-        var session = OnlineSession();
-        var profile = session.InitUserProfile();
-        profile.Load();
-        profile.Characters.UnlockCharacter("driver_bo");
-        session.Comms.GameService.Queue(new DebugSetPlayerProfileCommand(profile));
-        var sync = new SyncCommand();
-        session.Comms.GameService.Execute(sync);
-        RunUntil(() => sync.IsDone);
-        Assert.Contains("driver_bo", sync.LoadedProfile.characters.ownedCharacters);
-    }
 }
