@@ -458,6 +458,23 @@ public class MenuTests : IDisposable
     }
 
     /// <summary>
+    /// A loadout's kart preview holds the selected kart in its selected skin's view, with the
+    /// selected driver in the kart's seat.
+    /// </summary>
+    [Fact]
+    public void LoadoutPreviewHoldsTheKartInItsSkinWithItsDriver()
+    {
+        session.Profile.KartLevels.UnlockSkin(1);
+        session.Profile.KartLevels.SetSelectedSkinIfPossible(Config.Shared.GetKartDatabaseById(1), Config.Shared.GetKartSkinById(1));
+        Click(MainMenu.Instance, "TabMenu/Tabs/Content/Race/DailyEasy");
+
+        var preview = UnityEngine.Object.FindObjectsOfType<KartPreviewScene>().Single(p => p.name == "KartCharacterUIRenderer - " + Top<LoadOutMenu>().name);
+        var kart = preview.KartHolder.GetComponentInChildren<KartView>();
+        Assert.StartsWith("StarterFlames", kart.name);
+        Assert.StartsWith("Ann", kart.DriverParent.GetComponentInChildren<DriverView>().name);
+    }
+
+    /// <summary>
     /// The race tab opens the running challenge's loadout at the difficulty pressed; Ready audits
     /// the start, which is free the first time and counts it, so the next retry costs gems.
     /// </summary>

@@ -322,8 +322,9 @@ public class RaceTests : IDisposable
     /// <summary>
     /// The race HUD that WorldView adds runs the race through its panels: the countdown, the race
     /// panel's lap and position, then at the end the results in finishing order, whose continue
-    /// ends the race, with nothing thrown on the way (the player's controls among them). The
-    /// player's kart drives itself, as the debug console's AI toggle makes it.
+    /// ends the race, with nothing thrown on the way (the player's controls among them), while
+    /// each kart's view follows it. The player's kart drives itself, as the debug console's AI
+    /// toggle makes it.
     /// </summary>
     [Fact]
     public void RaceHudRunsTheRaceToItsResultsAndContinueEndsIt()
@@ -344,6 +345,7 @@ public class RaceTests : IDisposable
         Application.logMessageReceived += log;
         var lapTexts = new HashSet<string>();
         RaceHudResults results = null;
+        float viewLag = 0f;
         try
         {
             StartRace("offline");
@@ -353,6 +355,7 @@ public class RaceTests : IDisposable
                 var race = UnityEngine.Object.FindObjectOfType<RaceHudRace>();
                 if (race != null && race.isActiveAndEnabled) lapTexts.Add(race.LapCount.text);
                 results = UnityEngine.Object.FindObjectOfType<RaceHudResults>();
+                WorldView.Current?.Karts?.ForEach(v => viewLag = Mathf.Max(viewLag, Vector3.Distance(v.transform.position, v.Kart.WorldPosition)));
             }
         }
         finally
@@ -367,6 +370,10 @@ public class RaceTests : IDisposable
         Engine.RunFrame();
         var world = WorldView.Current.World;
         Assert.Contains("Lap 1 of " + world.Setup.NumLaps, lapTexts);
+        // Each kart has its view, with its driver, which follows it round the track.
+        Assert.Equal(world.Karts.Karts, WorldView.Current.Karts.ConvertAll(v => v.Kart));
+        Assert.All(WorldView.Current.Karts, v => Assert.NotNull(v.GetComponentInChildren<DriverView>()));
+        Assert.InRange(viewLag, 0f, 1f);
         Assert.NotNull(results);
         Assert.Equal(KartWorldState.AllPlayersFinished, world.State);
         var karts = new List<KartEntity>(world.Karts.Karts);

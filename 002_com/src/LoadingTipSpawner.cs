@@ -18,8 +18,9 @@ public class LoadingTipSpawner : MonoBehaviour
 
     void Update()
     {
-        // No container or prefab configured means no tips and no timer progress.
-        if (Container == null || Config.Shared.Settings.UI.loadingTipPrefab == null)
+        // No container or prefab configured means no tips and no timer progress; nor does a
+        // loading screen before there is a profile (at start and login), whose arena picks the tips.
+        if (Container == null || Config.Shared.Settings.UI.loadingTipPrefab == null || !Session.HasProfile)
         {
             return;
         }
