@@ -98,35 +98,20 @@ public class GameServer
     }
 
     /// <summary>
-    /// What the admin's publish carries, a config type and its proto bytes, is served from now on.
+    /// What the admin's publish carries: a config type and its content, here its JSON as in
+    /// Resources/config, is served from now on.
     /// </summary>
-    public void Publish(PublishCMS publish)
+    public void Publish(string type, string json)
     {
         lock (gate)
         {
             RakshaDatabase held;
-            if (!content.TryGetValue(publish.cmsType, out held))
-            {
-                throw new ArgumentException("no content type " + publish.cmsType);
-            }
-            content[publish.cmsType] = (RakshaDatabase)ProtoInput.FromBytes(publish.cmsContent, held.GetType(), new RakshaRoot());
-        }
-    }
-
-    /// <summary>
-    /// The JSON of a config type, as in Resources/config, made into what a publish carries.
-    /// </summary>
-    public void Publish(string type, string json)
-    {
-        RakshaDatabase held;
-        lock (gate)
-        {
             if (!content.TryGetValue(type, out held))
             {
                 throw new ArgumentException("no content type " + type);
             }
+            content[type] = (RakshaDatabase)RakshaJson.Deserialize(json, held.GetType());
         }
-        Publish(new PublishCMS { cmsType = type, cmsContent = ((ProtoItem)RakshaJson.Deserialize(json, held.GetType())).ToBytes() });
     }
 
     private void AcceptLoop()
