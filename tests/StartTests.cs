@@ -87,6 +87,29 @@ public class StartTests : IDisposable
     }
 
     [Fact]
+    public void QualityLevelSavedOnTheDeviceIsAppliedAtTheNextStart()
+    {
+        try
+        {
+            // The first start picks the device's level (a desktop: High) and keeps it.
+            Start();
+            RunUntil(AtTheMenu);
+            Assert.Equal(TorviNex.Graphics.QualityLevel.High, DeviceSettings.GraphicsLevel);
+            Assert.Equal((1280, 1, 16), (Screen.width, QualitySettings.masterTextureLimit, QualitySettings.particleRaycastBudget));
+
+            DeviceSettings.GraphicsLevel = TorviNex.Graphics.QualityLevel.Low;
+            App.Instance.Restart();
+            Engine.RunFrame();
+            RunUntil(AtTheMenu);
+            Assert.Equal((640, 3, 4), (Screen.width, QualitySettings.masterTextureLimit, QualitySettings.particleRaycastBudget));
+        }
+        finally
+        {
+            Screen.SetResolution(1280, 720, false);
+        }
+    }
+
+    [Fact]
     public void DevLoginAddsAQuickLoginAndLogsInWithIt()
     {
         AppConfig.EnvLogins.StartMode = LoginStartMode.DevLogin;

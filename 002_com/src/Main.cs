@@ -1,5 +1,6 @@
 using com.torvinex.unityui;
 using com.torvinex.orca.config;
+using TorviNex.Graphics;
 using System;
 using System.Diagnostics;
 using System.Collections;
@@ -70,6 +71,8 @@ public class Main : MonoBehaviour
 
             App.EnsureInit();
             OrcaLogging.StartConsole();
+            PlatformQualityLevel.Initialise();
+            PlatformQualityLevel.Apply(DeviceSettings.GraphicsLevel);
 
             ErrorIncident incident = App.Instance.Errors.PopQueued();
 
