@@ -373,6 +373,8 @@ public class RaceTests : IDisposable
         // Each kart has its view, with its driver, which follows it round the track.
         Assert.Equal(world.Karts.Karts, WorldView.Current.Karts.ConvertAll(v => v.Kart));
         Assert.All(WorldView.Current.Karts, v => Assert.NotNull(v.GetComponentInChildren<DriverView>()));
+        // Only the player's kart view holds the drift arrow.
+        Assert.True(Assert.Single(WorldView.Current.Karts, v => v.GetComponentInChildren<KartArrow>(true) != null).Kart.IsPlayerControlled());
         Assert.InRange(viewLag, 0f, 1f);
         Assert.NotNull(results);
         Assert.Equal(KartWorldState.AllPlayersFinished, world.State);
