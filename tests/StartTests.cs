@@ -105,6 +105,8 @@ public class StartTests : IDisposable
         }
         finally
         {
+            // The level lasts in the game's statics until its next start resets it.
+            TorviNex.Graphics.PlatformQualityLevel.Initialise();
             Screen.SetResolution(1280, 720, false);
         }
     }
