@@ -92,7 +92,7 @@ public class RaceTests : IDisposable
     public void RaceAgainstAiRunsLapByLapToItsEndWithFinishingPositions()
     {
         var track = Config.Shared.GetTrackDatabaseById("track_harbour");
-        var world = WorldFactory.CreateWorld(Setup(track, Competitor(CompetitorType.localPlayer, 2), Competitor(CompetitorType.ai, 0, 0.8f), Competitor(CompetitorType.ai, 1, 0.9f)), BuildRing(12, 60f));
+        var world = WorldFactory.CreateWorld(Setup(track, Competitor(CompetitorType.localPlayer, 2), Competitor(CompetitorType.ai, 0, 0.85f), Competitor(CompetitorType.ai, 1, 0.9f)), BuildRing(12, 60f));
         var states = new List<KartWorldState>();
         world.OnStateChanged += (from, to) => states.Add(to);
         var player = world.GetPlayerKart();
@@ -194,6 +194,37 @@ public class RaceTests : IDisposable
         Assert.True(left.GetLateralPosition() < -0.5f);
         Assert.True(right.GetLateralPosition() > 0.5f);
         Assert.Equal(left.GetTravelledOnLap(), right.GetTravelledOnLap(), 3);
+    }
+
+    /// <summary>
+    /// The player's kart steered hard at full speed drifts round a ring tight enough to keep it on
+    /// the road; let go, it takes the longest of its passive's drift boosts whose time it reached.
+    /// </summary>
+    [Fact]
+    public void DriftHeldPastTheFirstBoostTimeBoostsTheKartWhenLetGo()
+    {
+        var setup = Setup(new TrackTemplate { id = "track", numLaps = 3 }, Competitor(CompetitorType.localPlayer, 0));
+        setup.AiPlayerController = false;
+        var world = WorldFactory.CreateWorld(setup, BuildRing(12, 30f));
+        var kart = world.GetPlayerKart();
+        var controller = (LocalPlayerKartController)kart.GetController();
+        float firstBoost = kart.Template.handling.defaultPassive.driftBoostSet.driftBoosts[0].driftTimeRequired;
+        Func<float, bool> drift = hold =>
+        {
+            Run(world, () => kart.GetSpeedInMetresPerSec() >= kart.GetMaxSpeed(), 10f);
+            controller.SetInput(5000, Vector2.zero);
+            Run(world, kart.IsDrifting, 1f);
+            Run(world, () => kart.GetHandling().GetDriftTime() >= hold, hold + 1f);
+            controller.SetInput(0, Vector2.zero);
+            Run(world, () => !kart.IsDrifting(), 1f);
+            return kart.IsDriftingBoosting();
+        };
+        Run(world, () => world.State == KartWorldState.MidRace, 10f);
+        controller.Accelerate(true);
+
+        Assert.False(drift(firstBoost * 0.5f));
+        Assert.True(drift(firstBoost + 0.1f));
+        Assert.True(kart.GetSpeedInMetresPerSec() > kart.GetMaxSpeed(), kart.GetSpeedInMetresPerSec() + " vs " + kart.GetMaxSpeed());
     }
 
     [Fact]
