@@ -496,12 +496,12 @@ public class AiPlayerKartController : LocalKartController
         debugSteerLatDesiredAfterLookAhead = lateralDesired;
         var lat = lateralDesired - trackRunner.GetLateralPosition();
 
-        var absLat = Mathf.Abs(trackRunner.GetLateralPosition());
+        var absLat = Mathf.Abs(lat);
 
         CheckForAlternateRoute(myKart);
 
         float steering = 0;
-        // Inside lateralSteeringThreshold of the centre line the target steering is zero, so steer
+        // Inside lateralSteeringThreshold of the desired lane the target steering is zero, so steer
         // eases back to straight.
         if (absLat > AiAbility.lateralSteeringThreshold)
         {
