@@ -362,9 +362,10 @@ public class AiUtils
 	/// </summary>
 	private static KartUpgradePathTemplate SelectKartPath(List<KartTemplate> karts, TrackTemplate track, bool preferMatched, float desiredSpeed, float desiredSpeedWater, float desiredSpeedAir, float desiredSpeedDirt, out float finalDesiredSpeed)
 	{
-		// currentDesiredSpeed is never reset inside the loop. Once a terrain speed has been
-		// picked, it also applies to later candidates, and it is what finalDesiredSpeed reports.
+		// currentDesiredSpeed is reset for each candidate level, and finalDesiredSpeed reports the
+		// speed that was compared against the chosen level.
 		float currentDesiredSpeed = desiredSpeed;
+		float chosenDesiredSpeed = desiredSpeed;
 
 		float diff = float.MaxValue;
 		KartUpgradePathTemplate ret = null;
@@ -377,6 +378,7 @@ public class AiUtils
 				// track qualify, or every level when the track has no passive.
 				if (!preferMatched || trackPassive != null || track.trackPassive == null)
 				{
+					currentDesiredSpeed = desiredSpeed;
 					if (trackPassive != null)
 					{
 						// The check order sets priority when a passive boosts several terrains:
@@ -401,11 +403,12 @@ public class AiUtils
 		            {
 		                ret =  upgrade;
 		                diff = Mathf.Abs(upgrade.maxSpeed - currentDesiredSpeed);
+		                chosenDesiredSpeed = currentDesiredSpeed;
 		            }
 		        }
 		    }
 		}
-		finalDesiredSpeed = currentDesiredSpeed;
+		finalDesiredSpeed = chosenDesiredSpeed;
 		return ret;
 	}
 
