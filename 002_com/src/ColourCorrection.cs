@@ -73,17 +73,16 @@ public class ColourCorrection : MonoBehaviour
 
     private void EnsureCurves()
     {
-        EnsureCurve(Red);
-        EnsureCurve(Green);
-        EnsureCurve(Blue);
+        if (Red == null) { Red = new AnimationCurve(); EnsureCurve(Red); }
+        if (Green == null) { Green = new AnimationCurve(); EnsureCurve(Green); }
+        if (Blue == null) { Blue = new AnimationCurve(); EnsureCurve(Blue); }
     }
 
     /// <summary>
-    /// The new curve is assigned only to the parameter, so the caller's fields are not changed.
+    /// Gives the curve a straight 0-to-1 mapping.
     /// </summary>
     private void EnsureCurve(AnimationCurve curve)
     {
-        curve = new AnimationCurve();
         curve.AddKey(0, 0);
         curve.AddKey(1, 1);
     }
@@ -228,6 +227,10 @@ public class ColourCorrection : MonoBehaviour
 
     private void SetTexture(Texture tex)
     {
+        if (CurveTexture != null && CurveTexture != tex)
+        {
+            Destroy(CurveTexture);
+        }
         CurveTexture = tex;
         // Point filtering and clamp stop neighbouring lookup entries from blending or wrapping.
         CurveTexture.filterMode = FilterMode.Point;
