@@ -66,7 +66,7 @@ public class DriversTab : TabBase
 		}
 		// Staggers entries diagonally over a 3-wide grid: entry 4 (row 1, column 1) appears at 0.4
 		// + 0.2 × 2 = 0.8 s.
-		for (int i = 0; i < entries.Count; i++)
+		for (int i = 0; entries != null && i < entries.Count; i++)
 		{
 			int num = i / 3;
 			int num2 = i % 3;
