@@ -106,7 +106,7 @@ public class DynamicResolutionScaling : MonoBehaviour
         // Scale uniformly by the same amount on both axes
         Cam.rect = new Rect(0.0f, 0.0f, Scale, Scale);
 
-        ScaleMaterial.SetVector(UVScaleProperty, Vector2.one);
+        ScaleMaterial.SetVector(UVScaleProperty, new Vector2(Scale, Scale));
     }
 
 
