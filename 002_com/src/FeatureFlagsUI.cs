@@ -174,6 +174,7 @@ public class FeatureFlagsUI : MonoBehaviour
 	/// </summary>
 	private static string editingField = null;
 	private static string editingFieldValue = null;
+	private static bool listEdited = false;
 	public static void FeatureFlagEditor(int optionsSize)
 	{
 		GUIStyle bigfontgreywhitefp3 = new GUIStyle();
@@ -193,9 +194,10 @@ public class FeatureFlagsUI : MonoBehaviour
 
 		// Any edit is saved at once under "DEFAULT", which is the key loaded when the singleton is
 		// first created.
+		listEdited = false;
 		bool changed = ShowFieldsForObject(GameFeatures.Instance, bigfontgreywhitefp3, bigfontgreywhitefp3Cat);
 
-		if (changed) 
+		if (changed || listEdited) 
 		{
 			GameFeatures.Save("DEFAULT");
 		}
@@ -472,7 +474,7 @@ public class FeatureFlagsUI : MonoBehaviour
 				// The base is the rounded log10 of the value, and zero counts as 1. For example,
 				// 250 gives base 2 with steps 1, 10, 100 and 1000, and 1 gives base 0 with steps
 				// 0.01, 0.1, 1 and 10.
-				nextLowestPow = Mathf.RoundToInt (Mathf.Log10 (Mathf.Abs (originalFloat) <= Mathf.Epsilon ? 1 : originalFloat));
+				nextLowestPow = Mathf.RoundToInt (Mathf.Log10 (Mathf.Abs (originalFloat) <= Mathf.Epsilon ? 1 : Mathf.Abs (originalFloat)));
 				nameToBase.Add (fieldName, nextLowestPow);
 			}
 
@@ -571,13 +573,16 @@ public class FeatureFlagsUI : MonoBehaviour
 		else if (fieldValue is IList)
 		{
 			// The list is edited in place and the same reference is returned. Add Entry appends a
-			// boxed int 0, and Remove drops the last entry. The != compares object references.
+			// default value of the element type, and Remove drops the last entry. Any edit marks
+			// listEdited so the caller saves.
 			IList list = fieldValue as IList;
 			GUILayout.Label(list.Count + " entries", style);
 			GUILayout.Space(optionsSize);
 			if (GUILayout.Button("Add Entry", style))
 			{
-				list.Add(0);
+				Type elemType = list.GetType().IsGenericType ? list.GetType().GetGenericArguments()[0] : typeof(int);
+				list.Add(elemType == typeof(string) ? string.Empty : (elemType.IsValueType ? Activator.CreateInstance(elemType) : null));
+				listEdited = true;
 			}
 			GUILayout.Space(optionsSize);
 			if (list.Count > 0)
@@ -585,15 +590,17 @@ public class FeatureFlagsUI : MonoBehaviour
 				if (GUILayout.Button("Remove Entry", style))
 				{
 					list.RemoveAt(list.Count - 1);
+					listEdited = true;
 				}
 			}
 			for (int i = 0; i < list.Count; i++)
 			{
 				object item = list[i] as object;
 				object newValue = ShowValueEditField(item, "Index " + i, style);
-				if (newValue != null && list[i] != newValue)
+				if (newValue != null && !newValue.Equals(list[i]))
 				{
 					list[i] = newValue;
+					listEdited = true;
 				}
 			}
 			return fieldValue;
