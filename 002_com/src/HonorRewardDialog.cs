@@ -145,9 +145,11 @@ public class HonorRewardDialog : OrcaDialog
                 }
             }
 
-            // Session.Instance.Profile is used here without the HasProfile check applied
-            // elsewhere.
-            Session.Instance.Profile.Records.MarkNextArena(arenaTo);
+            // As elsewhere in Init, the profile is only touched when one is loaded.
+            if (Session.HasProfile)
+            {
+                Session.Instance.Profile.Records.MarkNextArena(arenaTo);
+            }
         }
 
         foreach (KartTemplate kartTemplate in Config.Shared.KartDatabase)
