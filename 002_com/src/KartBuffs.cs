@@ -105,8 +105,8 @@ public class KartBuffs : KartComponent
     }
 
     /// <summary>
-    /// The checkpoint gets a new list but the same ActiveBuff objects, so later ticks that lower
-    /// their time also change what the checkpoint holds.
+    /// The checkpoint gets a new list holding copies of the ActiveBuff objects, so later ticks
+    /// that lower their time do not change what the checkpoint holds.
     /// </summary>
     public override void SaveToCheckpoint(KartCheckpoint checkpoint)
     {
@@ -114,7 +114,7 @@ public class KartBuffs : KartComponent
         {
             buffs = new List<ActiveBuff>()
         };
-        checkpoint.buffData.buffs.AddRange(activeBuffs);
+        checkpoint.buffData.buffs.AddRange(activeBuffs.ConvertAll(b => new ActiveBuff() { buffId = b.buffId, buff = b.buff, time = b.time }));
     }
 
     public override void RestoreFromCheckpoint(KartCheckpoint checkpoint)
@@ -125,7 +125,7 @@ public class KartBuffs : KartComponent
         activeBuffs = new List<ActiveBuff>();
         foreach (ActiveBuff buff in data.buffs)
         {
-            activeBuffs.Add(buff);
+            activeBuffs.Add(new ActiveBuff() { buffId = buff.buffId, buff = buff.buff, time = buff.time });
         }
     }
 
@@ -258,9 +258,9 @@ public class KartBuffs : KartComponent
 
     public void SmashedObstacle()
     {
-        // Each active buff with an on-smash buff applies it; a new one is appended to the list
-        // during the foreach, which the enumerator does not allow.
-        foreach (ActiveBuff buff in activeBuffs)
+        // Each active buff with an on-smash buff applies it; the loop walks a snapshot so new
+        // buffs can be appended to the list meanwhile.
+        foreach (ActiveBuff buff in activeBuffs.ToArray())
         {
             if (buff.buff.buffOnSmashedObstacle != null)
             {
