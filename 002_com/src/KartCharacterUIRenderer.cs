@@ -188,6 +188,11 @@ public class KartCharacterUIRenderer : MonoBehaviour
 		// before ApplyTexture. CleanUp restores the previous one.
 		var lastActive = PrepareTexture();
 
+		if (renderOnceTexture != null)
+		{
+			Destroy(renderOnceTexture);
+		}
+
 		renderOnceTexture = ApplyTexture();
 
 		if (destination != null)
@@ -247,6 +252,11 @@ public class KartCharacterUIRenderer : MonoBehaviour
 
 			// Texture size follows the RawImage rect, truncated to whole pixels, with a 16-bit
 			// depth buffer.
+			if (temporaryTexture != null)
+			{
+				RenderTexture.ReleaseTemporary(temporaryTexture);
+			}
+
 			temporaryTexture = RenderTexture.GetTemporary((int) (destination.rectTransform.rect.width),
 				(int) (destination.rectTransform.rect.height), 16, renderTextureFormat);
 			cam.targetTexture = temporaryTexture;
@@ -387,6 +397,10 @@ public class KartCharacterUIRenderer : MonoBehaviour
 			cam.transform.parent = prefabInstance.transform;
 			cam.transform.localPosition = new Vector3(1.57f, 1.235f, 1.67f);
 			cam.transform.localRotation = Quaternion.Euler(19.47122f, 225f, 0f);
+			if (temporaryTexture != null)
+			{
+				RenderTexture.ReleaseTemporary(temporaryTexture);
+			}
 			temporaryTexture = RenderTexture.GetTemporary(512, 512, 16, renderTextureFormat);
 			cam.targetTexture = temporaryTexture;
 
@@ -403,6 +417,11 @@ public class KartCharacterUIRenderer : MonoBehaviour
 				Texture2D screenShot = new Texture2D(temporaryTexture.width, temporaryTexture.height, textureFormat, false);
 				screenShot.ReadPixels(new Rect(0, 0, temporaryTexture.width, temporaryTexture.height), 0, 0);
 				screenShot.Apply();
+				if (renderOnceTexture != null)
+				{
+					Destroy(renderOnceTexture);
+				}
+				renderOnceTexture = screenShot;
 				destination.texture = screenShot;
 				RenderTexture.active = lastActive;
 				cam.targetTexture = null;
