@@ -856,7 +856,7 @@ public class KartEntity : ICheckpointable
         {
             if (doView && kart != null)
             {
-                if (DoViewAction != null)
+                if (Template.view != null && Template.view.visualsOnHitTrackEdge != null && DoViewAction != null)
                 {
                     DoViewAction(Template.view.visualsOnHitTrackEdge);
                 }
