@@ -1836,6 +1836,8 @@ public class KartHandling
 		drifting = (handlingData.driftTime >= 0);
 		lastSurfaceType = handlingData.lastSurface;
 		currentSurfaceType = handlingData.currentSurface;
+		previousPassiveBehaviour = aggregateBehaviourBySurface[lastSurfaceType];
+		currentPassiveBehaviour = aggregateBehaviourBySurface[currentSurfaceType];
 		timeSinceLastSurface = handlingData.surfaceTime;
 		heightOffset = handlingData.heightOffset;
 		fallOffReturnTime = handlingData.fallOffReturnTime;
