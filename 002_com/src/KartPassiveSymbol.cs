@@ -106,6 +106,7 @@ public class KartPassiveSymbol : MonoBehaviour, IEventSystemHandler, IPointerEnt
             if (TooltipText != null) {
                 if (!string.IsNullOrEmpty(titleDisplay) && showTooltip) {
                     TooltipText.text = titleDisplay;
+                    noTooltip = false;
                 } else {
                     noTooltip = true;
                 }
@@ -140,8 +141,7 @@ public class KartPassiveSymbol : MonoBehaviour, IEventSystemHandler, IPointerEnt
         GameObjectUtils.SetActiveIfExists(LockedStateDark, UseDarkVersion);
         GameObjectUtils.SetActiveIfExists(DefaultState, false);
         GameObjectUtils.SetActiveIfExists(TickedState, false);
-        // noTooltip is only ever set to true, never reset, so once a slot has been locked or had
-        // no text, later populates with text still keep the tooltip hidden.
+        // A locked slot hides the tooltip; a later populate with text clears noTooltip again.
         noTooltip = true;
     }
 
