@@ -25,12 +25,15 @@ public class KartPreviewScene : MonoBehaviour
     private DriverView driverView;
     private Coroutine animationSeq;
     private bool isLoading;
+    private int loadToken;
 
     public void Populate(KartTemplate kart, CharacterTemplate character, KartSkinTemplate skin, KartTintTemplate tint, bool asynchronous = true)
     {
         // A synchronous load finishes inside this call, so the scene only counts as loading, and
         // the spinner only shows, for async loads.
         isLoading = asynchronous;
+        loadToken++;
+        var token = loadToken;
         if (LoadingSpinner != null)
         {
             LoadingSpinner.SetActive(isLoading);
@@ -41,11 +44,13 @@ public class KartPreviewScene : MonoBehaviour
         if (kartView != null)
         {
             Destroy(kartView.gameObject);
+            kartView = null;
         }
 
         if (driverView != null)
         {
             Destroy(driverView.gameObject);
+            driverView = null;
         }
 
         // A skin with its own prefab overrides the kart's base prefab. With neither, loading moves
@@ -65,6 +70,10 @@ public class KartPreviewScene : MonoBehaviour
                 // The callback may run on a later frame. Until then IsLoaded stays false.
                 AssetLoader.GetInstance().LoadAsync(KartAsset, (obj) =>
                 {
+                    if (token != loadToken)
+                    {
+                        return;
+                    }
                     PopulateFromKartPrefab(kart, character, tint, obj, asynchronous);
                 });
             }
@@ -147,8 +156,13 @@ public class KartPreviewScene : MonoBehaviour
         {
             if (asynchronous)
             {
+                var token = loadToken;
                 AssetLoader.GetInstance().LoadAsync(character.prefab, (charObj) =>
                 {
+                    if (token != loadToken)
+                    {
+                        return;
+                    }
                     SpawnCharacter(kart, character, charObj, kartInstance);
                 });
             }
