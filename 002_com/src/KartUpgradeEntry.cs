@@ -86,8 +86,11 @@ public class KartUpgradeEntry : MonoBehaviour
                 button.onClick += OnClick;
             }
 
-            // These are added on every init pass, including each kart switch, while OnDestroy
-            // removes them only once.
+            // These are re-added on every init pass, including each kart switch; removing first
+            // keeps one of each so OnDestroy's single removal clears them.
+            Session.Instance.Profile.Resources.OnResourceChanged -= OnResourcesChanged;
+            Session.Instance.Profile.XpLevel.LevelChanged -= OnLevelChanged;
+            Session.Instance.Profile.KartLevels.KartsChanged -= OnKartLevelsChanged;
             Session.Instance.Profile.Resources.OnResourceChanged += OnResourcesChanged;
             Session.Instance.Profile.XpLevel.LevelChanged += OnLevelChanged;
             Session.Instance.Profile.KartLevels.KartsChanged += OnKartLevelsChanged;
