@@ -366,14 +366,14 @@ public class KartView : MonoBehaviour
             DefaultMaterial.SetColor("_Tint", tintColor);
         }
 
-        if(DamageHitMaterial != null)
+        if(_DamageHitMaterial != null)
         {
-            DamageHitMaterial.SetColor("_Tint", tintColor);
+            _DamageHitMaterial.SetColor("_Tint", tintColor);
         }
 
-        if(RainbowPerkMaterial != null)
+        if(_RainbowPerkMaterial != null)
         {
-            RainbowPerkMaterial.SetColor("_Tint", tintColor);
+            _RainbowPerkMaterial.SetColor("_Tint", tintColor);
         }
     }
 
