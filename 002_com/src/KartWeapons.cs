@@ -369,6 +369,7 @@ public class KartWeapons : KartComponent
         if (template != null)
         {
             heldWeapon = template;
+            heldWeaponAmmo = template.ammoQty;
             // Stolen weapons are usable at once because the pickup timer is pre-filled to the
             // usable threshold.
             timeSincePickedUp = Config.Shared.Settings.Gameplay.timeUntilWeaponUsable;
