@@ -52,7 +52,7 @@ public class KartsTab : TabBase
         }
 
         // No upgrade take place, animate in all of the karts
-        if (!Session.Instance.Profile.KartLevels.IsUpgradingKart())
+        if (Session.HasProfile && entries != null && !Session.Instance.Profile.KartLevels.IsUpgradingKart())
         {
             for (int i = 0; i < entries.Count; i++)
             {
