@@ -12,13 +12,16 @@ public class LineupItem : MonoBehaviour
     private bool isPlayer;
 
     /// <summary>
-    /// The Owner name is read before the null check on Owner that guards the icon below.
+    /// The Owner name is read only when Owner is set, as with the icon below.
     /// </summary>
     public void Populate(KartEntity kart)
     {
-        this.textSymbol.text = kart.Owner.Name;
+        if (kart.Owner != null)
+        {
+            this.textSymbol.text = kart.Owner.Name;
+        }
 
-        isPlayer = kart.IsPlayerControlled();
+        isPlayer = kart.Owner != null && kart.IsPlayerControlled();
         GameObjectUtils.SetActiveIfExists(playerBG, isPlayer);
         GameObjectUtils.SetActiveIfExists(otherBG, !isPlayer);
 
