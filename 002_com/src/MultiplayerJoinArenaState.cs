@@ -18,6 +18,7 @@ public class MultiplayerJoinArenaState : MultiplayerState
     
     private TrackTemplate track;
     private Coroutine joinCoroutine;
+    private Coroutine createCoroutine;
     private MultiplayerProtocolResult joinWaitingResult;
     
     private com.torvinex.unityui.SAUITransitionLock transition;
@@ -55,6 +56,10 @@ public class MultiplayerJoinArenaState : MultiplayerState
     {
         base.TransitionTo(newState);
         
+        if (createCoroutine != null)
+        {
+            Session.Instance.StopCoroutine(createCoroutine);
+        }
         CleanUp();
 		
 		if (transition != null)
@@ -147,7 +152,7 @@ public class MultiplayerJoinArenaState : MultiplayerState
 
     private void CreateRoom()
     {
-        Session.Instance.StartCoroutine(CreateRoomTask());
+        createCoroutine = Session.Instance.StartCoroutine(CreateRoomTask());
     }
 
     private System.Collections.IEnumerator CreateRoomTask()
