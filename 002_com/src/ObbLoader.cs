@@ -46,7 +46,7 @@ public static class ObbLoader
             }
         }
 
-        // On error nothing is written, but the restart below still runs.
+        // On error nothing is written and no restart happens.
         if (www.error != null)
         {
             Debug.Log("www load obb error: " + www.error);
@@ -54,7 +54,7 @@ public static class ObbLoader
                 onError(www.error);
             else
                 Debug.LogError(www.error);
-
+            yield break;
         }
         else
         {
@@ -62,11 +62,16 @@ public static class ObbLoader
             Directory.CreateDirectory(GooglePlayDownloader.GetExpansionFilePath());
             byte[] results = www.bytes;
     
-            // Null bytes are only logged; the restart still follows.
-            if (results != null)
+            // Null or empty bytes are logged and no restart happens.
+            if (results != null && results.Length > 0)
                 File.WriteAllBytes(GooglePlayDownloader.GetPathForSavingOBB(), results);
             else
+            {
                 Debug.Log("load obb: Bytes were null");
+                if (onError != null)
+                    onError("Bytes were null");
+                yield break;
+            }
         }
 
         // Return to this screen to load the obb - this only needs to happen when the app is first loaded
