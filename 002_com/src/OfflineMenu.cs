@@ -80,6 +80,12 @@ public class OfflineMenu : MonoBehaviour
 		}
     loadout.SetSelectedKart(Config.Shared.KartDatabase[Math.Max(startingKartIndex, 0)].id);
 
+		// A stored character index outside the current list falls back to the first character.
+		if (selectedCharacterIndex < 0 || selectedCharacterIndex >= Config.Shared.CharacterDatabase.Count())
+		{
+			selectedCharacterIndex = 0;
+		}
+
 		multiplayer = Session.Instance.Multiplayer;
 
     if (kartPreviewRenderer == null)
