@@ -27,6 +27,10 @@ public static class OrcaAds
                 {
                     OnFinished();
                 }
+                else
+                {
+                    App.Instance.FinishedViewingVideoAd();
+                }
             };
 
             Advertisement.Show(null, showOptions);
