@@ -315,7 +315,8 @@ public static class OrcaAnalytics
 
 		parameters["application:app_id"] = config.AppID;
 		parameters["application:app_version"] = "0.4.0.911";
-		parameters["application:config_version"] = Config.Shared.GetVersion();
+		if (Config.Shared != null)
+			parameters["application:config_version"] = Config.Shared.GetVersion();
 		parameters["application:unity_version"] = Application.unityVersion;
 		parameters["application:package_name"] = Application.bundleIdentifier;
 		parameters["application:title"] = "Super Karts";
