@@ -59,6 +59,7 @@ public class OrcaAnimSequenceStep
 		if (next != null)
 			nextAction += next;
 
+		completeAction -= complete;
 		if (complete != null)
 			completeAction += complete;
 

@@ -24,7 +24,7 @@ public class OrcaAnimationSequencer : MonoBehaviour
 	private List<OrcaAnimSequenceStep> Sequence;
 	private int listIndex = 0;
 	/// <summary>
-	/// Never reset, so after a replay eventOnComplete does not fire again, because the count passes
+	/// Reset when a run starts, so eventOnComplete fires on each run once the count reaches
 	/// Sequence.Count.
 	/// </summary>
 	private int completeCounter = 0;
@@ -85,6 +85,8 @@ public class OrcaAnimationSequencer : MonoBehaviour
         // inside Start.
         if (Sequence != null && Sequence.Count > listIndex)
         {
+            if (listIndex == 0)
+                completeCounter = 0;
             int currentIndex = listIndex++;
             Sequence[currentIndex].Start(DoTrigger, SequenceOnComplete, SequenceOnStarted, this);
         }
