@@ -204,7 +204,7 @@ public class OrcaButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 		if (!interactable)
 			return DisabledTextObject;
 
-		if (PressedState)
+		if (pressed && PressedState)
 			return PressedTextObject;
 
 		return EnabledTextObject;
