@@ -34,8 +34,8 @@ public class OrcaInput : MonoBehaviour
 			}
 		}
 
-		// charIndex is the insert position, so with MaxChars 18 indices 0 to 17 are accepted.
-		if (EnforceMaxChars && charIndex >= MaxChars)
+		// Typing replaces the selection, so the text less the selected characters must be shorter than MaxChars.
+		if (EnforceMaxChars && text.Length - Mathf.Abs(InputField.selectionFocusPosition - InputField.selectionAnchorPosition) >= MaxChars)
 		{
 			return (char)0;
 		}

@@ -32,6 +32,10 @@ namespace UnityEngine.UI
         public OnValidateInput onValidateInput;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
 
+        /// <summary>The stand-in types at the end of the text, so nothing is selected.</summary>
+        public int selectionAnchorPosition { get; set; }
+        public int selectionFocusPosition { get; set; }
+
         /// <summary>Typed text passes through onValidateInput, character by character.</summary>
         public string text
         {
