@@ -25,6 +25,7 @@ public class PerformanceMonitor : MonoBehaviour
 		if (instance)
 		{
 			Destroy(instance);
+			instance = null;
 		}
 		else
 		{
