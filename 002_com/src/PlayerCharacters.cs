@@ -79,7 +79,7 @@ public class PlayerCharacters : PlayerComponent
         // when having preloaded data in client ( fresh installment ), suppress characters that should be unlocked by arenas
         if (ownedCharacters != null && FeatureFlags.IsFeatureEnabled(FeatureFlags.FeatureType.MapMeta))
         {
-            CharacterTemplate charToRemove = null;
+            List<string> charToRemove = new List<string>();
             foreach (string id in ownedCharacters)
             {
                 foreach (CharacterTemplate charTemplate in Config.Shared.Settings.InitialSetup.characters)
@@ -97,7 +97,7 @@ public class PlayerCharacters : PlayerComponent
                                 if (arena.bonusReward.character == charTemplate && arena.id >= Profile.MapProgress.GetCurrentNodeId())
                                 {
                                     // if char unlock available in this arena, remove character
-                                    charToRemove = charTemplate;
+                                    charToRemove.Add(charTemplate.id);
                                 }
                             }
                         }
@@ -105,9 +105,9 @@ public class PlayerCharacters : PlayerComponent
                 }
             }
 
-            if (charToRemove != null && ownedCharacters.Contains(charToRemove.id))
+            foreach (string removeId in charToRemove)
             {
-                ownedCharacters.Remove(charToRemove.id);
+                ownedCharacters.Remove(removeId);
             }
 
         }
