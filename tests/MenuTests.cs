@@ -390,6 +390,19 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void SelectedKartIsStillSelectedWhenTheProfileIsLoadedAgain()
+    {
+        var profile = session.Profile;
+        profile.AddReward(Config.Shared.GetMapNodeById(2).bonusReward);
+        profile.KartLevels.SetSelectedKart(2);
+        profile.Save();
+
+        profile.Load();
+
+        Assert.Equal(2u, profile.KartLevels.GetSelectedKartId());
+    }
+
+    [Fact]
     public void SessionGoalStartsIsClaimedAfterItsWinsAndItsCooldownIsSkipped()
     {
         var goals = session.Profile.SessionGoals;

@@ -50,7 +50,7 @@ public class PlayerKartLevels : PlayerComponent {
 			
 			selectedKartId = dataTo.karts.selectedKartId;
 			
-			if (selectedKartId != 0)
+			if (selectedKartId == 0)
 			{
 				foreach (KartTemplate kart in Config.Shared.Settings.InitialSetup.karts)
 				{
@@ -827,12 +827,14 @@ public class PlayerKartLevels : PlayerComponent {
 				continue;
 			
 			uint kartId = req.kart_id.Value;
-			if(initialSelectedKartId == null)
-				initialSelectedKartId = req.kart_id.Value;
 			
 			KartLevelInfo kartInfo;
 			if(kartLevelByKartId.TryGetValue(kartId, out kartInfo) && kartInfo.level >= req.level && kartId != kartUpgradingId)
+			{
+				if(initialSelectedKartId == null)
+					initialSelectedKartId = req.kart_id.Value;
 				loadoutData.AddKart(Config.Shared.GetKartDatabaseById(kartId), kartInfo.level, kartInfo.skin, kartInfo.tint);
+			}
 		}
 		
 		// Always select the first kart that meets the requirements
