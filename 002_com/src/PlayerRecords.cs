@@ -71,7 +71,14 @@ public class PlayerRecords : PlayerComponent
 			{
 				trackRecords = JsonReader.Deserialize<Dictionary<string, float>>(trackJson);
 			}
-			
+		}
+		catch (Exception e)
+		{
+			Logger.Log("Exception " + e + " trying to populate player records");
+		}
+		
+		try
+		{
 			var playerJson = PlayerPrefs.GetString(PLAYER_RECORDS_KEY);
 			
 			if (!string.IsNullOrEmpty(playerJson))
@@ -181,27 +188,25 @@ public class PlayerRecords : PlayerComponent
 			playerRecords = new Dictionary<string, int>();
 		}
 		
-		// The three counters are seeded only when trackRecords is null. The ++ lines above need
-		// those keys to exist, which holds when this runs before either dictionary is loaded.
 		if (trackRecords == null)
 		{
 			trackRecords = new Dictionary<string, float>();
-			
-			// Set up a few records to begin with to avoid lots of ensure(s)
-			if (!playerRecords.ContainsKey(NUM_RACES))
-			{
-				playerRecords[NUM_RACES] = 0;
-			}
-			
-			if (!playerRecords.ContainsKey(NUM_WINS))
-			{
-				playerRecords[NUM_WINS] = 0;
-			}
-			
-			if (!playerRecords.ContainsKey(DIST_TRAVELLED))
-			{
-				playerRecords[DIST_TRAVELLED] = 0;
-			}
+		}
+		
+		// Set up a few records to begin with to avoid lots of ensure(s)
+		if (!playerRecords.ContainsKey(NUM_RACES))
+		{
+			playerRecords[NUM_RACES] = 0;
+		}
+		
+		if (!playerRecords.ContainsKey(NUM_WINS))
+		{
+			playerRecords[NUM_WINS] = 0;
+		}
+		
+		if (!playerRecords.ContainsKey(DIST_TRAVELLED))
+		{
+			playerRecords[DIST_TRAVELLED] = 0;
 		}
 	}
 	
