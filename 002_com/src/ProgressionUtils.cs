@@ -195,7 +195,7 @@ public static class ProgressionUtils
             // If the lowest arena has requirement 0, myLimit is 0 and any non-negative progress
             // returns 1 before dividing.
             float myLimit = arena.GetRequirementValue() - previous;
-            if (pProgress > myLimit) return 1f;
+            if (pProgress >= myLimit) return 1f;
             else return (pProgress / myLimit);
         }
         return 1f;
