@@ -444,6 +444,7 @@ public class RaceHud : MonoBehaviour
 
             RenderTexture.active = prevTargetTexture;
             cam.targetTexture = null;
+            RenderTexture.ReleaseTemporary(tmp);
         }
     }
 
