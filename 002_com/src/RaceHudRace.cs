@@ -467,7 +467,8 @@ public class RaceHudRace : RaceHudBase
 					else if (WeaponHolderSequencer != null)
 					{
 						WeaponHolderSequencer.OnTriggerSequence();
-						WeaponButton.gameObject.SetActive(true);
+						if (WeaponButton != null)
+							WeaponButton.gameObject.SetActive(true);
 					}
 				}
 				else if(WeaponHolderSequencer != null)
@@ -612,12 +613,12 @@ public class RaceHudRace : RaceHudBase
 					if (Time.time > boostPadTutorialTime)
 					{
 						bool bFirst = (boostPadTutorialState == BoostPadTutorial.ACTIVE_FIRST);
-						float steerInput=(FeatureFlags.IsFeatureEnabled(FeatureFlags.FeatureType.ButtonSteeringControl))?(Mathf.Max(LeftSteerButton.OnHeldTime, RightSteerButton.OnHeldTime)):(vi.GetSteerInputDirection());
+						float steerInput=(FeatureFlags.IsFeatureEnabled(FeatureFlags.FeatureType.ButtonSteeringControl) && LeftSteerButton != null && RightSteerButton != null)?(Mathf.Max(LeftSteerButton.OnHeldTime, RightSteerButton.OnHeldTime)):(vi.GetSteerInputDirection());
 						// With button steering, the held time of the longer-held button is used as
 						// the input amount. It is negated when left is held longer, so the first
 						// prompt needs left steering (negative) and the second needs right
 						// steering (positive).
-						if (LeftSteerButton.OnHeldTime > RightSteerButton.OnHeldTime) { steerInput *= -1.0f; }
+						if (LeftSteerButton != null && RightSteerButton != null && LeftSteerButton.OnHeldTime > RightSteerButton.OnHeldTime) { steerInput *= -1.0f; }
 						// The first boost-pad prompt is cleared only by steering left past the
 						// threshold, and the second only by steering right past it.
 						bool cond1 = bFirst  && (steerInput <= -Config.Shared.Settings.Tutorial.boostPadTutorialSteerAmount);
