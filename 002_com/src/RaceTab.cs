@@ -61,6 +61,10 @@ public class RaceTab : TabBase {
 
 	private bool spawnedSessionGoal = false;
 
+	private Texture2D kartPreviewTex;
+
+	private Texture2D charPreviewTex;
+
 	private void OnEnable()
 	{
 		// Stays empty without a profile, so the tutorial area is hidden rather than showing stale
@@ -333,8 +337,15 @@ public class RaceTab : TabBase {
 					texSaveToPng.ReadPixels(new Rect(0, 0, 512, 512), 0, 0);
 					texSaveToPng.Apply();
 
+					if (kartPreviewTex != null)
+					{
+						Destroy(kartPreviewTex);
+					}
+					kartPreviewTex = texSaveToPng;
 					kartPreview.texture = texSaveToPng;
 					RenderTexture.active = oldTex;
+					cam.targetTexture = null;
+					RenderTexture.ReleaseTemporary(tmpTex);
 					Destroy(model);
 
 				}
@@ -387,8 +398,15 @@ public class RaceTab : TabBase {
 				texSaveToPng.ReadPixels(new Rect(0, 0, 512, 512), 0, 0);
 				texSaveToPng.Apply();
 
+				if (charPreviewTex != null)
+				{
+					Destroy(charPreviewTex);
+				}
+				charPreviewTex = texSaveToPng;
 				charPreview.texture = texSaveToPng;
 				RenderTexture.active = oldTex;
+				cam.targetTexture = null;
+				RenderTexture.ReleaseTemporary(tmpTex);
 				Destroy(model);
 			}
 		}
