@@ -15,6 +15,7 @@ public class RenderToTexture : MonoBehaviour
 
     private GameObject preview;
     private RenderTexture temporaryTexture;
+    private Texture2D renderedTexture;
 
     private void Start()
     {
@@ -64,6 +65,12 @@ public class RenderToTexture : MonoBehaviour
         // active first and the previous one restored in CleanUp.
         var lastActive = PrepareTexture();
         var texture = ApplyTexture();
+        if (renderedTexture != null)
+        {
+            Destroy(renderedTexture);
+        }
+
+        renderedTexture = texture;
         TargetImage.texture = texture;
         CleanUp(cam, lastActive);
     }
@@ -107,6 +114,11 @@ public class RenderToTexture : MonoBehaviour
     private void OnDestroy()
     {
         Destroy();
+        if (renderedTexture != null)
+        {
+            Destroy(renderedTexture);
+            renderedTexture = null;
+        }
     }
 
     public void Destroy()
