@@ -143,7 +143,7 @@ public class SaveRaceResultCommand : AbstractGameServiceRpc<SaveRaceResultReq,Sa
 
 				profile.MapProgress.CompletedNode(nodeTemplate);
 			}
-			else if(nodeTemplate.softForLosing > 0)
+			else if(nodeTemplate.softForLosing > 0 && !suppressSoftCurrencyReward)
 			{
 				profile.Resources.AddSoft(nodeTemplate.softForLosing);
 			}
