@@ -424,10 +424,13 @@ public class RaceTests : IDisposable
 
     /// <summary>
     /// A track scene without a spline, as every track scene is in the Player, builds no world:
-    /// the travel still ends, on the race HUD's pre-race panel, which waits there.
+    /// the travel still ends, on the race HUD's pre-race panel, which waits there. So does a race
+    /// with no track, which loads no track scene.
     /// </summary>
-    [Fact]
-    public void RaceOnATrackWithoutASplineEndsItsTravelOnTheRaceHudWithNoWorld()
+    [Theory]
+    [InlineData("practice")]
+    [InlineData("offline without a track")]
+    public void RaceOnATrackWithoutASplineEndsItsTravelOnTheRaceHudWithNoWorld(string kind)
     {
         Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
         UserProfile.Clean();
@@ -439,7 +442,7 @@ public class RaceTests : IDisposable
         Application.logMessageReceived += log;
         try
         {
-            StartRace("practice");
+            StartRace(kind);
             for (int i = 0; i < 300 && (WorldView.Current == null || Session.Instance.Scenes.Travelling); i++)
             {
                 Engine.RunFrame();
@@ -477,6 +480,9 @@ public class RaceTests : IDisposable
                 break;
             case "offline":
                 session.Scenes.GoToOfflineRace(profile, profile.Tracks.SelectNext(false));
+                break;
+            case "offline without a track":
+                session.Scenes.GoToOfflineRace(profile, null);
                 break;
             case "tutorial":
                 session.Scenes.GoToTutorialRace(profile);

@@ -275,8 +275,8 @@ public class SceneTransitions : MonoBehaviour
         if (setup != null && setup.Track != null)
             yield return App.LoadSceneAsync(setup.Track.sceneName);
 
-        // Dereferences setup.Track even when the load above was skipped.
-        Scene scene = SceneManager.GetSceneByName(setup.Track.sceneName);
+        // Without a track the scene stays unset and is reported as not loaded.
+        Scene scene = (setup != null && setup.Track != null) ? SceneManager.GetSceneByName(setup.Track.sceneName) : default(Scene);
 
         if ( scene.isLoaded )
         {
@@ -305,7 +305,7 @@ public class SceneTransitions : MonoBehaviour
         }
         else
         {
-            Logger.ErrorCh("Assets", 7, "Scene '" + setup.Track.sceneName + "' was not loaded!");
+            Logger.ErrorCh("Assets", 7, "Scene '" + (setup != null && setup.Track != null ? setup.Track.sceneName : "") + "' was not loaded!");
         }
 
         // Party, arena, ghost and debug setups leave the multiplayer race type unchanged.
