@@ -186,6 +186,7 @@ public class SessionGoalSymbol : MonoBehaviour
 
             if(ClaimButton != null)
             {
+                  ClaimButton.gameObject.SetActive(true);
                   if(!sessionGoals.IsSessionGoalActive() || !CanBeClaimedHere)
                   {
                         ClaimButton.gameObject.SetActive(false);
