@@ -304,6 +304,9 @@ public class Sound
 
     private static Fabric.Component GetAudioComponent(string name)
     {
+        if (!soundEngineGO)
+            return null;
+
         // Only direct children of the engine object are searched, unlike FindGroup.
         Transform child = soundEngineGO.transform.Find(name);
         return (child != null) ? child.GetComponent<Fabric.Component>() : null;
@@ -520,7 +523,7 @@ public class Sound
     {
         get
         {
-            InitListener();
+            EnsureInitialized();
             return musicEnabled;
         }
 
@@ -547,7 +550,7 @@ public class Sound
     {
         get
         {
-            InitListener();
+            EnsureInitialized();
             return sfxEnabled;
         }
 
