@@ -70,9 +70,7 @@ public class StartRaceCommand : AbstractGameServiceAudit<StartRaceAudit>
 		}
 
 		Profile.DailyChallengeState.EnrollTime = ServerTime.Now;
-		// DateTime.Millisecond holds only the 0-999 part of the current second, not epoch
-		// milliseconds.
-		Profile.DailyChallengeState.EnrollTimeMsecs = ServerTime.Now.Millisecond;
+		Profile.DailyChallengeState.EnrollTimeMsecs = ServerTime.NowMs;
 		DailyChallengeTemplate dailyChallenge = Config.Shared.GetDailyChallengeById(EventId);
 		int cost = DailyChallenge.GetRetryCost(Profile, dailyChallenge, Difficulty);
 		// Set after the cost, so that a new challenge first resets the counts of the last one.
