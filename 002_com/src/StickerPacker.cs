@@ -16,6 +16,7 @@ public class StickerPacker : Singleton<StickerPacker> {
   private static readonly string StickerShader = "Unlit/Transparent";
 
   private Texture2D _Atlas;
+  private bool OwnsAtlas = false;
   private Material AtlasMaterial;
 
   private bool PackingTextures = false;
@@ -74,6 +75,11 @@ public class StickerPacker : Singleton<StickerPacker> {
       }
     }
 
+    if (textures.Count > 0 && this.OwnsAtlas && this._Atlas != null) {
+      UnityEngine.Object.Destroy(this._Atlas);
+      this.OwnsAtlas = false;
+    }
+
     Rect[] uvs = null;
     // A single texture is used directly as the atlas with no UV remapping.
     if (textures.Count == 1) {
@@ -82,6 +88,7 @@ public class StickerPacker : Singleton<StickerPacker> {
     } else if (textures.Count > 1) {
       // Starts at half the maximum size; PackTextures may grow it up to 1024.
       this._Atlas = new Texture2D(StickerPacker.MaxAtlasSize / 2, StickerPacker.MaxAtlasSize / 2, TextureFormat.ARGB32, true);
+      this.OwnsAtlas = true;
       uvs = this._Atlas.PackTextures(textures.ToArray(), StickerPacker.Padding, StickerPacker.MaxAtlasSize);
       this._Atlas.Compress(true);
     }
