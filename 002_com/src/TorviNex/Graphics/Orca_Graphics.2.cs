@@ -230,19 +230,22 @@ namespace TorviNex.Graphics
 
         private static bool _DisableCap = false;
 
+        // Rate of the last applied level; -1 is the platform default frame rate.
+        private static int _LevelRate = -1;
+
         public static bool DisableCap
         {
             get
             {
                 return _DisableCap;
             }
-            // Setting DisableCap either way sets the frame rate target to 999. Clearing it does
-            // not restore a per-level rate until the next SetQualityLevel.
+            // Setting DisableCap sets the frame rate target to 999. Clearing it restores the rate
+            // of the last applied level.
             set
             {
                 _DisableCap = value;
 
-                UnityEngine.Application.targetFrameRate = 999;
+                UnityEngine.Application.targetFrameRate = value ? 999 : _LevelRate;
             }
         }
 		
@@ -280,6 +283,7 @@ namespace TorviNex.Graphics
 		
 		public override void SetQualityLevel(int level)
 		{
+            _LevelRate = this.RefreshRate[level];
             if(!DisableCap)
             {
                 UnityEngine.Application.targetFrameRate = this.RefreshRate[level];
