@@ -264,8 +264,11 @@ namespace TorviNex.Graphics
 				});
 
 				// Find returns null when the Low settings had no module for this type, and
-				// InitialiseLevel is then called on null.
-				module.InitialiseLevel(data, level);
+				// that level's settings are then skipped.
+				if ( module != null )
+				{
+					module.InitialiseLevel(data, level);
+				}
 			}
         }
 
