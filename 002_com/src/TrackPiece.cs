@@ -119,10 +119,10 @@ public class TrackPiece : MonoBehaviour
             if (!collider)
                 collider = meshFilter.gameObject.AddComponent<MeshCollider>();
 
-            // An existing collider mesh is left in place, so a collider that already has a mesh is
-            // not refreshed here after the vertices move.
-            if (collider.sharedMesh == null)
-                collider.sharedMesh = meshFilter.mesh;
+            // The collider mesh is cleared and reassigned so the collider is rebuilt from the
+            // current vertices after they move.
+            collider.sharedMesh = null;
+            collider.sharedMesh = meshFilter.mesh;
 
             collider.gameObject.layer = LayerMask.NameToLayer("TRACK");
         }
