@@ -151,7 +151,7 @@ public class TrackView : MonoBehaviour
         // the graphics root.
         ArrayUtils.ForEach(meshFilters, s =>
         {
-            TrackPiece parent = s.gameObject.GetComponentInParents<TrackPiece>(true);
+            TrackPiece parent = s ? s.gameObject.GetComponentInParents<TrackPiece>(true) : null;
             if (parent)
             {
                 DestroyImmediate(parent.gameObject);
