@@ -453,7 +453,7 @@ public class UIAnimSequenceStep
 
     /// <summary>
     /// Does nothing when there is no Animation component or no default clip. The tween drives time
-    /// from 0 to 1 over Duration and passes that value directly as the sample time.
+    /// from 0 to 1 over Duration and scales that value by the clip length to get the sample time.
     /// </summary>
     private void DoAnimation(Sequence sequence, float currentPosition)
     {
@@ -473,7 +473,7 @@ public class UIAnimSequenceStep
         AddTween(sequence, DOTween.To(() => time, (v) =>
         {
             time = v;
-            clip.SampleAnimation(anim.gameObject, time);
+            clip.SampleAnimation(anim.gameObject, time * clip.length);
         }, 1f, Duration));
     }
 
