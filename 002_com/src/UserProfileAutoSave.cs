@@ -71,12 +71,13 @@ public class UserProfileAutoSave : MonoBehaviour
 		// another full delay.
 		if (Profile.IsDirty)
 		{
-			if (!comms.GameService.Parent.Sending && !AutosavePaused)
+			if ((comms == null || !comms.GameService.Parent.Sending) && !AutosavePaused)
 			{
 				Profile.Save();
 			
 				// The local save runs first, then the same profile is queued for the server.
-				comms.GameService.Queue(new SaveSettingsCommand(Profile));
+				if (comms != null)
+					comms.GameService.Queue(new SaveSettingsCommand(Profile));
 			}
 			else
 			{
