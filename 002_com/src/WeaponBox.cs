@@ -108,10 +108,11 @@ public class WeaponBox : TrackEntity
         {
             int pos = kart.GetcurrentPosition();
 
-            // The table is cached by position alone, not by template; a kart still on
-            // firstLapAlternate fills the entry for its position first, and later karts at that
-            // position reuse it.
-            if (!weaponChoicesByPosition.ContainsKey(pos))
+            // Only the main template's tables for positions 1 to 5 are cached by position; the
+            // firstLapAlternate and distance-based tables are built for each pick.
+            bool cacheable = template == Template && pos >= 1 && pos <= 5;
+            List<KeyValuePair<WeaponTemplate, float>> weaponListForPosition;
+            if (!cacheable || !weaponChoicesByPosition.TryGetValue(pos, out weaponListForPosition))
             {
                 List<KeyValuePair<WeaponTemplate, float>> weaponsWithWeight =
                     new List<KeyValuePair<WeaponTemplate, float>>();
@@ -142,8 +143,7 @@ public class WeaponBox : TrackEntity
                     else
                     {
                         // Positions 6 and beyond use distance behind the leader, so pos8Weight
-                        // applies only past wpnPos8Dist; this distance is also cached with the
-                        // table.
+                        // applies only past wpnPos8Dist.
                         float dist = kart.GetDistanceFromLeader();
                         if (dist > Config.Shared.Settings.Gameplay.wpnPos8Dist)
                         {
@@ -167,10 +167,10 @@ public class WeaponBox : TrackEntity
                         new KeyValuePair<WeaponTemplate, float>(weapon.weapon, runningTotal));
                 }
                 
-                weaponChoicesByPosition[pos] = weaponsWithWeight;
+                if (cacheable)
+                    weaponChoicesByPosition[pos] = weaponsWithWeight;
+                weaponListForPosition = weaponsWithWeight;
             }
-            
-            var weaponListForPosition = weaponChoicesByPosition[pos];
 
             if (weaponListForPosition != null && weaponListForPosition.Count > 0)
             {
