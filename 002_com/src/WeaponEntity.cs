@@ -246,6 +246,7 @@ public class WeaponEntity
                     if (weaponTemplate.impactType == WeaponHitType.Area)
                     {
                         StartAreaEffect();
+                        return false;
                     }
                 }
             }
