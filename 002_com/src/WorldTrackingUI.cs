@@ -53,7 +53,7 @@ public class WorldTrackingUI : MonoBehaviour
 
 	void UpdateTrack()
 	{
-		if (worldTransform == null || Camera.main == null)
+		if (Camera.main == null)
 			return;
 		Vector3 screenPoint;
 		float angle = 0;
