@@ -81,4 +81,30 @@ public class UiTests
         Assert.True(completed);
         Assert.Equal(new Vector3(2f, 2f, 2f), panel.transform.localScale);
     }
+
+    [Fact]
+    public void AnimationSequenceRunsAtFullSpeedWhileTheGameIsSlowed()
+    {
+        var panel = new GameObject("Panel");
+        panel.SetActive(false);
+        panel.AddComponent<CanvasGroup>();
+        var sequence = panel.AddComponent<UIAnimSequence>();
+        sequence.Steps.Add(new UIAnimSequenceStep { TargetObject = panel, SequenceType = UIAnimSequenceStep.SequenceTypes.Fade, Alpha = 0f, Duration = 0.5f });
+        var completed = false;
+        sequence.Events.OnSequenceComplete.AddListener(() => completed = true);
+
+        // The race tutorial slows the game while it shows its hints.
+        Time.timeScale = 0.01f;
+        try
+        {
+            panel.SetActive(true);
+            RunSeconds(0.6f);
+        }
+        finally
+        {
+            Time.timeScale = 1f;
+        }
+
+        Assert.True(completed);
+    }
 }

@@ -116,10 +116,10 @@ namespace DG.Tweening
             running.Remove(tween);
         }
 
-        internal static void Update(float deltaTime)
+        internal static void Update(float deltaTime, float unscaledDeltaTime)
         {
             foreach (var tween in running.ToArray()) {
-                tween.Update(deltaTime);
+                tween.Update(tween.isIndependentUpdate ? unscaledDeltaTime : deltaTime);
             }
             running.RemoveAll(t => t.killed);
         }
@@ -129,7 +129,7 @@ namespace DG.Tweening
 
     internal sealed class DOTweenComponent : MonoBehaviour
     {
-        private void Update() { DOTween.Update(Time.deltaTime); }
+        private void Update() { DOTween.Update(Time.deltaTime, Time.unscaledDeltaTime); }
 
         private void OnDestroy() { DOTween.Clear(); }
     }
@@ -137,6 +137,8 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
+
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.isIndependentUpdate = isIndependentUpdate; return t; }
 
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
 

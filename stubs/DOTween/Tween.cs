@@ -27,6 +27,7 @@ namespace DG.Tweening
         internal Ease ease = DOTween.defaultEaseType;
         internal AnimationCurve easeCurve;
         internal bool autoKill = true;
+        internal bool isIndependentUpdate;
         internal object target;
         internal TweenCallback onStart;
         internal TweenCallback onComplete;

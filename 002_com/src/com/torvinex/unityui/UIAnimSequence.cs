@@ -200,7 +200,7 @@ namespace com.torvinex.unityui
             {
                 // Auto kill is off so the one sequence can be restarted instead of rebuilt each
                 // time.
-                Sequence = DOTween.Sequence().SetAutoKill(false);
+                Sequence = DOTween.Sequence().SetAutoKill(false).SetUpdate(IgnoreTimeScale);
 
                 if (DisableOnComplete)
                 {
@@ -285,6 +285,7 @@ namespace com.torvinex.unityui
 			{
 				// Clearing the sequence and the prepared map makes the next start rebuild
 				// everything from fresh cached values.
+				Sequence.Kill();
 				Sequence = null;
 				PreparedMap = new Dictionary<System.Object, PreparedFlags>();
                 Steps.ForEach(s => s.Reset());
