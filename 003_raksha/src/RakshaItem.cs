@@ -103,6 +103,9 @@ abstract class RakshaItem : ProtoItem
     {
         // Unlike the string overload, this drops null elements, so ids no longer line up with
         // positions in objs.
+        if (objs == null) {
+            return new TKey[0];
+        }
         return objs.Where(o => o != null).Select(getId).ToArray();
     }
 
