@@ -210,6 +210,36 @@ public class ServicesTests : IDisposable
     }
 
     [Fact]
+    public async System.Threading.Tasks.Task AnErrorLoggedWhileTheLogServerIsDownIsSentWithTheNextOnceItIsUp()
+    {
+        var listener = new TcpListener(IPAddress.Parse(AppConfig.Logstash.host), 0);
+        listener.Start();
+        var port = AppConfig.Logstash.port;
+        try {
+            AppConfig.Logstash.port = ((IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+            OrcaLogging.Init();
+
+            Logger.Error(1, "while down");
+            await System.Threading.Tasks.Task.Delay(1500);
+            listener = new TcpListener(IPAddress.Parse(AppConfig.Logstash.host), AppConfig.Logstash.port);
+            listener.Start();
+            Logger.Error(2, "when up");
+
+            using (var client = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10))) {
+                client.ReceiveTimeout = 10000;
+                var reader = new StreamReader(client.GetStream());
+                var messages = new[] { reader.ReadLine(), reader.ReadLine() }.Select(line => new JsonFx.Json.JsonReader(line).Deserialize<Dictionary<string, object>>()["@message"]);
+                Assert.Equal(new object[] { "while down", "when up" }, messages);
+            }
+        }
+        finally {
+            AppConfig.Logstash.port = port;
+            listener.Stop();
+        }
+    }
+
+    [Fact]
     public void FeedbackFromTheSettingsDialogOpensAMailWithItsIdAndThePlayersDetails()
     {
         OrcaLogging.Init();

@@ -29,6 +29,10 @@ public class LogstashSender
 	/// <param name="message">Main text log message</param>
 	public void Send(string message, Dictionary<string, object> fields = null)
 	{
+		// The sender's own log lines come back here through Logger; they are not sent.
+		if (inSend) {
+			return;
+		}
 		// Use a dictionary here as it's serialised to JSON to be sent.
 		Dictionary<string, object> logObject = new Dictionary<string, object>
 		{
@@ -42,13 +46,19 @@ public class LogstashSender
 		var log = serialiser(logObject);
 		// The trailing newline delimits each JSON record on the stream.
 		var bytes = System.Text.Encoding.UTF8.GetBytes(log + "\n");
-		// This goes through Logger, so a LogstashLogger with MinErrorLevel at Debug would receive
-		// it and queue again.
-		Logger.Log ("Queing " + bytes.Length + " bytes to logstash");
+		// This goes through Logger, so a LogstashLogger with MinErrorLevel at Debug receives it;
+		// inSend drops it there.
+		inSend = true;
+		try {
+			Logger.Log ("Queing " + bytes.Length + " bytes to logstash");
+		} finally {
+			inSend = false;
+		}
 		Enqueue(bytes);
 		EnsureSendTask();
 	}
 	
+	[ThreadStatic] private static bool inSend;
 	private bool hasSendTask;
 	void EnsureSendTask()
 	{
@@ -64,6 +74,7 @@ public class LogstashSender
 	
 	private void SendThread()
 	{
+		inSend = true;
 		hasSendTask = true;
 		var used = 0;
 		try
@@ -92,6 +103,9 @@ public class LogstashSender
 		}
 		catch (Exception ex)
 		{
+			lock(this) {
+				hasSendTask = false;
+			}
 			Logger.Warn("Failed to send logstash stream: " + ex);
 			return;
 		}
