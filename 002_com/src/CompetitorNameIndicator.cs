@@ -30,7 +30,7 @@ public class CompetitorNameIndicator : WorldTrackingUI
         kart = kartView.Kart;
         this.playerKart = playerKart;
 
-        if (NameLabel != null)
+        if (NameLabel != null && kart.Owner != null)
         {
             NameLabel.text = kart.Owner.Name;
         }
