@@ -34,7 +34,7 @@ public class RacePositionMapPlayerSymbol : MonoBehaviour {
 			return;
 		}
 
-		isPlayer = kart.IsPlayerControlled();
+		isPlayer = kart.Owner != null && kart.IsPlayerControlled();
 		parentWidth = parentRectTransform.rect.width;
 		parentHalfWidth = parentWidth * 0.5f;
 		currentDisplayPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
