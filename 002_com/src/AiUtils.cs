@@ -131,7 +131,7 @@ public class AiUtils
 	/// The karts list is shuffled in place, so the caller's list order changes on every call.
 	/// characters must be non-empty, or the indexing throws.
 	/// </summary>
-	private static CompetitorSetup GenerateSingleAi(int baseElo, AiGroupMember aiGroup, List<KartTemplate> karts, List<CharacterTemplate> characters, TrackTemplate track, AiGroupTemplate group, int index, ArenaTemplate arena)
+	private static CompetitorSetup GenerateSingleAi(int baseElo, AiGroupMember groupMember, List<KartTemplate> karts, List<CharacterTemplate> characters, TrackTemplate track, AiGroupTemplate group, int index, ArenaTemplate arena)
 	{
 		Shuffle(karts);
 		CompetitorSetup setup = new CompetitorSetup();
@@ -140,7 +140,7 @@ public class AiUtils
 
 		// The int overload of Random.Range excludes its upper bound, hence the +1. With base 1000
 		// and range -500..500, the result falls in 500..1500 inclusive.
-		int elo = UnityEngine.Random.Range(baseElo + aiGroup.eloLowerRange, baseElo + aiGroup.eloUpperRange+1);
+		int elo = UnityEngine.Random.Range(baseElo + groupMember.eloLowerRange, baseElo + groupMember.eloUpperRange+1);
 		setup.PlayerPower = elo;
 
 		float speed = 20;
@@ -252,7 +252,7 @@ public class AiUtils
 
 		// Matching the track's passive is only attempted with probability preferredElementChance,
 		// and never when there is no track.
-		bool shouldUseMatched = UnityEngine.Random.Range(0f, 1f) < aiGroup.preferredElementChance;
+		bool shouldUseMatched = UnityEngine.Random.Range(0f, 1f) < groupMember.preferredElementChance;
 
 		if (track == null)
 		{
@@ -287,7 +287,7 @@ public class AiUtils
 		}
 		else
 		{
-			Logger.ErrorCh("config", 2, "Couldn't find a valid AI kart level for track " + track + " arena " + arena);
+			Logger.ErrorCh("config", ErrorCodes.Config, "Couldn't find a valid AI kart level for track " + track + " arena " + arena);
 			// The Speed field is not set on this path.
 			setup.Kart = Config.Shared.KartDatabase[0];
 			setup.KartLevel = 1;
@@ -330,9 +330,9 @@ public class AiUtils
 			}
 		}
 
-		if (aiGroup.ability != null)
+		if (groupMember.ability != null)
 		{
-			setup.AiAbility = aiGroup.ability;
+			setup.AiAbility = groupMember.ability;
 		}
 		else
 		{
@@ -481,7 +481,7 @@ public class AiUtils
 	/// </summary>
 	private static AiGroupTemplate GenerateFallbackAiGroupTemplate()
 	{
-		Logger.ErrorCh("config", 2, "Had to generate fallback AI group template");
+		Logger.ErrorCh("config", ErrorCodes.Config, "Had to generate fallback AI group template");
 		AiGroupTemplate group = new AiGroupTemplate();
 		
 		group.p1 = new AiGroupMember();

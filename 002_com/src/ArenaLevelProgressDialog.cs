@@ -38,8 +38,8 @@ public class ArenaLevelProgressDialog : OrcaDialog
 		{
 			// Looks at the race just finished (index minus one), clamped at zero so the first race
 			// never asks for index -1.
-			int num = System.Math.Max(0, Session.Instance.Profile.TutorialProgress.GetTutorialRaceIndex() - 1);
-			TutorialRace tutorialRace = TutorialUtils.GetTutorialRace(num);
+			int finishedRaceIndex = System.Math.Max(0, Session.Instance.Profile.TutorialProgress.GetTutorialRaceIndex() - 1);
+			TutorialRace tutorialRace = TutorialUtils.GetTutorialRace(finishedRaceIndex);
 			if (tutorialRace != null && tutorialRace.raceResultsShowMetaProgress)
 			{
 				queued = true;

@@ -39,7 +39,7 @@ public class ArenaProgressItem : TabBase
 	public void Init(ArenaTemplate arena, int lvl, bool showUpgradeVFX, bool showPhotos, bool showProgress, int lvlToAnimateFrom, float initialAnimationDelay)
 	{
 		// True while the arena still needs more than lvl, which drives the lock icon.
-		bool flag = ProgressionUtils.GetRequirementValue(arena) > lvl;
+		bool locked = ProgressionUtils.GetRequirementValue(arena) > lvl;
 		if (LevelText != null)
 		{
 			if (arena != null)
@@ -71,20 +71,20 @@ public class ArenaProgressItem : TabBase
 		{
 			PhotoHolder.SetActive(showPhotos);
 		}
-		int num = 0;
+		int photoIndex = 0;
 		Image[] photos = Photos;
-		// num counts only non-null photo slots, so null entries in Photos do not shift which arena
+		// photoIndex counts only non-null photo slots, so null entries in Photos do not shift which arena
 		// photo goes where. This loop reads arena.uiDisplayPhotos before any null check on arena.
 		foreach (Image image in photos)
 		{
 			if (image != null)
 			{
-				if (num < arena.uiDisplayPhotos.Length)
+				if (photoIndex < arena.uiDisplayPhotos.Length)
 				{
-					UiUtils.SetIconAsset(image, arena.uiDisplayPhotos[num]);
+					UiUtils.SetIconAsset(image, arena.uiDisplayPhotos[photoIndex]);
 					image.color = Color.white;
 				}
-				num++;
+				photoIndex++;
 			}
 		}
 		if (ArenaImage != null)
@@ -160,7 +160,7 @@ public class ArenaProgressItem : TabBase
 		}
 		if (Lock != null)
 		{
-			Lock.SetActive(arena != null && flag);
+			Lock.SetActive(arena != null && locked);
 		}
 		if (ProgressHolder != null)
 		{
@@ -187,7 +187,7 @@ public class ArenaProgressItem : TabBase
 	/// </summary>
 	public void Init(ArenaTemplate arena, UserProfile profile, bool showProgress, bool showFill)
 	{
-		bool flag = !ProgressionUtils.MeetsRequirement(arena, profile);
+		bool locked = !ProgressionUtils.MeetsRequirement(arena, profile);
 		if (LevelText != null)
 		{
 			if (arena != null)
@@ -209,18 +209,18 @@ public class ArenaProgressItem : TabBase
 				LevelText.text = StringUtils.AddCommasToInt(ProgressionUtils.GetRequirementProgress(arena, profile));
 			}
 		}
-		int num = 0;
+		int photoIndex = 0;
 		Image[] photos = Photos;
 		foreach (Image image in photos)
 		{
 			if (image != null)
 			{
-				if (num < arena.uiDisplayPhotos.Length)
+				if (photoIndex < arena.uiDisplayPhotos.Length)
 				{
-					UiUtils.SetIconAsset(image, arena.uiDisplayPhotos[num]);
+					UiUtils.SetIconAsset(image, arena.uiDisplayPhotos[photoIndex]);
 					image.color = Color.white;
 				}
-				num++;
+				photoIndex++;
 			}
 		}
 		if (ArenaImage != null)
@@ -228,22 +228,22 @@ public class ArenaProgressItem : TabBase
 			if (arena != null)
 			{
 				UiUtils.SetIconAsset(ArenaImage, arena.uiIcon);
-				float num2 = ProgressionUtils.GetArenaProgressFill(arena, ProgressionUtils.GetRequirementProgress(arena, profile));
+				float progressFill = ProgressionUtils.GetArenaProgressFill(arena, ProgressionUtils.GetRequirementProgress(arena, profile));
 				// With showFill off, a partly filled arena shows as fully desaturated; only a
 				// complete fill (1) is kept.
-				if (!showFill && num2 < 1f)
+				if (!showFill && progressFill < 1f)
 				{
-					num2 = 0f;
+					progressFill = 0f;
 				}
 				DesaturateFill desaturateFill = ArenaImage.gameObject.AddComponent<DesaturateFill>();
-				desaturateFill.Set(num2);
+				desaturateFill.Set(progressFill);
 				photos = Photos;
 				foreach (Image image2 in photos)
 				{
 					if (image2 != null)
 					{
 						DesaturateFill desaturateFill2 = image2.gameObject.AddComponent<DesaturateFill>();
-						desaturateFill2.Set(AdjustForPhotoFill(num2));
+						desaturateFill2.Set(AdjustForPhotoFill(progressFill));
 					}
 				}
 			}
@@ -265,7 +265,7 @@ public class ArenaProgressItem : TabBase
 		}
 		if (Lock != null)
 		{
-			Lock.SetActive(arena != null && flag);
+			Lock.SetActive(arena != null && locked);
 		}
 		if (ProgressHolder != null)
 		{

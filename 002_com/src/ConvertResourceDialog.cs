@@ -28,10 +28,10 @@ public class ConvertResourceDialog : OrcaDialog
 
 	public static void ShowConvertFromPremium(Resource resource, Action<bool> callback)
 	{
-		ResourceTemplate resourceTypeDatabaseById = Config.Shared.GetResourceTypeDatabaseById(resource.type);
+		ResourceTemplate targetTemplate = Config.Shared.GetResourceTypeDatabaseById(resource.type);
 		// The premium cost is computed from the target resource's premiumConversion rule; the
 		// target itself is passed through unchanged.
-		int amountRaw = ResourceConversions.Convert(resourceTypeDatabaseById.premiumConversion, resource.amount);
+		int amountRaw = ResourceConversions.Convert(targetTemplate.premiumConversion, resource.amount);
 		Resource from = ResourceUtils.Create(Config.Shared.GetPremiumCurrency(), amountRaw);
 		Show(from, resource, callback);
 	}
@@ -57,15 +57,15 @@ public class ConvertResourceDialog : OrcaDialog
 		{
 			return;
 		}
-		ResourceTemplate resourceTypeDatabaseById = Config.Shared.GetResourceTypeDatabaseById(from.type);
-		ResourceTemplate resourceTypeDatabaseById2 = Config.Shared.GetResourceTypeDatabaseById(to.type);
+		ResourceTemplate fromTemplate = Config.Shared.GetResourceTypeDatabaseById(from.type);
+		ResourceTemplate toTemplate = Config.Shared.GetResourceTypeDatabaseById(to.type);
 		if ((bool)convertFromTxt)
 		{
 			convertFromTxt.text = StringUtils.AddCommasToInt(from.amount);
 		}
 		if ((bool)convertFromImg)
 		{
-			Sprite sprite = AssetLoader.GetInstance().Load<Sprite>(resourceTypeDatabaseById.image);
+			Sprite sprite = AssetLoader.GetInstance().Load<Sprite>(fromTemplate.image);
 			if ((bool)sprite)
 			{
 				convertFromImg.sprite = sprite;
@@ -77,7 +77,7 @@ public class ConvertResourceDialog : OrcaDialog
 		}
 		if ((bool)convertToImg)
 		{
-			Sprite sprite2 = AssetLoader.GetInstance().Load<Sprite>(resourceTypeDatabaseById2.image);
+			Sprite sprite2 = AssetLoader.GetInstance().Load<Sprite>(toTemplate.image);
 			if ((bool)sprite2)
 			{
 				convertToImg.sprite = sprite2;

@@ -31,8 +31,7 @@ public class CreatePartyDialog : SABaseDialog
 			CreatePartyDialog component = gameObject.GetComponent<CreatePartyDialog>();
 			if (null != component)
 			{
-				CreatePartyDialog result = RootUI.Instance.AddDialogPrefab(component);
-				return result;
+				return RootUI.Instance.AddDialogPrefab(component);
 			}
 		}
 		return null;

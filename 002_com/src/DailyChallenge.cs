@@ -42,8 +42,7 @@ public static class DailyChallenge
 		for (int i = 0; i < count; ++i)
 		{
 			var challenge = challenges[i];
-			bool isChallenge = IsFutureChallenge(challenge, now);
-			if (isChallenge)
+			if (IsFutureChallenge(challenge, now))
 			{
 				if (nextChallenge == null)
 					nextChallenge = challenge;

@@ -445,7 +445,7 @@ public class DebugConsoleMenus {
                 DebugSetPlayerProfileCommand cmd = new DebugSetPlayerProfileCommand(Session.Instance.Profile);
                 // Queues the local profile as an audit command so the server receives the client's
                 // current state.
-                Session.Instance.Comms.GameService.Queue(cmd as IAuditCommand);
+                Session.Instance.Comms.GameService.Queue(cmd);
             }
         }, null);
         // The flag array is read once here; menu entries are built from this snapshot, so flags

@@ -68,9 +68,9 @@ public class DriversTab : TabBase
 		// + 0.2 × 2 = 0.8 s.
 		for (int i = 0; entries != null && i < entries.Count; i++)
 		{
-			int num = i / 3;
-			int num2 = i % 3;
-			entries[i].Animate(DriverDelayAppear + DriverStaggerAppear * (float)(num + num2));
+			int row = i / 3;
+			int column = i % 3;
+			entries[i].Animate(DriverDelayAppear + DriverStaggerAppear * (float)(row + column));
 		}
 	}
 

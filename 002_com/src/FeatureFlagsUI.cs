@@ -177,25 +177,25 @@ public class FeatureFlagsUI : MonoBehaviour
 	private static bool listEdited = false;
 	public static void FeatureFlagEditor(int optionsSize)
 	{
-		GUIStyle bigfontgreywhitefp3 = new GUIStyle();
-		bigfontgreywhitefp3.fontSize = optionsSize;
-		bigfontgreywhitefp3.fontStyle = FontStyle.Bold;
-		bigfontgreywhitefp3.normal.textColor = Color.yellow;
+		GUIStyle labelStyle = new GUIStyle();
+		labelStyle.fontSize = optionsSize;
+		labelStyle.fontStyle = FontStyle.Bold;
+		labelStyle.normal.textColor = Color.yellow;
 
 		if (string.IsNullOrEmpty (loadInfo) == false) {
-			GUILayout.Label (loadInfo, bigfontgreywhitefp3);
+			GUILayout.Label (loadInfo, labelStyle);
 			GUILayout.Space (optionsSize);
 		}
 
-		GUIStyle bigfontgreywhitefp3Cat = new GUIStyle();
-		bigfontgreywhitefp3Cat.fontSize = optionsSize;
-		bigfontgreywhitefp3Cat.fontStyle = FontStyle.Bold;
-		bigfontgreywhitefp3Cat.normal.textColor = Color.cyan;
+		GUIStyle categoryStyle = new GUIStyle();
+		categoryStyle.fontSize = optionsSize;
+		categoryStyle.fontStyle = FontStyle.Bold;
+		categoryStyle.normal.textColor = Color.cyan;
 
 		// Any edit is saved at once under "DEFAULT", which is the key loaded when the singleton is
 		// first created.
 		listEdited = false;
-		bool changed = ShowFieldsForObject(GameFeatures.Instance, bigfontgreywhitefp3, bigfontgreywhitefp3Cat);
+		bool changed = ShowFieldsForObject(GameFeatures.Instance, labelStyle, categoryStyle);
 
 		if (changed || listEdited) 
 		{
@@ -212,7 +212,7 @@ public class FeatureFlagsUI : MonoBehaviour
 			GameFeatures.SetInstance(new GameFeatureConfig());
 		}
 
-		GUILayout.Label(saveInfo, bigfontgreywhitefp3);//this does to here because selection button needt to be pressed before u showing text
+		GUILayout.Label(saveInfo, labelStyle);//this does to here because selection button needt to be pressed before u showing text
 
 
 
@@ -530,8 +530,7 @@ public class FeatureFlagsUI : MonoBehaviour
 			{
 				fieldValue = string.Empty;
 			}
-			string retstr = GUILayout.TextField(string.Empty + fieldValue, GUILayout.Height(optionsSize));
-			return retstr;
+			return GUILayout.TextField(string.Empty + fieldValue, GUILayout.Height(optionsSize));
 		}
 		else if(fieldValue is Enum)
 		{
@@ -595,7 +594,7 @@ public class FeatureFlagsUI : MonoBehaviour
 			}
 			for (int i = 0; i < list.Count; i++)
 			{
-				object item = list[i] as object;
+				object item = list[i];
 				object newValue = ShowValueEditField(item, "Index " + i, style);
 				if (newValue != null && !newValue.Equals(list[i]))
 				{

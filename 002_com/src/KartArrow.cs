@@ -18,26 +18,26 @@ public class KartArrow : MonoBehaviour
 	/// </summary>
 	public void UpdateColour(KartTemplate template, bool isDriftBoosting, int boostIndex, int throttle, float driftFill)
 	{
-		Color after		= RefularColor;
-		Color before	= RefularColor;
+		Color unfilledColor		= RefularColor;
+		Color filledColor	= RefularColor;
 
 		if(isDriftBoosting) 
 		{
 			if(boostIndex >= 0 && DriftColors != null && DriftColors.Length > 0)
 			{
-				before = DriftColors[Mathf.Min(boostIndex, DriftColors.Length - 1)];
+				filledColor = DriftColors[Mathf.Min(boostIndex, DriftColors.Length - 1)];
 			}
 		}
 		else if(boostIndex >= 0 )
 		{
 			if(DriftColors != null && DriftColors.Length > 0)
 			{
-				before = DriftColors[Mathf.Min(boostIndex, DriftColors.Length - 1)];
+				filledColor = DriftColors[Mathf.Min(boostIndex, DriftColors.Length - 1)];
 			}
 
 			if(boostIndex >= 1 && DriftColors != null && DriftColors.Length > 0)
 			{
-				after = DriftColors[Mathf.Min(boostIndex - 1, DriftColors.Length - 1)];
+				unfilledColor = DriftColors[Mathf.Min(boostIndex - 1, DriftColors.Length - 1)];
 			}
 		}
 
@@ -52,8 +52,8 @@ public class KartArrow : MonoBehaviour
 		{
 			// Accessing material creates a per-renderer instance, so colours don't affect other
 			// arrows.
-			ArrowRenderer.material.SetColor("_UnfilledColor", after);
-			ArrowRenderer.material.SetColor("_FilledColor", before);
+			ArrowRenderer.material.SetColor("_UnfilledColor", unfilledColor);
+			ArrowRenderer.material.SetColor("_FilledColor", filledColor);
 			ArrowRenderer.material.SetFloat("_Fill", driftFill);
 			ArrowRenderer.material.SetFloat("_Alpha", Alpha);
 		}

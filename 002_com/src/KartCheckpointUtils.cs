@@ -53,16 +53,16 @@ public class KartCheckpointUtils
     /// <summary>
     /// An unknown buff id throws, just like weapon ids do.
     /// </summary>
-    public static int CastBuffIdToInt(string weaponId)
+    public static int CastBuffIdToInt(string buffId)
     {
-        if(string.IsNullOrEmpty(weaponId))
+        if(string.IsNullOrEmpty(buffId))
         {
             return -1;
         }
 
         EnsureInit();
 
-        return buffIdToInt[weaponId];
+        return buffIdToInt[buffId];
     }
 
     public static string GetBuffIdFromInt(int intId)

@@ -344,7 +344,7 @@ public class KartEntity : ICheckpointable
             if (weaponTemplate != null)
             {
                 bool shieldBlocked = false;
-                bool anyBuffsNotShielded = false;
+                bool anyShieldableBuffs = false;
                 
                 // A mine hit while the kart smashes obstacles is fully blocked and consumes the
                 // smash; the weapon's buffs are then not applied at all.
@@ -357,13 +357,13 @@ public class KartEntity : ICheckpointable
                 {
                     foreach (BuffTemplate weaponBuff in weaponTemplate.buffs)
                     {
-                        // Despite its name, anyBuffsNotShielded is set when a shieldable buff is
-                        // present; it gates clearing the handling state below.
+                        // anyShieldableBuffs is set when a shieldable buff is present; it gates
+                        // clearing the handling state below.
                         bool buffCanBeShielded = OrcaConfigUtils.BuffCanBuffBeShielded(weaponBuff);
                         
                         if (buffCanBeShielded)
                         {
-                            anyBuffsNotShielded = true;
+                            anyShieldableBuffs = true;
                         }
                         
                         // With a shield up, each shieldable buff is blocked individually while
@@ -395,7 +395,7 @@ public class KartEntity : ICheckpointable
                 // unshieldable leaves handling untouched.
                 if (!shieldBlocked)
                 {
-                    if (anyBuffsNotShielded)
+                    if (anyShieldableBuffs)
                     {
                         // clear any drift, boosting etc
                         GetHandling().HitByWeapon();

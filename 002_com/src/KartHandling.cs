@@ -125,12 +125,12 @@ public class KartHandling
 	{
 		if (aggregateBehaviourBySurface.ContainsKey(surfaceType))
 		{
-			var roller = aggregateBehaviourBySurface[surfaceType];
-			return roller.accelAdd > 1f ||
-			       roller.accelMultiplier > 1f ||
-			       roller.speedAdd > 1f ||	
-			       roller.speedMultiplier > 1f ||
-			       roller.steerAssist > 1f;
+			var behaviour = aggregateBehaviourBySurface[surfaceType];
+			return behaviour.accelAdd > 1f ||
+			       behaviour.accelMultiplier > 1f ||
+			       behaviour.speedAdd > 1f ||	
+			       behaviour.speedMultiplier > 1f ||
+			       behaviour.steerAssist > 1f;
 		}
 		return false;
 	}
@@ -1169,8 +1169,7 @@ public class KartHandling
 		Vector3 currentForward2 = currentForward.normalized;
 		if (speedLossByTurnAngleCurve != null)
 		{
-			Vector3 prevFwd2 = prevForward;
-			float angularVel =  Mathf.Abs(Vector3.Angle(prevFwd2, currentForward2)/deltaTime);
+			float angularVel =  Mathf.Abs(Vector3.Angle(prevForward, currentForward2)/deltaTime);
 			turnAngleSpeedLoss = speedLossByTurnAngleCurve.Evaluate(angularVel);
 		}
 		
@@ -1609,7 +1608,7 @@ public class KartHandling
 
 		float amountFromEnd = 0;
 
-		//BUGFIX AR-682, minspeed should only reflect the current surface, or the latest one if within dropOffTime to avoid keeping high speed kart on tarmac for several sec after leaving the high speed surface and falling off on ballast
+		//minspeed should only reflect the current surface, or the latest one if within dropOffTime to avoid keeping high speed kart on tarmac for several sec after leaving the high speed surface and falling off on ballast
 		//previousPassiveBehaviour/currentPassiveBehaviour
 		if (lastSurfaceType != currentSurfaceType && timeSinceLastSurface < previousPassiveBehaviour.dropOffTime)
 		{
@@ -2158,12 +2157,12 @@ public class KartHandling
 	public float GetDistanceToBigJumpLanding()
 	{
 		SplinePoint point = kartRunner.GetCurrentNode();
-		int counta = 0;
+		int nodesChecked = 0;
 		float distToLanding = 0;
 		Vector3 locToLast = kartRunner.GetWorldPosition();
-		while (counta < 5 && point != null)
+		while (nodesChecked < 5 && point != null)
 		{
-			counta++;
+			nodesChecked++;
 																						
 			if (KartEntity.GetSurfaceTypeFromString(point.SurfaceType) == TrackEntitySurfaceType.Jump)
 			{

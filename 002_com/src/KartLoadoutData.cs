@@ -6,18 +6,18 @@ using com.torvinex.orca.config;
 using UnityEngine;
 
 /// <summary>
-/// Karts are stored as template and level-info pairs. selectedId is an index into this list, not a
+/// Karts are stored as template and level-info pairs. selectedIndex is an index into this list, not a
 /// kart id.
 /// </summary>
 public class KartLoadoutData : PlayerComponent
 {
-	private int selectedId = 0;
+	private int selectedIndex = 0;
 	private List< KeyValuePair < KartTemplate, KartLevelInfo > > availableKarts = new List<KeyValuePair<KartTemplate, KartLevelInfo>>();
 
 	public KartTemplate GetSelectedKart()
 	{
-		if (availableKarts.Count > selectedId && selectedId >= 0) {
-			return availableKarts [selectedId].Key;
+		if (availableKarts.Count > selectedIndex && selectedIndex >= 0) {
+			return availableKarts [selectedIndex].Key;
 		}
 			return null;
 	}
@@ -27,27 +27,27 @@ public class KartLoadoutData : PlayerComponent
 	/// </summary>
 	public int GetSelectedKartLevel()
 	{
-		if (availableKarts.Count > selectedId)
+		if (availableKarts.Count > selectedIndex)
 		{ 
-			return availableKarts [selectedId].Value.level;
+			return availableKarts [selectedIndex].Value.level;
 		}
 		return 0;
 	}
 
 	public KartSkinTemplate GetSelectedKartSkin()
 	{
-		if (availableKarts.Count > selectedId)
+		if (availableKarts.Count > selectedIndex)
 		{
-			return Config.Shared.GetKartSkinById (availableKarts [selectedId].Value.skin);
+			return Config.Shared.GetKartSkinById (availableKarts [selectedIndex].Value.skin);
 		}
 		return null;
 	}
 
 	public KartTintTemplate GetSelectedKartTint()
 	{
-		if (availableKarts.Count > selectedId)
+		if (availableKarts.Count > selectedIndex)
 		{
-			return Config.Shared.GetKartTintById (availableKarts [selectedId].Value.tint);
+			return Config.Shared.GetKartTintById (availableKarts [selectedIndex].Value.tint);
 		}
 		return null;
 	}
@@ -60,7 +60,7 @@ public class KartLoadoutData : PlayerComponent
 		int i = availableKarts.FindIndex(kv => kv.Key != null && kv.Key.id == kartId);
 
 		if (i >= 0) {
-			selectedId = i;
+			selectedIndex = i;
 		}
 	}
 
@@ -94,21 +94,21 @@ public class KartLoadoutData : PlayerComponent
 	/// </summary>
 	private void SelectDir( int increment )
 	{ 
-		int origId = selectedId;
+		int startIndex = selectedIndex;
 		bool showHidden = DeviceSettings.ShowHiddenContent;
 		do{ 
-			selectedId += increment;
-			if (selectedId < 0) {
-				selectedId = availableKarts.Count - 1;
-			} else if (selectedId >= availableKarts.Count) {
-				selectedId = 0;
+			selectedIndex += increment;
+			if (selectedIndex < 0) {
+				selectedIndex = availableKarts.Count - 1;
+			} else if (selectedIndex >= availableKarts.Count) {
+				selectedIndex = 0;
 			}
-			if (!showHidden && !availableKarts [selectedId].Key.visible)
+			if (!showHidden && !availableKarts [selectedIndex].Key.visible)
 			{
 				continue;
 			}
 			break;
-		}while( origId != selectedId);
+		}while( startIndex != selectedIndex);
 	}
 
 	/// <summary>

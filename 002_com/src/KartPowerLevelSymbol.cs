@@ -37,15 +37,15 @@ public class KartPowerLevelSymbol : MonoBehaviour {
         if (Power != null) {
             // The level label is already written before this lookup, so a failed kart or path
             // lookup leaves the new level beside the old power.
-            KartTemplate kart = Config.Shared.GetKartDatabaseById((uint)kartId);
+            KartTemplate kart = Config.Shared.GetKartDatabaseById(kartId);
             if (kart == null) {
-                Logger.Error(2, "Trying to get kart with id: " + kartId + ", but it failed.");
+                Logger.Error(ErrorCodes.Config, "Trying to get kart with id: " + kartId + ", but it failed.");
                 return;
             }
 
             KartUpgradePathTemplate currentUpgradePath = OrcaConfigUtils.GetUpgradePathForLevel(kart, level);
             if (currentUpgradePath == null) {
-                Logger.Error(2, "Trying to get upgrade path with id: " + kartId + ", but it failed.");
+                Logger.Error(ErrorCodes.Config, "Trying to get upgrade path with id: " + kartId + ", but it failed.");
                 return;
             }
 
