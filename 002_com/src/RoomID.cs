@@ -19,7 +19,6 @@ public class RoomID
 		byte[] array = new byte[16];
 		RNGCryptoServiceProvider rngcryptoServiceProvider = new RNGCryptoServiceProvider();
 		rngcryptoServiceProvider.GetBytes(array);
-		string text = BitConverter.ToString(array).Replace("-", string.Empty).ToLower();
-		return text;
+		return BitConverter.ToString(array).Replace("-", string.Empty).ToLower();
 	}
 }

@@ -249,7 +249,6 @@ public class SaveRaceResultCommand : AbstractGameServiceRpc<SaveRaceResultReq,Sa
 	{
 		double tmp1 = Math.Pow(10, Ra / exponentDiv);
 		double tmp2 = Math.Pow(10, Rb / exponentDiv);
-		double Ea = tmp1 / (tmp1 + tmp2);
-		return Ea;
+		return tmp1 / (tmp1 + tmp2);
 	}
 }

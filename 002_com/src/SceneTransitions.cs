@@ -305,7 +305,7 @@ public class SceneTransitions : MonoBehaviour
         }
         else
         {
-            Logger.ErrorCh("Assets", 7, "Scene '" + (setup != null && setup.Track != null ? setup.Track.sceneName : "") + "' was not loaded!");
+            Logger.ErrorCh("Assets", ErrorCodes.WorldError, "Scene '" + (setup != null && setup.Track != null ? setup.Track.sceneName : "") + "' was not loaded!");
         }
 
         // Party, arena, ghost and debug setups leave the multiplayer race type unchanged.

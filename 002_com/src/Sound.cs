@@ -136,7 +136,7 @@ public class Sound
         }
         catch (Exception e)
         {
-            Logger.Error(4, "Error initialising sound engine: " + e);
+            Logger.Error(ErrorCodes.Audio, "Error initialising sound engine: " + e);
         }
     }
 

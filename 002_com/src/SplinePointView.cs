@@ -85,22 +85,18 @@ public class SplinePointView : MonoBehaviour {
   /// </summary>
   public void SplitConnection(SplineConnectionView splineConnection, SplinePointView newPointView) {
     if(this.NextMain == splineConnection) {
-      SplinePointView newPoint = newPointView;
-
       // The new connection needs its Destination set before SetMainConnection, otherwise Verify
       // would discard it.
       SplineConnectionView newNextMain = new SplineConnectionView(newPointView);
       newNextMain.Destination = splineConnection.Destination;
-      newPoint.SetMainConnection(newNextMain);
+      newPointView.SetMainConnection(newNextMain);
 
       splineConnection.Destination = newPointView;
     }
     else if(this.NextAlt == splineConnection) {
-      SplinePointView newPoint = newPointView;
-
       SplineConnectionView newNextAlt = new SplineConnectionView(newPointView);
       newNextAlt.Destination = splineConnection.Destination;
-      newPoint.SetAltConnection(newNextAlt);
+      newPointView.SetAltConnection(newNextAlt);
 
       splineConnection.Destination = newPointView;
     }

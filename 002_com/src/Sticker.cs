@@ -92,10 +92,10 @@ public class Sticker : MonoBehaviour {
     Vector2[] uv = this.OriginalMesh.uv;
 
     for (int i = 0; i < count; i++) {
-      Vector2 texture = uv[i];
-      texture.x = uvs.xMin + texture.x * uvs.width;
-      texture.y = uvs.yMin + texture.y * uvs.height;
-      uv[i] = texture;
+      Vector2 coord = uv[i];
+      coord.x = uvs.xMin + coord.x * uvs.width;
+      coord.y = uvs.yMin + coord.y * uvs.height;
+      uv[i] = coord;
     }
 
     this.Filter.mesh.uv = uv;

@@ -176,8 +176,7 @@ public class TrackEntityView : MonoBehaviour
 			// The signed distances to the two corner triangles are averaged and negated, which
 			// moves the object onto their mean height.
 			move = -(dist1 + dist2) / 2f;
-			var result = plane1.normal + plane2.normal;
-			up = result.normalized;
+			up = (plane1.normal + plane2.normal).normalized;
 			forward = (points[0] - points[2]).normalized;
 		}
 		else

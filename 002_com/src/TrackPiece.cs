@@ -243,7 +243,7 @@ public class TrackPiece : MonoBehaviour
         }
     }
 
-    private void DoLeftCurve(Transform transA, Transform transB, ref SplineUtils.TrackTransform[] transforms, int intervals, SplineUtils.TrackWidths widths, int i, float t, float delta, bool isRootInterval, float multiplier, int count)
+    private void DoLeftCurve(Transform transA, Transform transB, ref SplineUtils.TrackTransform[] transforms, int intervals, SplineUtils.TrackWidths widths, int i, float t, float delta, bool isRootInterval, float multiplier, int rail)
     {
         Vector3 p0 = transA.position;
         Vector3 p3 = transB.position;
@@ -287,11 +287,11 @@ public class TrackPiece : MonoBehaviour
         // second's.
         Vector3 AB = localRight * Mathf.Lerp(magA, magB, t);
 
-        transforms[i + (intervals * count)].Position = ap0 + AB;
-        transforms[i + (intervals * count)].Rotation = rotation;
+        transforms[i + (intervals * rail)].Position = ap0 + AB;
+        transforms[i + (intervals * rail)].Rotation = rotation;
     }
 
-    private void DoRightCurve(Transform transA, Transform transB, ref SplineUtils.TrackTransform[] transforms, int intervals, SplineUtils.TrackWidths widths, int i, float t, float delta, bool isRootInterval, float multiplier, int count)
+    private void DoRightCurve(Transform transA, Transform transB, ref SplineUtils.TrackTransform[] transforms, int intervals, SplineUtils.TrackWidths widths, int i, float t, float delta, bool isRootInterval, float multiplier, int rail)
     {
         Vector3 p0 = transA.position;
         Vector3 p3 = transB.position;
@@ -327,11 +327,11 @@ public class TrackPiece : MonoBehaviour
 
         Vector3 AB = localRight * Mathf.Lerp(magA, magB, t);
 
-        transforms[i + (intervals * count)].Position = ap0 + AB;
-        transforms[i + (intervals * count)].Rotation = rotation;
+        transforms[i + (intervals * rail)].Position = ap0 + AB;
+        transforms[i + (intervals * rail)].Rotation = rotation;
     }
 
-    private void DoOuterLeftCurve(Transform transA, Transform transB, ref SplineUtils.TrackTransform[] transforms, int intervals, SplineUtils.TrackWidths widths, int i, float t, float delta, bool isRootInterval, float multiplier, int count)
+    private void DoOuterLeftCurve(Transform transA, Transform transB, ref SplineUtils.TrackTransform[] transforms, int intervals, SplineUtils.TrackWidths widths, int i, float t, float delta, bool isRootInterval, float multiplier, int rail)
     {
         Vector3 p0 = transA.position;
         Vector3 p3 = transB.position;
@@ -369,11 +369,11 @@ public class TrackPiece : MonoBehaviour
 
         Vector3 AB = localRight * Mathf.Lerp(magA, magB, t);
 
-        transforms[i + (intervals * count)].Position = ap0 + AB;
-        transforms[i + (intervals * count)].Rotation = rotation;
+        transforms[i + (intervals * rail)].Position = ap0 + AB;
+        transforms[i + (intervals * rail)].Rotation = rotation;
     }
 
-    private void DoOuterRightCurve(Transform transA, Transform transB, ref SplineUtils.TrackTransform[] transforms, int intervals, SplineUtils.TrackWidths widths, int i, float t, float delta, bool isRootInterval, float multiplier, int count)
+    private void DoOuterRightCurve(Transform transA, Transform transB, ref SplineUtils.TrackTransform[] transforms, int intervals, SplineUtils.TrackWidths widths, int i, float t, float delta, bool isRootInterval, float multiplier, int rail)
     {
         Vector3 p0 = transA.position;
         Vector3 p3 = transB.position;
@@ -412,7 +412,7 @@ public class TrackPiece : MonoBehaviour
 
         Vector3 AB = localRight * Mathf.Lerp(magA, magB, t);
 
-        transforms[i + (intervals * count)].Position = ap0 + AB;
-        transforms[i + (intervals * count)].Rotation = rotation;
+        transforms[i + (intervals * rail)].Position = ap0 + AB;
+        transforms[i + (intervals * rail)].Rotation = rotation;
     }
 }

@@ -51,15 +51,15 @@ public class TrackView : MonoBehaviour
           && Application.isPlaying)
         {
             var showRendererCache = transform;
-            var tr = FindObjectsOfType<Renderer>();
-            for (int i = 0; i < tr.Length; i++)
+            var renderers = FindObjectsOfType<Renderer>();
+            for (int i = 0; i < renderers.Length; i++)
             {
                 // With environment display off, every renderer outside this object's hierarchy
                 // root is hidden. This only holds if this object is itself a scene root, since the
                 // compare is against transform, not transform.root.
-                if (tr[i].transform.root != showRendererCache)
+                if (renderers[i].transform.root != showRendererCache)
                 {
-                    tr[i].enabled = false;
+                    renderers[i].enabled = false;
                 }
             }
         }
@@ -204,13 +204,12 @@ public class TrackView : MonoBehaviour
         for (int a = 0; a < SplineMap.Points.Length; ++a)
         {
             SplinePointView point = SplineMap.Points[a];
-            SplinePointView child = point.NextMain.Destination;
-            var ptr = point.transform.rotation;
-            var euler = ptr.eulerAngles;
+            SplinePointView nextPoint = point.NextMain.Destination;
+            var euler = point.transform.rotation.eulerAngles;
             // Bank is driven by the signed yaw change to the next main point, -180..180 degrees. A
             // turn of BankMaxLimit degrees or more gives the full BankAngle. For example, a
             // 35-degree turn with limit 70 and angle 15 rolls by -7.5 degrees.
-            float delta = Mathf.DeltaAngle(euler.y, child.transform.rotation.eulerAngles.y);
+            float delta = Mathf.DeltaAngle(euler.y, nextPoint.transform.rotation.eulerAngles.y);
             euler = point.transform.rotation.eulerAngles;
             euler.z = -Mathf.Clamp(delta / BankMaxLimit, -1f, 1f) * BankAngle;
             point.transform.rotation = Quaternion.Euler(euler);

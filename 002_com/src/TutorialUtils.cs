@@ -152,8 +152,7 @@ public static class TutorialUtils
 
     public static int GetTutorialRacesLength()
     {
-        var races = GetTutorialRaces();
-        return races.Length;
+        return GetTutorialRaces().Length;
     }
 
     public static bool ShouldGoStraightToLoadoutMenu()

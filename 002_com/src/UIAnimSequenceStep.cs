@@ -276,9 +276,9 @@ public class UIAnimSequenceStep
     /// Restores the value cached by CacheStart at the scheduled time. The start values are read
     /// when the callback runs, so a later CacheStart changes what gets restored.
     /// </summary>
-    private void DoReset(Sequence sequence, float currentPosition, ControlTypes position)
+    private void DoReset(Sequence sequence, float currentPosition, ControlTypes controlType)
     {
-        switch (position)
+        switch (controlType)
         {
             case ControlTypes.Position:
                 sequence.InsertCallback(currentPosition + Delay, () =>

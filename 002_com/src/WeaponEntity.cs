@@ -73,15 +73,15 @@ public class WeaponEntity
             if (weaponTemplate.followSpline && source.GetKart() != null)
             {
                 Vector3 right;
-                Vector3 forward = source.GetKart().GetTrackRunner().GetCurrentCurve().
+                Vector3 targetPosition = source.GetKart().GetTrackRunner().GetCurrentCurve().
                     GetWorldPositionAndRightWithLookahead(distance, out right);
-                forward += source.GetSplineLateral() * right;
-                Quaternion rotation = Quaternion.LookRotation(forward - source.GetPosition(),
+                targetPosition += source.GetSplineLateral() * right;
+                Quaternion rotation = Quaternion.LookRotation(targetPosition - source.GetPosition(),
                     source.GetUp());
 
                 // A spline-following target also keeps distance around the spline and lateral
                 // position; the straight-line case sets both to 0.
-                target = new WeaponTarget(forward, rotation, source.GetDistanceAroundSpline() + distance, source.GetSplineLateral());
+                target = new WeaponTarget(targetPosition, rotation, source.GetDistanceAroundSpline() + distance, source.GetSplineLateral());
             }
             else
             {

@@ -153,11 +153,11 @@ public class WeaponView : MonoBehaviour
 		var asset = weapon.GetAsset();
 		if(asset != null)
 		{
-			var wepOgj = AssetLoader.GetInstance().Load(asset) as GameObject;
+			var weaponPrefab = AssetLoader.GetInstance().Load(asset) as GameObject;
 
-			if(wepOgj != null)
+			if(weaponPrefab != null)
 			{
-				var instance = AssetLoader.Instantiate<GameObject>(wepOgj);
+				var instance = AssetLoader.Instantiate<GameObject>(weaponPrefab);
 				if(instance != null)
 				{
 					var view = instance.GetComponent<WeaponView>();

@@ -143,8 +143,8 @@ public class WorldSetup
         // When the local profile is not among the competitors, the first entry is marked as the
         // local player and the race becomes a spectate; this indexes Competitors[0], so at least
         // one competitor must exist.
-        var player1 = setup.Competitors.Exists((c) => c.Player == Session.Instance.Profile.Multiplayer);
-        if (!player1)
+        var hasLocalPlayer = setup.Competitors.Exists((c) => c.Player == Session.Instance.Profile.Multiplayer);
+        if (!hasLocalPlayer)
         {
             setup.Competitors[0].Type = CompetitorType.localPlayer;
             setup.Type = SetupType.Spectate;
@@ -463,8 +463,7 @@ public class WorldSetup
 
     public static WorldSetup CreateMultiplayerPartySetup(Session instance)
     {
-        var setup = CreateMultiplayerSetup(instance);
-        return setup;
+        return CreateMultiplayerSetup(instance);
     }
 
     public static WorldSetup CreateMultiplayerArenaSetup(Session instance)
@@ -524,8 +523,7 @@ public class WorldSetup
     {
         var elo = profile.Power;
         // Offline races run as the Tutorial type against 5 AI at the profile's own Power.
-        var setup = CreateSinglePlayerSetup(profile, track, SetupType.Tutorial, 5, elo, profile.Arena.GetCurrentArena());
-        return setup;
+        return CreateSinglePlayerSetup(profile, track, SetupType.Tutorial, 5, elo, profile.Arena.GetCurrentArena());
     }
 
     public static WorldSetup CreateMapNodeSetup(UserProfile profile, MapNodeTemplate template)

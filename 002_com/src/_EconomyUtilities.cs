@@ -226,8 +226,8 @@ public class Requirements
 			com.torvinex.orca.config.ResourceConversionLookup[] payToSkipPremiumPrices = Config.Shared.GetEconomyConfig().payToSkipPremiumPrices;
 			// The remaining milliseconds are turned into a premium price through the economy
 			// config's pay-to-skip table.
-			int num2 = ResourceConversions.ConvertFromMilliseconds(payToSkipPremiumPrices, upgradeTimeLeftMsecs);
-			this.TestPremiumCurrency(num2, result, true);
+			int premiumPrice = ResourceConversions.ConvertFromMilliseconds(payToSkipPremiumPrices, upgradeTimeLeftMsecs);
+			this.TestPremiumCurrency(premiumPrice, result, true);
 		}
 		return result;
 	}

@@ -31,8 +31,7 @@ namespace SolraRo
 		{
 			get
 			{
-				bool isRecording = false;
-				return isRecording;
+				return false;
 			}
 		}
 

@@ -136,7 +136,7 @@ namespace TorviNex.Graphics
 		{
 			// Stores null when the setting is not clip data, and SetQualityLevel then leaves the
 			// distances as they are.
-			settings[level] = (setting as CameraClipScalingModule) as CameraClipScalingModule;
+			settings[level] = setting as CameraClipScalingModule;
 		}
 
 		public override void SetQualityLevel (int level)

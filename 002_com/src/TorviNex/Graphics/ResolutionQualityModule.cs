@@ -30,16 +30,16 @@ namespace TorviNex.Graphics
         {
             EnsureOriginalResSet();
 
-            ResolutionScale[(int)QualityLevel.Ultra] = 1f;
-            ResolutionScale[(int)QualityLevel.High] = 1f;
-            ResolutionScale[(int)QualityLevel.Medium] = 0.75f;
-            ResolutionScale[(int)QualityLevel.Low] = 0.75f;
+            ResolutionScale[QualityLevel.Ultra] = 1f;
+            ResolutionScale[QualityLevel.High] = 1f;
+            ResolutionScale[QualityLevel.Medium] = 0.75f;
+            ResolutionScale[QualityLevel.Low] = 0.75f;
 
             // A value of 0 turns off the DPI cap for that level.
-            PreferredDpi[(int)QualityLevel.Ultra] = 0;
-            PreferredDpi[(int)QualityLevel.High] = 400;
-            PreferredDpi[(int)QualityLevel.Medium] = 250;
-            PreferredDpi[(int)QualityLevel.Low] = 150;
+            PreferredDpi[QualityLevel.Ultra] = 0;
+            PreferredDpi[QualityLevel.High] = 400;
+            PreferredDpi[QualityLevel.Medium] = 250;
+            PreferredDpi[QualityLevel.Low] = 150;
         }
 
         public override void InitialiseLevel(raksha.RakshaItem settings, int level)

@@ -16,10 +16,10 @@ namespace TorviNex.Graphics
 
         public ShaderQualityModule()
         {
-            MaximumShaderLOD[(int)QualityLevel.Ultra] = 1000;
-            MaximumShaderLOD[(int)QualityLevel.High] = 800;
-            MaximumShaderLOD[(int)QualityLevel.Medium] = 600;
-            MaximumShaderLOD[(int)QualityLevel.Low] = 500;
+            MaximumShaderLOD[QualityLevel.Ultra] = 1000;
+            MaximumShaderLOD[QualityLevel.High] = 800;
+            MaximumShaderLOD[QualityLevel.Medium] = 600;
+            MaximumShaderLOD[QualityLevel.Low] = 500;
 
             for (int i = 0; i < QualityLevel.Count; ++i)
             {

@@ -14,16 +14,16 @@ namespace TorviNex.Graphics
 
         public TextureQualityModule()
         {
-            AnisoFilteringEnabled[(int)QualityLevel.Ultra] = true;
-            AnisoFilteringEnabled[(int)QualityLevel.High] = true;
-            AnisoFilteringEnabled[(int)QualityLevel.Medium] = false;
-            AnisoFilteringEnabled[(int)QualityLevel.Low] = false;
+            AnisoFilteringEnabled[QualityLevel.Ultra] = true;
+            AnisoFilteringEnabled[QualityLevel.High] = true;
+            AnisoFilteringEnabled[QualityLevel.Medium] = false;
+            AnisoFilteringEnabled[QualityLevel.Low] = false;
 
             // Each step up skips another top mip level; 0 keeps full resolution.
-            LargestMipToUse[(int)QualityLevel.Ultra] = 0;
-            LargestMipToUse[(int)QualityLevel.High] = 1;
-            LargestMipToUse[(int)QualityLevel.Medium] = 2;
-            LargestMipToUse[(int)QualityLevel.Low] = 3;
+            LargestMipToUse[QualityLevel.Ultra] = 0;
+            LargestMipToUse[QualityLevel.High] = 1;
+            LargestMipToUse[QualityLevel.Medium] = 2;
+            LargestMipToUse[QualityLevel.Low] = 3;
         }
 
         public override void InitialiseLevel(raksha.RakshaItem settings, int level)

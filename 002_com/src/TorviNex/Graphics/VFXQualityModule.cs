@@ -12,15 +12,15 @@ namespace TorviNex.Graphics
 
         public VFXQualityModule()
         {
-            LowLodEffect[(int)QualityLevel.Ultra] = false;
-		    LowLodEffect[(int)QualityLevel.High] = false;
-			LowLodEffect[(int)QualityLevel.Medium] = true;
-			LowLodEffect[(int)QualityLevel.Low] = true;
+            LowLodEffect[QualityLevel.Ultra] = false;
+		    LowLodEffect[QualityLevel.High] = false;
+			LowLodEffect[QualityLevel.Medium] = true;
+			LowLodEffect[QualityLevel.Low] = true;
 
-			EnableColourCorrection[(int)QualityLevel.Ultra] = true;
-			EnableColourCorrection[(int)QualityLevel.High] = true;
-			EnableColourCorrection[(int)QualityLevel.Medium] = false;
-			EnableColourCorrection[(int)QualityLevel.Low] = false;
+			EnableColourCorrection[QualityLevel.Ultra] = true;
+			EnableColourCorrection[QualityLevel.High] = true;
+			EnableColourCorrection[QualityLevel.Medium] = false;
+			EnableColourCorrection[QualityLevel.Low] = false;
 			
         }
 

@@ -589,7 +589,7 @@ namespace com.torvinex.orca
 
             if (kart == null)
             {
-                Logger.ErrorCh("World", 7, "Trying to create a view for the kart when the kart is null. Aborting - cannot continue.");
+                Logger.ErrorCh("World", ErrorCodes.WorldError, "Trying to create a view for the kart when the kart is null. Aborting - cannot continue.");
                 return;
             }
 

@@ -19,7 +19,7 @@ namespace com.torvinex.orca.admin {
 		/// Milliseconds are counted from RakshaConstants.Epoch; the cast to long truncates any
 		/// fractional millisecond.
 		/// </summary>
-		public DateTime dateTime { get { DateTime epoch = RakshaConstants.Epoch; return epoch.AddMilliseconds(this.dateTimeMsecs); } set { this.dateTimeMsecs = (long) (value - RakshaConstants.Epoch).TotalMilliseconds; } }
+		public DateTime dateTime { get { return RakshaConstants.Epoch.AddMilliseconds(this.dateTimeMsecs); } set { this.dateTimeMsecs = (long) (value - RakshaConstants.Epoch).TotalMilliseconds; } }
 
 		/// <summary>
 		/// Keys are 1 and 3, not 1 and 2; a key 2 from the peer is skipped.

@@ -16,7 +16,7 @@ namespace com.torvinex.orca.admin {
 		/// <summary>
 		/// Milliseconds since RakshaConstants.Epoch, truncated to whole milliseconds on set.
 		/// </summary>
-		public DateTime dateTime { get { DateTime epoch = RakshaConstants.Epoch; return epoch.AddMilliseconds(this.dateTimeMsecs); } set { this.dateTimeMsecs = (long) (value - RakshaConstants.Epoch).TotalMilliseconds; } }
+		public DateTime dateTime { get { return RakshaConstants.Epoch.AddMilliseconds(this.dateTimeMsecs); } set { this.dateTimeMsecs = (long) (value - RakshaConstants.Epoch).TotalMilliseconds; } }
 
 		protected override void ReadKey(int _key, ProtoInput _input) {
 			switch(_key) {
