@@ -632,8 +632,7 @@ namespace raksha
         /// </summary>
         public void Write(UInt32 field, System.TimeSpan duration)
         {
-            Int64 v = (Int64) duration.TotalMilliseconds;
-            Write(field, v);
+            Write(field, (Int64) duration.TotalMilliseconds);
         }
     }
 }

@@ -18,9 +18,7 @@ public static class LogCollator
             messageStr = string.Empty;
         }
 
-        StringBuilder fullLogsStringBuilder = new StringBuilder();
-        fullLogsStringBuilder.Append(GetFullLog(logs, commsLogChannel, true));
-        messageStr += "\n\n\n" + fullLogsStringBuilder.ToString();
+        messageStr += "\n\n\n" + GetFullLog(logs, commsLogChannel, true);
         return messageStr;
     }
 

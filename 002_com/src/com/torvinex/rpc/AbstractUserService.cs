@@ -47,12 +47,12 @@ namespace com.torvinex.rpc {
         protected abstract bool ReceivedResponseHeader(BaseResp header);
 
         public virtual void Execute(AbstractUserServiceCommand cmd) {
-            BaseReq rpcRqq = new BaseReq();
+            BaseReq rpcReq = new BaseReq();
             cmd.Service = this;
 
-            rpcRqq.type = cmd.RpcType;
-            PopulateRequestHeader(rpcRqq);
-            cmd.PopulateRequest(rpcRqq);
+            rpcReq.type = cmd.RpcType;
+            PopulateRequestHeader(rpcReq);
+            cmd.PopulateRequest(rpcReq);
 
             // The header is built before the mock check, but in mocked mode it is never sent.
             var header = Parent.CreateClientServerHeader();
@@ -64,7 +64,7 @@ namespace com.torvinex.rpc {
                 cmd.HandleMocked();
                 return;
             } else {
-                cmd.CallStatus = Parent.Send(header, rpcRqq.ToBytes(128), (networkResp) => {
+                cmd.CallStatus = Parent.Send(header, rpcReq.ToBytes(128), (networkResp) => {
                     // Maintenance and new-version replies carry no response to parse, so
                     // HandleResponse is not called.
                     if (networkResp.header.status == GatewayStatus.GW_STATUS_MAINTENANCE) {

@@ -40,8 +40,8 @@ namespace com.torvinex.unityui
         public Action<T> ShowUntil<T>(Action<T> callback, string name = null)
         {
             SAUITransitionLock transitionLock = Show (name);
-            return (wrappedCallback) => {
-                callback (wrappedCallback);
+            return (result) => {
+                callback (result);
                 transitionLock.Release ();
             };
         }
@@ -103,8 +103,7 @@ namespace com.torvinex.unityui
         /// </summary>
         public void AddFakeProgress()
         {
-            float deltaTime = UnityEngine.Time.deltaTime;
-            Progress += Mathf.Min (0.25f, 1 - Progress) * deltaTime;
+            Progress += Mathf.Min (0.25f, 1 - Progress) * UnityEngine.Time.deltaTime;
         }
 
         public virtual void FastForward()

@@ -116,8 +116,8 @@ namespace com.torvinex.unityui
 
             // The screen anchor is computed from the world position plus WorldOffset, and
             // ScreenOffset is then added in canvas units.
-            Vector2 screenOffset = Root.WorldToScreenAnchor (worldPos, Cam ? Cam : Camera.main);
-            rectTransform.anchoredPosition = screenOffset + ScreenOffset;
+            Vector2 screenAnchor = Root.WorldToScreenAnchor (worldPos, Cam ? Cam : Camera.main);
+            rectTransform.anchoredPosition = screenAnchor + ScreenOffset;
         }
         RectTransform rectTransform;
     }

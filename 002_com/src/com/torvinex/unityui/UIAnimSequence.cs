@@ -114,9 +114,9 @@ namespace com.torvinex.unityui
 
 		public static List<UIAnimSequence> PlaySequence(GameObject gameObject, string sequenceTag = "") 
 		{
-			UIAnimSequence[] seqSeq = gameObject.GetComponents<UIAnimSequence>();
+			UIAnimSequence[] sequences = gameObject.GetComponents<UIAnimSequence>();
 			List<UIAnimSequence> results = new List<UIAnimSequence>();
-			foreach (UIAnimSequence s in seqSeq)
+			foreach (UIAnimSequence s in sequences)
 			{
 				if (s.OnTriggerSequence(sequenceTag) != null)
 				{
@@ -234,8 +234,8 @@ namespace com.torvinex.unityui
 
                         // A loop count below 1 is counted as one pass, so the offset never
                         // shrinks.
-                        int dImes = prevStep.Loop && prevStep.LoopSettings != null ? Mathf.Max(1, prevStep.LoopSettings.LoopCount) : 1;
-                        cumulativeTime += prevStep.Delay + (prevStep.Duration * dImes); ;
+                        int passes = prevStep.Loop && prevStep.LoopSettings != null ? Mathf.Max(1, prevStep.LoopSettings.LoopCount) : 1;
+                        cumulativeTime += prevStep.Delay + (prevStep.Duration * passes); ;
                     }
                     step.PrepSequence(Sequence, PreparedMap);
                     step.DoSequence(Sequence, cumulativeTime);

@@ -494,7 +494,7 @@ namespace com.torvinex.orca.config {
 			get { return new TimeSpan(maxTimeOfflineMsecs * 10000); }
 			// Integer division drops any sub-millisecond remainder, so 15009999 ticks round-trip
 			// as 1500 ms.
-			set { maxTimeOfflineMsecs = (long)(value.Ticks / 10000); }
+			set { maxTimeOfflineMsecs = value.Ticks / 10000; }
 		}
 
 		override protected void ReadKey (int _key, ProtoInput _input) {
