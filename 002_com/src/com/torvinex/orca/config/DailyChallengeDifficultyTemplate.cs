@@ -63,7 +63,7 @@ public partial class DailyChallengeDifficultyTemplate : RakshaItem {
             // The setter keeps the id and the cache in step. Null clears the id to empty, so Write
             // then omits key 3.
             this.requirement_id = value == null ? String.Empty : value.id;
-            _requirement = value as DailyChallengeRequirement;
+            _requirement = value;
         }
     }
     private AiGroupTemplate _aiGroup;
@@ -78,7 +78,7 @@ public partial class DailyChallengeDifficultyTemplate : RakshaItem {
         }
         set {
             this.aiGroup_id = value == null ? String.Empty : value.id;
-            _aiGroup = value as AiGroupTemplate;
+            _aiGroup = value;
         }
     }
     private RewardSetTemplate _rewards;
@@ -93,7 +93,7 @@ public partial class DailyChallengeDifficultyTemplate : RakshaItem {
         }
         set {
             this.rewards_id = value == null ? String.Empty : value.id;
-            _rewards = value as RewardSetTemplate;
+            _rewards = value;
         }
     }
     private DailyChallengeRetryCost _retryCosts;
@@ -108,7 +108,7 @@ public partial class DailyChallengeDifficultyTemplate : RakshaItem {
         }
         set {
             this.retryCosts_id = value == null ? String.Empty : value.id;
-            _retryCosts = value as DailyChallengeRetryCost;
+            _retryCosts = value;
         }
     }
 

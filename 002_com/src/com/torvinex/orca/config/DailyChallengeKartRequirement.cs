@@ -25,7 +25,7 @@ public partial class DailyChallengeKartRequirement : RakshaItem {
         }
         set {
             this.kart_id = value == null ? (uint?)null : value.id;
-            _kart = value as KartTemplate;
+            _kart = value;
         }
     }
 

@@ -74,7 +74,7 @@ public partial class DailyChallengeTemplate : RakshaItem {
         }
         set {
             this.track_id = value == null ? String.Empty : value.id;
-            _track = value as TrackTemplate;
+            _track = value;
         }
     }
 
@@ -101,7 +101,7 @@ public partial class DailyChallengeTemplate : RakshaItem {
         }
         set {
             this.easy_id = value == null ? String.Empty : value.id;
-            _easy = value as DailyChallengeDifficultyTemplate;
+            _easy = value;
         }
     }
     private DailyChallengeDifficultyTemplate _medium;
@@ -116,7 +116,7 @@ public partial class DailyChallengeTemplate : RakshaItem {
         }
         set {
             this.medium_id = value == null ? String.Empty : value.id;
-            _medium = value as DailyChallengeDifficultyTemplate;
+            _medium = value;
         }
     }
     private DailyChallengeDifficultyTemplate _hard;
@@ -131,7 +131,7 @@ public partial class DailyChallengeTemplate : RakshaItem {
         }
         set {
             this.hard_id = value == null ? String.Empty : value.id;
-            _hard = value as DailyChallengeDifficultyTemplate;
+            _hard = value;
         }
     }
 

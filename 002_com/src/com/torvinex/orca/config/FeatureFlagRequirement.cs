@@ -30,7 +30,7 @@ public partial class FeatureFlagRequirement : RakshaItem {
         }
         set {
             this.feature_id = value == null ? String.Empty : value.id;
-            _feature = value as FeatureFlagTemplate;
+            _feature = value;
         }
     }
 

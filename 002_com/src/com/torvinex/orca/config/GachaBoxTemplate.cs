@@ -64,7 +64,7 @@ public partial class GachaBoxTemplate : RakshaItem {
         set {
             // Assigning null clears the id to null rather than 0.
             this.gachaBoxItemDisplays_id = value == null ? (uint?)null : value.id;
-            _gachaBoxItemDisplays = value as GachaBoxItemDisplay;
+            _gachaBoxItemDisplays = value;
         }
     }
 

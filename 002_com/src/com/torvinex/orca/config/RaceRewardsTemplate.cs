@@ -42,7 +42,7 @@ namespace com.torvinex.orca.config
                 case 2:
                     // Nested Resource entries are read as an array of child objects. Their element
                     // type must match what Write emits under key 2.
-                    resources = (Resource[])(object)_input.ReadObjects(typeof(Resource));
+                    resources = (Resource[])_input.ReadObjects(typeof(Resource));
                     break;
                 case 3:
                     softCurrency = _input.ReadInt();

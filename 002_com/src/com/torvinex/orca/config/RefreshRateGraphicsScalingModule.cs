@@ -22,8 +22,7 @@ namespace com.torvinex.orca.config
         protected override void ReadKey(int _key, ProtoInput _input)
         {
             // Only key 2 is understood; key 1 and all other keys are skipped.
-            int num = _key;
-            if (num != 2)
+            if (_key != 2)
             {
                 _input.Skip();
             }

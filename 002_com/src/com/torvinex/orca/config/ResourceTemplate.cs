@@ -74,7 +74,7 @@ namespace com.torvinex.orca.config
                     desc_id = _input.ReadString();
                     break;
                 case 6:
-                    premiumConversion = (ResourceConversionLookup[])(object)_input.ReadObjects(typeof(ResourceConversionLookup));
+                    premiumConversion = (ResourceConversionLookup[])_input.ReadObjects(typeof(ResourceConversionLookup));
                     break;
                 case 7:
                     image_id = _input.ReadString();

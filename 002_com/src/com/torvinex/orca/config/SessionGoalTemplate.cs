@@ -50,12 +50,12 @@ namespace com.torvinex.orca.config
         {
             get
             {
-                return new TimeSpan(cooldownMsecs * 10000);
+                return new TimeSpan(cooldownMsecs * TimeSpan.TicksPerMillisecond);
             }
             set
             {
                 // Integer division drops any sub-millisecond part of the TimeSpan.
-                cooldownMsecs = value.Ticks / 10000;
+                cooldownMsecs = value.Ticks / TimeSpan.TicksPerMillisecond;
             }
         }
 

@@ -71,51 +71,49 @@ namespace com.torvinex.orca.config
             switch (_key)
             {
                 case 1:
-                    // The double cast through object goes from whatever ReadObject returns to the
-                    // concrete section type.
-                    InitialSetup = (InitialSetup)(object)_input.ReadObject(typeof(InitialSetup));
+                    InitialSetup = (InitialSetup)_input.ReadObject(typeof(InitialSetup));
                     break;
                 case 2:
-                    Multiplayer = (MultiplayerConfig)(object)_input.ReadObject(typeof(MultiplayerConfig));
+                    Multiplayer = (MultiplayerConfig)_input.ReadObject(typeof(MultiplayerConfig));
                     break;
                 case 3:
-                    Controls = (ControlsConfig)(object)_input.ReadObject(typeof(ControlsConfig));
+                    Controls = (ControlsConfig)_input.ReadObject(typeof(ControlsConfig));
                     break;
                 case 4:
-                    UI = (UiConfig)(object)_input.ReadObject(typeof(UiConfig));
+                    UI = (UiConfig)_input.ReadObject(typeof(UiConfig));
                     break;
                 case 5:
-                    PhotoFinish = (PhotoFinishConfig)(object)_input.ReadObject(typeof(PhotoFinishConfig));
+                    PhotoFinish = (PhotoFinishConfig)_input.ReadObject(typeof(PhotoFinishConfig));
                     break;
                 case 6:
-                    Gameplay = (GameplayConfig)(object)_input.ReadObject(typeof(GameplayConfig));
+                    Gameplay = (GameplayConfig)_input.ReadObject(typeof(GameplayConfig));
                     break;
                 case 7:
-                    Currencies = (CurrencyConfig)(object)_input.ReadObject(typeof(CurrencyConfig));
+                    Currencies = (CurrencyConfig)_input.ReadObject(typeof(CurrencyConfig));
                     break;
                 case 8:
-                    App = (AppSettings)(object)_input.ReadObject(typeof(AppSettings));
+                    App = (AppSettings)_input.ReadObject(typeof(AppSettings));
                     break;
                 case 9:
-                    Economy = (EconomyConfig)(object)_input.ReadObject(typeof(EconomyConfig));
+                    Economy = (EconomyConfig)_input.ReadObject(typeof(EconomyConfig));
                     break;
                 case 10:
-                    AI = (AiSettings)(object)_input.ReadObject(typeof(AiSettings));
+                    AI = (AiSettings)_input.ReadObject(typeof(AiSettings));
                     break;
                 case 11:
-                    Feedback = (FeedbackSettings)(object)_input.ReadObject(typeof(FeedbackSettings));
+                    Feedback = (FeedbackSettings)_input.ReadObject(typeof(FeedbackSettings));
                     break;
                 case 12:
-                    Collision = (CollisionSettings)(object)_input.ReadObject(typeof(CollisionSettings));
+                    Collision = (CollisionSettings)_input.ReadObject(typeof(CollisionSettings));
                     break;
                 case 13:
-                    Tutorial = (TutorialSettings)(object)_input.ReadObject(typeof(TutorialSettings));
+                    Tutorial = (TutorialSettings)_input.ReadObject(typeof(TutorialSettings));
                     break;
                 case 14:
-                    SteeringWheel = (WheelSteeringSettings)(object)_input.ReadObject(typeof(WheelSteeringSettings));
+                    SteeringWheel = (WheelSteeringSettings)_input.ReadObject(typeof(WheelSteeringSettings));
                     break;
                 case 15:
-                    Meta = (MetaSettings)(object)_input.ReadObject(typeof(MetaSettings));
+                    Meta = (MetaSettings)_input.ReadObject(typeof(MetaSettings));
                     break;
                 default:
                     // Unknown sections are skipped, so data carrying extra keys still loads.

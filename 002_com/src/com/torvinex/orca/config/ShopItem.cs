@@ -77,15 +77,15 @@ namespace com.torvinex.orca.config
         {
             get
             {
-                // One millisecond is 10,000 ticks (0x2710). For example, 1,500 ms becomes
+                // One millisecond is 10,000 ticks. For example, 1,500 ms becomes
                 // 15,000,000 ticks, which is 1.5 s.
-                return new TimeSpan(this.availableAgainAfterMsecs * 0x2710L);
+                return new TimeSpan(this.availableAgainAfterMsecs * TimeSpan.TicksPerMillisecond);
             }
             set
             {
                 // Integer division drops any part smaller than a millisecond. For example,
                 // 15,009,999 ticks is stored as 1,500 ms.
-                this.availableAgainAfterMsecs = value.Ticks / 0x2710L;
+                this.availableAgainAfterMsecs = value.Ticks / TimeSpan.TicksPerMillisecond;
             }
         }
 
