@@ -42,7 +42,7 @@ public class LoadOutMenuMultiplayer : LoadOutMenu
         loadoutState = Session.Instance.Multiplayer.State as MultiplayerLoadoutState;
         if (null == loadoutState)
         {
-            Logger.ErrorCh("Multiplayer", 20, "LoadOutMenu started outside of " + typeof(MultiplayerLoadoutState));
+            Logger.ErrorCh("Multiplayer", ErrorCodes.MultiplayerInvalidState, "LoadOutMenu started outside of " + typeof(MultiplayerLoadoutState));
             this.gameObject.SetActive(false);
             return;
         }

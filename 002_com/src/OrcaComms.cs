@@ -161,7 +161,7 @@ public class OrcaComms : INetworkLoggable, IRpcServicesHandler
         // Ignore network disconnected errors
         if (errorType != NetworkErrorType.Disconnected)
         {
-            App.Instance.Errors.Throw(new ErrorIncident(8, "Server Code", errorType.ToString()));
+            App.Instance.Errors.Throw(new ErrorIncident(ErrorCodes.Network, "Server Code", errorType.ToString()));
         }
     }
 
@@ -202,7 +202,7 @@ public class OrcaComms : INetworkLoggable, IRpcServicesHandler
     {
         string friendlyMsg = Lang.Tran("dialog-disconnected", "Could not connect to server. Please check your internet connection.");
 
-        App.Instance.Errors.Throw(new ErrorIncident(15000, friendlyMsg, null)
+        App.Instance.Errors.Throw(new ErrorIncident(ErrorCodes.Disconnected, friendlyMsg, null)
         {
             FriendlyButtonText = Lang.Tran("dialog-disconnected-button-text", "Retry"),
             IsCritical = false,

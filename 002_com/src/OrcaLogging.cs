@@ -137,11 +137,11 @@ public class OrcaLogging
 				// together instead of per hash.
 				if (type == LogType.Error && IsEglError(logString))
 				{
-					Logger.Error(3, "Egl Error: " + logString);
+					Logger.Error(ErrorCodes.EGL_Error, "Egl Error: " + logString);
 				}
                 else if (type == LogType.Error && IsFabricError(logString))
                 {
-					Logger.Error(4, logString);
+					Logger.Error(ErrorCodes.Audio, logString);
                 }
                 else
 				{

@@ -471,7 +471,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 		// sanity check
 		if (!newList.Contains(Session.Instance.Profile.Multiplayer))
 		{
-			throw new GameException(20, "User player not included in room's player list!?", null);
+			throw new GameException(ErrorCodes.MultiplayerInvalidState, "User player not included in room's player list!?", null);
 		}
 
 		// deterministic ordering
@@ -506,7 +506,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 		// room.
 		if (!Session.Instance.Multiplayer.IsMasterClient)
 		{
-			Logger.ErrorCh(LogChannels.Multiplayer, 20, "Writing to room custom property while not master client, key:" + key + ", value: " + value);
+			Logger.ErrorCh(LogChannels.Multiplayer, ErrorCodes.MultiplayerInvalidState, "Writing to room custom property while not master client, key:" + key + ", value: " + value);
 		}
 		
 		var currentRoom = PhotonNetwork.room;
@@ -537,7 +537,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 		// logged and dropped.
 		if (PhotonNetwork.player.ID != player.Id)
 		{
-			Logger.ErrorCh(LogChannels.Multiplayer, 20, "Writing to other player's custom property target id:" + player.Id + ", my id: " + PhotonNetwork.player.ID + ", key: " + key + ", value: " + value );
+			Logger.ErrorCh(LogChannels.Multiplayer, ErrorCodes.MultiplayerInvalidState, "Writing to other player's custom property target id:" + player.Id + ", my id: " + PhotonNetwork.player.ID + ", key: " + key + ", value: " + value );
 			return;
 		}
 
@@ -680,7 +680,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 		// awaitingRoomJoinResults at once and cannot tell requests apart.
 		if (awaitingRoomJoinResults.Count > 0)
 		{
-			Logger.Error(20, "Join/Create room already in progress");
+			Logger.Error(ErrorCodes.MultiplayerInvalidState, "Join/Create room already in progress");
 			yield break;
 		}
 
@@ -791,45 +791,45 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 
 		switch (cause) {
 		case DisconnectCause.ExceptionOnConnect:
-			errCode = 22;
+			errCode = ErrorCodes.MultiplayerExceptionOnConnect;
 			break;
 		case DisconnectCause.SecurityExceptionOnConnect:
-			errCode = 23;
+			errCode = ErrorCodes.MultiplayerSecurityExceptionOnConnect;
 			break;
 		case DisconnectCause.TimeoutDisconnect:
-			errCode = 24;
+			errCode = ErrorCodes.MultiplayerClientTimeout;
 			break;
 		case DisconnectCause.InternalReceiveException:
-			errCode = 25;
+			errCode = ErrorCodes.MultiplayerInternalReceive;
 			break;
 		case DisconnectCause.DisconnectByServer:
-			errCode = 26;
+			errCode = ErrorCodes.MultiplayerServerTimeout;
 			break;
 		case DisconnectCause.DisconnectByServerLogic:
-			errCode = 27;
+			errCode = ErrorCodes.MultiplayerServerLogic;
 			break;
 		case DisconnectCause.DisconnectByServerUserLimit:
-			errCode = 28;
+			errCode = ErrorCodes.MultiplayerServerUserLimit;
 			error = true;
 			break;
 		case DisconnectCause.Exception:
-			errCode = 29;
+			errCode = ErrorCodes.MultiplayerException;
 			error = true;
 			break;
 		case DisconnectCause.InvalidRegion:
-			errCode = 31;
+			errCode = ErrorCodes.MultiplayerInvalidRegion;
 			error = true;
 			break;
 		case DisconnectCause.MaxCcuReached:
-			errCode = 32;
+			errCode = ErrorCodes.MultiplayerMaxCcu;
 			error = true;
 			break;
 		case DisconnectCause.InvalidAuthentication:
-			errCode = 33;
+			errCode = ErrorCodes.MultiplayerAuthentication;
 			error = true;
 			break;
 		case DisconnectCause.AuthenticationTicketExpired:
-			errCode = 34;
+			errCode = ErrorCodes.MultiplayerAuthenticationExpired;
 			error = true;
 			break;
 		}
@@ -855,7 +855,7 @@ public class PhotonMultiplayerProtocol : Photon.PunBehaviour, IMultiplayerProtoc
 			}
 		}
 		else if (multiplayer.State != null) {
-			multiplayer.State.OnDisconnected(errCode == null ? 21001 : errCode.Value);
+			multiplayer.State.OnDisconnected(errCode == null ? ErrorCodes.NotCritical : errCode.Value);
 		}
 	}
 }

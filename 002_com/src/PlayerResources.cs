@@ -40,7 +40,7 @@ public class PlayerResources : PlayerComponent
 				}
 				else 
 				{
-					Logger.ErrorCh("config", 14, "Resource " + r.type + " does not exist");
+					Logger.ErrorCh("config", ErrorCodes.ResourceError, "Resource " + r.type + " does not exist");
 				}
 			}
 		}
@@ -87,7 +87,7 @@ public class PlayerResources : PlayerComponent
 		if (amount < 0)
 		{
 			// A negative amount is only logged here, and EnsureInRange then clamps it to 0.
-			Logger.ErrorCh("config", 14, "Trying to set resource: "+ templateId +" to less than 0. Probably an error. Continuing.") ;
+			Logger.ErrorCh("config", ErrorCodes.ResourceError, "Trying to set resource: "+ templateId +" to less than 0. Probably an error. Continuing.") ;
 		}
 		
 		ownedResources[templateId] = amount;

@@ -32,7 +32,7 @@ public class PlayerShopItemTracker : PlayerComponent
 				{
 					// Entries whose shop item is missing from config are dropped and so vanish on
 					// the next save.
-					Logger.ErrorCh("config", 2, "Couldn't find shop item with id: " + tracker.shopItemId + ". Aborting.");
+					Logger.ErrorCh("config", ErrorCodes.Config, "Couldn't find shop item with id: " + tracker.shopItemId + ". Aborting.");
 				}
 				else
 				{
@@ -104,13 +104,13 @@ public class PlayerShopItemTracker : PlayerComponent
 		
 		if (shopItem == null)
 		{
-			Logger.ErrorCh("config", 2, "Tried to claim shop item but couldn't find it with id: " + shopItemId + ". Aborting.");
+			Logger.ErrorCh("config", ErrorCodes.Config, "Tried to claim shop item but couldn't find it with id: " + shopItemId + ". Aborting.");
 			return;
 		}
 		
 		if (!ContainsContents(shopItem))
 		{
-			Logger.ErrorCh("config", 2, "Shop item doesn't contain anything to give, with id: " + shopItemId + ". Aborting.");
+			Logger.ErrorCh("config", ErrorCodes.Config, "Shop item doesn't contain anything to give, with id: " + shopItemId + ". Aborting.");
 			return;
 		}
 		
@@ -132,11 +132,11 @@ public class PlayerShopItemTracker : PlayerComponent
 			{
 				if (throughVideoExtra)
 				{
-					Logger.ErrorCh("config", 2, "Tried to claim shop item through video extra but that method wasn't available: " + shopItemId + ". Aborting.");
+					Logger.ErrorCh("config", ErrorCodes.Config, "Tried to claim shop item through video extra but that method wasn't available: " + shopItemId + ". Aborting.");
 				}
 				else
 				{
-					Logger.ErrorCh("config", 2, "Tried to claim shop item but it's not available to claim yet: " + shopItemId + ". Aborting.");
+					Logger.ErrorCh("config", ErrorCodes.Config, "Tried to claim shop item but it's not available to claim yet: " + shopItemId + ". Aborting.");
 				}
 				
 				return;
@@ -295,7 +295,7 @@ public class PlayerShopItemTracker : PlayerComponent
 			return item.availableAgainAfterMsecs > 0;
 		}
 
-		Logger.ErrorCh("config", 2, "Tried to see if a shop item is time locked but couldn't find it with id: " + shopItemId + ". Aborting.");
+		Logger.ErrorCh("config", ErrorCodes.Config, "Tried to see if a shop item is time locked but couldn't find it with id: " + shopItemId + ". Aborting.");
 		
 		return false;
 	}

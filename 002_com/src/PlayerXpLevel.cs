@@ -31,7 +31,7 @@ public class PlayerXpLevel : PlayerComponent
 		}
 		if ( currentLevel == null )
 		{
-			Logger.Error( 15, "Unable to find PlayerLevel for level '" + level + "' in the config." );
+			Logger.Error( ErrorCodes.XpLevel, "Unable to find PlayerLevel for level '" + level + "' in the config." );
 		}
 	}
 
