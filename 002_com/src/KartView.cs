@@ -950,7 +950,7 @@ public class KartView : MonoBehaviour
         Vector3 up;
         Vector3 fwd;
 
-        float forwardOffset = 0f;
+        float offsetY = 0f;
 
         Vector3 prev = transform.position;
 
@@ -1004,7 +1004,7 @@ public class KartView : MonoBehaviour
         KartParent.transform.localRotation = Quaternion.identity;
         if (!isHeightOffGround)
         {
-            this.CalculateRotationFromGround(out forwardOffset, out up, out fwd);
+            this.CalculateRotationFromGround(out offsetY, out up, out fwd);
         }
         else
         {
@@ -1033,7 +1033,7 @@ public class KartView : MonoBehaviour
             float smallJumpInAirDuration = Time.time - startJumpTime;
             if (smallJumpInAirDuration < 0 || smallJumpInAirDuration > 10)
             {
-                Logger.ErrorCh("World", 7, "Expecting small jump time to be between 0 and 10 seconds. Is: " + smallJumpInAirDuration);
+                Logger.ErrorCh("World", ErrorCodes.WorldError, "Expecting small jump time to be between 0 and 10 seconds. Is: " + smallJumpInAirDuration);
             }
 
             float jumpOrientationAngle = smallJumpOrientation.Evaluate(smallJumpInAirDuration);
@@ -1058,7 +1058,6 @@ public class KartView : MonoBehaviour
         }
 
         Vector3 kartOffsetVector = transform.up;
-        float offsetY = forwardOffset;
 
         if (IsSmallJumpReturningToGround())
         {

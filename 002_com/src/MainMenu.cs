@@ -258,7 +258,7 @@ public class MainMenu : MonoBehaviour
 		UpdateWaitingForUpgrade();
 	}
 
-	void OnStateChanged(MultiplayerState newState, MultiplayerState oldSSate)
+	void OnStateChanged(MultiplayerState newState, MultiplayerState oldState)
 	{
 		Invalidate();
 	}

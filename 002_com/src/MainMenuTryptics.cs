@@ -19,13 +19,13 @@ public class MainMenuTryptics : OrcaDialog
 			EnvironmentPrefs.SetInt(KEY_ARENA2_JUMP, 1);
 
 		  // The feature flag picks which arena-2 tryptic variant is shown.
-		  var olifiedTryptic = FeatureFlags.IsFeatureEnabled(FeatureFlags.FeatureType.HonorBasedProgression) ?
+		  var tryptic = FeatureFlags.IsFeatureEnabled(FeatureFlags.FeatureType.HonorBasedProgression) ?
 		    Config.Shared.Settings.UI.trypticIntoArena2 :
 		    Config.Shared.Settings.UI.trypticIntoArena2Spanners;
 
-			if (olifiedTryptic != null)
+			if (tryptic != null)
 			{
-				return TutorialTrypticDialog.Show(olifiedTryptic);
+				return TutorialTrypticDialog.Show(tryptic);
 			}
 		}
 

@@ -128,7 +128,7 @@ public class Multiplayer
 
 	public void SwitchOffline()
 	{
-		Logger.ErrorCh("Multiplayer", 35, new object[]
+		Logger.ErrorCh("Multiplayer", ErrorCodes.MultiplayerPhotonNotAvailable, new object[]
 		{
 			"Network protocol switched to offline",
 			this.state
@@ -178,38 +178,38 @@ public class Multiplayer
 	{
 		if (this.state == null || forced || this.state.GetType() != typeof(T))
 		{
-			T t = Activator.CreateInstance<T>();
-			MultiplayerState multiplayerState = this.state;
+			T newState = Activator.CreateInstance<T>();
+			MultiplayerState previousState = this.state;
 			// The equality check drops this change if Init itself moved to another state.
-			if (t.Init(this) && this.state == multiplayerState)
+			if (newState.Init(this) && this.state == previousState)
 			{
 				Logger.InfoCh("Multiplayer", new object[]
 				{
-					string.Format("Multiplayer state {0} -> {1})", this.state, t)
+					string.Format("Multiplayer state {0} -> {1})", this.state, newState)
 				});
 				if (populator != null)
 				{
-					populator(t);
-					if (this.state != null && this.state != multiplayerState)
+					populator(newState);
+					if (this.state != null && this.state != previousState)
 					{
 						return null;
 					}
 				}
 				if (this.state != null)
 				{
-					this.state.TransitionTo(t);
-					if (this.state != multiplayerState)
+					this.state.TransitionTo(newState);
+					if (this.state != previousState)
 					{
 						return null;
 					}
 				}
 				// Assigned before TransitionFrom runs, so the new state sees itself as current;
 				// StateChanged fires only if it is still current afterwards.
-				this.state = t;
-				t.TransitionFrom(multiplayerState);
-				if (this.state == t && this.StateChanged != null)
+				this.state = newState;
+				newState.TransitionFrom(previousState);
+				if (this.state == newState && this.StateChanged != null)
 				{
-					this.StateChanged(t, multiplayerState);
+					this.StateChanged(newState, previousState);
 				}
 			}
 			else

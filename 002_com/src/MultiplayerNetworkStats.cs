@@ -79,12 +79,10 @@ public class MultiplayerNetworkStats
 			"\n",
 			str2
 		});
-		string text6 = "Rx";
-		string text7 = "Tx";
 		// Tab-separated header; the data row below must keep the same column order.
 		Logger.InfoCh(MultiplayerNetworkStats.LogCh, new object[]
 		{
-			"Type\tOutgoing count\tIncoming Count\tElapsed msecs\tIn Bytes\tOut Bytes\tIn Packets\tIn Packet Counts\tOut Packets\tOut Packet Counts\tRTT\tRTT Variance\tResends\tPlayers\tIsMaster\t" + text6 + "\t" + text7 + "\tSendRate"
+			"Type\tOutgoing count\tIncoming Count\tElapsed msecs\tIn Bytes\tOut Bytes\tIn Packets\tIn Packet Counts\tOut Packets\tOut Packet Counts\tRTT\tRTT Variance\tResends\tPlayers\tIsMaster\tRx\tTx\tSendRate"
 		});
 		Logger.InfoCh(MultiplayerNetworkStats.LogCh, new object[]
 		{

@@ -262,10 +262,10 @@ public class MultiplayerRoom
 		// up.
 		if (this._aiPlayers == null)
 		{
-			int num = (int)this.protocol.GetProperty(this, "ai", 0);
+			int aiCount = (int)this.protocol.GetProperty(this, "ai", 0);
 			List<PlayerProfile> aiPlayers = new List<PlayerProfile>();
 			// Stops at the first missing "ai" entry, so a gap shortens the list.
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < aiCount; i++)
 			{
 				object[] data = (object[])this.protocol.GetProperty(this, "ai" + i, null);
 				if (data == null)

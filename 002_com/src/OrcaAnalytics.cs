@@ -63,7 +63,7 @@ public static class OrcaAnalytics
 	/// Shared by the TrackRaceEvent overloads. A weapon pickup fills the economy keys, and a kart,
 	/// when given, is the one the race keys describe.
 	/// </summary>
-	private static void TackRaceInternal(string eventName, WeaponTemplate weaponPickup = null, KartEntity kart = null)
+	private static void TrackRaceInternal(string eventName, WeaponTemplate weaponPickup = null, KartEntity kart = null)
 	{
 		Dictionary<string, object> eventParams = new Dictionary<string, object>();
 
@@ -103,7 +103,7 @@ public static class OrcaAnalytics
 	/// </summary>
 	public static void TrackRaceEvent(string eventName, WeaponTemplate weaponPickup)
 	{
-		TackRaceInternal(eventName, weaponPickup);
+		TrackRaceInternal(eventName, weaponPickup);
 	}
 
 	/// <summary>
@@ -111,7 +111,7 @@ public static class OrcaAnalytics
 	/// </summary>
 	public static void TrackRaceEvent(string eventName, KartEntity kart)
 	{
-		TackRaceInternal(eventName, null, kart);
+		TrackRaceInternal(eventName, null, kart);
 	}
 
 	/// <summary>
@@ -121,7 +121,7 @@ public static class OrcaAnalytics
 	{
 		// With neither a weapon nor a kart, the race keys come from the current world view's
 		// player kart, if there is one.
-		TackRaceInternal(eventName);
+		TrackRaceInternal(eventName);
 	}
 
 	public static void TrackPartyEvent(string eventName)

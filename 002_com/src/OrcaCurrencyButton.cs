@@ -82,22 +82,22 @@ public class OrcaCurrencyButton : OrcaButton
 		}
 		else
 		{
-			var flag = false;
+			var cantAfford = false;
 
 			if (CantAffordState != null)
 			{
-				flag = !CanAfford;
-				CantAffordState.SetActive(flag && !pressed);
+				cantAfford = !CanAfford;
+				CantAffordState.SetActive(cantAfford && !pressed);
 			}
 
 			if (CantAffordPressed != null)
-				CantAffordPressed.SetActive(flag && pressed);
+				CantAffordPressed.SetActive(cantAfford && pressed);
 
 			if (EnabledState != null)
-				EnabledState.SetActive(!pressed && !flag);
+				EnabledState.SetActive(!pressed && !cantAfford);
 
 			if (PressedState != null)
-				PressedState.SetActive(pressed && !flag);
+				PressedState.SetActive(pressed && !cantAfford);
 
 			if (DisabledState != null)
 				DisabledState.SetActive(false);

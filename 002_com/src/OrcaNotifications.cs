@@ -65,8 +65,7 @@ public class OrcaNotifications
 				case LocalNotificationType.Constant:
 					// Naive approach to constant time notifications, they always fire from 
 					// the start of the session, take the base time + offset and run with that.
-					DateTime now = DateTime.Now;
-					notificationTime = now.AddSeconds( config.offset );
+					notificationTime = DateTime.Now.AddSeconds( config.offset );
 					break;
 
 				case LocalNotificationType.DailyChest:
@@ -84,10 +83,9 @@ public class OrcaNotifications
 									long? waitTime = itemTracker.GetTimeRemaining( item.id, ServerTime.NowMs );
 									if ( waitTime != null )
 									{
-										DateTime now2 = DateTime.Now;
 										// Server wait time plus config offset, e.g. 3,600,000 ms
 										// and 60 s gives now plus 61 minutes.
-										notificationTime = now2.AddMilliseconds( waitTime.Value ).AddSeconds( config.offset );
+										notificationTime = DateTime.Now.AddMilliseconds( waitTime.Value ).AddSeconds( config.offset );
 										langParams = new Dictionary<string, string>()
 										{
 											{ "item", Lang.Tran( item.subtitle ) }

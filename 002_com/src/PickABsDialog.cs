@@ -115,9 +115,9 @@ public class PickABsDialog : SABaseDialog
     {
         items.Clear();
         ABTestItem[] existingItems = abTestsPanel.gameObject.GetComponentsInChildren<ABTestItem>();
-        foreach (ABTestItem existingLogin in existingItems)
+        foreach (ABTestItem existingItem in existingItems)
         {
-            Destroy(existingLogin.gameObject);
+            Destroy(existingItem.gameObject);
         }
 
         foreach (ABTest test in abTests)

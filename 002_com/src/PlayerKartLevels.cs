@@ -715,8 +715,8 @@ public class PlayerKartLevels : PlayerComponent {
 		// Post analytics event if we have a player watching for it
 		if (Session.HasProfile)
 		{
-			PlayerTutorialProgress pp = Session.Instance.Profile.TutorialProgress;
-			if (pp != null && pp.IsOnRailsForUpgradingKart())
+			PlayerTutorialProgress tutorialProgress = Session.Instance.Profile.TutorialProgress;
+			if (tutorialProgress != null && tutorialProgress.IsOnRailsForUpgradingKart())
 			{
 				// Level 2 and 3 are the first and second upgrades tracked for the tutorial; other
 				// levels post nothing.
@@ -941,10 +941,10 @@ public class PlayerKartLevels : PlayerComponent {
 			return -1;
 		}
 		
-		KartUpgradePathTemplate utpt = GetFirstOrNextEntry(kartUpgradingId);
-		if (utpt != null)
+		KartUpgradePathTemplate upgradeEntry = GetFirstOrNextEntry(kartUpgradingId);
+		if (upgradeEntry != null)
 		{
-			return utpt.level;
+			return upgradeEntry.level;
 		}
 	
 		Logger.ErrorCh("config", "Asking for the current kart upgrading level but there is none to return. Returning -2.");
@@ -1098,9 +1098,9 @@ public class PlayerKartLevels : PlayerComponent {
 		// with no cost and no timer.
 		if (kart != null && !HasKart(kart.id)) {
 			// Just get the first upgrade entry
-			KartUpgradePathTemplate utpt = GetFirstUpgradeEntry(kart.id);
-			if (utpt != null) {
-				InternalSetLevel(kart.id, utpt.level);
+			KartUpgradePathTemplate upgradeEntry = GetFirstUpgradeEntry(kart.id);
+			if (upgradeEntry != null) {
+				InternalSetLevel(kart.id, upgradeEntry.level);
 			}
 		}
 	}

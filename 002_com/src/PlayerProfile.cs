@@ -162,9 +162,9 @@ public class PlayerProfile
                 }
                 if (reward.characterIds != null)
                 {
-                    foreach (var clideId in reward.characterIds)
+                    foreach (var characterId in reward.characterIds)
                     {
-                        Characters.UnlockCharacter(clideId);
+                        Characters.UnlockCharacter(characterId);
                     }
                 }
                 if (reward.kartSkinIds != null)

@@ -13,12 +13,12 @@ public class PlayerSessionGoals : PlayerComponent
     SessionGoalTemplate currentGoal;
     DateTime cooldownEndTime;
     int currentGoalProgress;
-    Action rx;
+    Action changed;
 
     public event Action Changed
     {
-        add { rx += value; }
-        remove { rx -= value; }
+        add { changed += value; }
+        remove { changed -= value; }
     }
     public override void PopulateFromTO(UserProfileTO dataTo)
     {
@@ -203,9 +203,9 @@ public class PlayerSessionGoals : PlayerComponent
     }
     void TriggerChanged()
     {
-        if (rx != null)
+        if (changed != null)
         {
-            rx();
+            changed();
         }
     }
 }

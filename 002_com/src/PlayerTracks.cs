@@ -49,11 +49,11 @@ public class PlayerTracks : PlayerComponent
 	/// </summary>
 	private int GetSelectedTrackIndex ()
 	{
-		int id = Array.IndexOf (Tracks, GetSelectedTrack ());
-		if (id == -1) {
-			id = 0;
+		int index = Array.IndexOf (Tracks, GetSelectedTrack ());
+		if (index == -1) {
+			index = 0;
 		}
-		return id;
+		return index;
 	}
 
 	public TrackTemplate SelectNext(bool proMode = false)
@@ -73,25 +73,25 @@ public class PlayerTracks : PlayerComponent
 	/// </summary>
 	private TrackTemplate SelectDir(int increment, bool proMode)
 	{
-		int id = GetSelectedTrackIndex ();
+		int index = GetSelectedTrackIndex ();
 		bool showHidden = DeviceSettings.ShowHiddenContent;
-		int origId = id;
+		int startIndex = index;
 		do {
-			id += increment;
-			if (id < 0) {
-				id = Tracks.Length - 1;
+			index += increment;
+			if (index < 0) {
+				index = Tracks.Length - 1;
 			}
-			if (id >= Tracks.Length) {
-				id = 0;
+			if (index >= Tracks.Length) {
+				index = 0;
 			}
-			if ((showHidden || Tracks [id].visible)
-			&& proMode == Tracks [id].proTrack
+			if ((showHidden || Tracks [index].visible)
+			&& proMode == Tracks [index].proTrack
 			) { 
 				break;
 			}
-		} while(id != origId);
+		} while(index != startIndex);
 			
-		return SelectTrack (Tracks [id]);
+		return SelectTrack (Tracks [index]);
 	}
 
 	/// <summary>

@@ -130,8 +130,8 @@ public class PlayerTutorialProgress : PlayerComponent
 			if( GetHighestTotorialKartLevel() > 1 ) {
 				return false;
 			}
-			int purchasedKartLevel = Session.Instance.Profile.KartLevels.GetUpgradeableKartLevel();
-			if( purchasedKartLevel > 1 ) {
+			int upgradeableKartLevel = Session.Instance.Profile.KartLevels.GetUpgradeableKartLevel();
+			if( upgradeableKartLevel > 1 ) {
 				return false;
 			}
 			return true;
@@ -271,8 +271,8 @@ public class PlayerTutorialProgress : PlayerComponent
 	{
 		if( FeatureFlags.IsFeatureEnabled( FeatureFlags.FeatureType.MapMeta ))
 		{
-			int level = Profile.MapProgress.GetCurrentNodeId();
-			return level <= Config.Shared.Settings.Tutorial.numMapNodesForTutorial;
+			int currentNodeId = Profile.MapProgress.GetCurrentNodeId();
+			return currentNodeId <= Config.Shared.Settings.Tutorial.numMapNodesForTutorial;
 		}
 
 		// Null means there's no gating on this arena and thus no tutorial restrictions.

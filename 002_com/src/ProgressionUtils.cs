@@ -150,24 +150,24 @@ public static class ProgressionUtils
 
     public static List<ArenaTemplate> GetSortedArenasHighestFirst()
     {
-        List<ArenaTemplate> REsult = Config.Shared.ArenaDatabase.ToList();
-        REsult.Sort((a, b) =>
+        List<ArenaTemplate> result = Config.Shared.ArenaDatabase.ToList();
+        result.Sort((a, b) =>
             {
                 // Subtraction comparer; fine for small requirement values but can overflow on
                 // extreme ints.
                 return (b.GetRequirementValue() - a.GetRequirementValue());
             });
-        return REsult;
+        return result;
     }
 
     public static List<ArenaTemplate> GetSortedArenasLowestFirst()
     {
-        List<ArenaTemplate> REsult = Config.Shared.ArenaDatabase.ToList();
-        REsult.Sort((a, b) =>
+        List<ArenaTemplate> result = Config.Shared.ArenaDatabase.ToList();
+        result.Sort((a, b) =>
             {
                 return (a.GetRequirementValue() - b.GetRequirementValue());
             });
-        return REsult;
+        return result;
     }
 
     /// <summary>
@@ -185,7 +185,7 @@ public static class ProgressionUtils
                 {
                     if (previous < possibleArena.GetRequirementValue())
                     {
-                        previous = (int)possibleArena.GetRequirementValue();
+                        previous = possibleArena.GetRequirementValue();
                     }
                 }
             }

@@ -70,9 +70,9 @@ public class RaceCameraStartGrid : IMonoBehaviour
 
         Vector3 forward = cameraRunner.GetForward(true);
         // Rotates the track forward by 180 degrees so the camera looks back along the grid.
-        Vector3 side = Quaternion.Euler(0, 180, 0) * forward;
+        Vector3 backward = Quaternion.Euler(0, 180, 0) * forward;
 
-        IntroCamera.transform.rotation = Quaternion.LookRotation(side);
+        IntroCamera.transform.rotation = Quaternion.LookRotation(backward);
         IntroCamera.transform.position = cameraRunner.GetWorldPosition();
     }
 }

@@ -35,16 +35,16 @@ public class RaceFinishedPlayerSymbol : MonoBehaviour
             }
         }
 
-        foreach (var timeText in Position)
+        foreach (var positionText in Position)
         {
             // Entries in Position, Name, Time and Score must not be null, unlike the reward
             // arrays.
-            timeText.text = "" + pos;
+            positionText.text = "" + pos;
         }
 
-        foreach (var timeText in Name)
+        foreach (var nameText in Name)
         {
-            timeText.text = playerName;
+            nameText.text = playerName;
         }
 
         if (Kart != null && owner != null && owner.Kart != null)

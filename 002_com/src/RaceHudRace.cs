@@ -55,8 +55,6 @@ public class RaceHudRace : RaceHudBase
 	private bool isPausedForWeaponTutorial = false;
 	private bool isFirstTutorialRaceAndFirstLapComplete = false;
 	private bool showingWeaponTutorial = false;
-	private KartEntity vi { get { return kart; } }
-	private KartWorld vj { get { return world; } }
 
 	private enum BoostPadTutorial
 	{
@@ -200,7 +198,7 @@ public class RaceHudRace : RaceHudBase
 		{
 			// The steering prompt is shown at most 5 times via the flag count, not counting
 			// showings from the profile race tutorial.
-			bool show = ShowTutorial("tut_steer", 5);
+			bool show = ShowTutorial(TutorialUtils.DRAG_STEER_FLAG, TutorialUtils.DRAG_STEER_COUNT);
 			ControlTutorial.ShowControlTutorial(show);
 		}
 	}
@@ -222,7 +220,7 @@ public class RaceHudRace : RaceHudBase
 	bool ShowTutorial(string tutorialFlag, int tutorialFlagCount, ref int hasShownTutorial)
 	{
         //never show tutorials for a spectator, we always want full visibility to the spectated player
-        if(vj.Setup.Type == WorldSetup.SetupType.Spectate || vj.Setup.Type == WorldSetup.SetupType.Debug)
+        if(world.Setup.Type == WorldSetup.SetupType.Spectate || world.Setup.Type == WorldSetup.SetupType.Debug)
         {
             return false;
         }
@@ -253,11 +251,11 @@ public class RaceHudRace : RaceHudBase
 			{
 				// Hit info is shown only for hits involving the local kart, only for unshielded
 				// hits and not self-hits, and never while a previous notice is still showing.
-				if (krt == vi || wpn.GetOwner() == vi) //local kart as either attacker or target
+				if (krt == kart || wpn.GetOwner() == kart) //local kart as either attacker or target
 				{
 					if (!WeaponInfo.isActiveAndEnabled)
 					{
-						WeaponInfo.AttackHappened(wpn.GetOwner().Owner, krt.Owner, wpn.GetOwner() == vi, wpn.weaponTemplate);
+						WeaponInfo.AttackHappened(wpn.GetOwner().Owner, krt.Owner, wpn.GetOwner() == kart, wpn.weaponTemplate);
 						WeaponInfo.gameObject.SetActive(true);
 					}
 				}
@@ -274,33 +272,33 @@ public class RaceHudRace : RaceHudBase
 	{
 		if (LapTime != null)
 		{
-			LapTime.text = String.Empty + DateUtils.CreateFriendlyTimeSpanString(TimeSpan.FromSeconds(vi.GetCurrentLapTime()), String.Empty, false);
+			LapTime.text = String.Empty + DateUtils.CreateFriendlyTimeSpanString(TimeSpan.FromSeconds(kart.GetCurrentLapTime()), String.Empty, false);
 		}
 
 		if (Position != null)
 		{
-			this.Position.text = vi.GetcurrentPosition().ToString();
+			this.Position.text = kart.GetcurrentPosition().ToString();
 		}
 		if (PositionOrdinal != null)
 		{
-			this.PositionOrdinal.text = vi.GetcurrentPosition().GetOrdinalLoc();
+			this.PositionOrdinal.text = kart.GetcurrentPosition().GetOrdinalLoc();
 		}
 
 		if (Info != null)
 		{
-			if (vj.State == KartWorldState.LoadingRace)
+			if (world.State == KartWorldState.LoadingRace)
 			{
 				Info.text = "Waiting for players";
 			}
-			else if (vj.State == KartWorldState.PreRace)
+			else if (world.State == KartWorldState.PreRace)
 			{
 				Info.text = "Waiting for prerace intro";
 			}
-			else if (vj.State == KartWorldState.PreRaceSync)
+			else if (world.State == KartWorldState.PreRaceSync)
 			{
 				Info.text = "Waiting for prerace finished";
 			}
-			else if (vj.State == KartWorldState.PlayerFinished || vj.State == KartWorldState.AllPlayersFinished)
+			else if (world.State == KartWorldState.PlayerFinished || world.State == KartWorldState.AllPlayersFinished)
 			{
 				Info.text = "Race Over";
 			}
@@ -310,8 +308,8 @@ public class RaceHudRace : RaceHudBase
 			}
 		}
 
-		int lap = vi.GetLap();
-		int total = vj.Setup.NumLaps;
+		int lap = kart.GetLap();
+		int total = world.Setup.NumLaps;
 
 		if (LapCount != null)
 		{
@@ -352,15 +350,15 @@ public class RaceHudRace : RaceHudBase
 
 		if (Speedo != null)
 		{
-			Speedo.text = StringUtils.AddCommasToFloat(vi.GetSpeedInMetresPerSec(), 1) + " m/s";
+			Speedo.text = StringUtils.AddCommasToFloat(kart.GetSpeedInMetresPerSec(), 1) + " m/s";
 		}
 		
 		if(RaceFinishingPopup != null)
 		{
-			if(vj.IsRaceFinishingWaitState())
+			if(world.IsRaceFinishingWaitState())
 			{
 				RaceFinishingPopup.SetActive(true);
-				RaceFinishingLabel.text = DateUtils.CreateShortTimeSpanString(vj.GetRaceFinishingTimeLeft(), String.Empty);
+				RaceFinishingLabel.text = DateUtils.CreateShortTimeSpanString(world.GetRaceFinishingTimeLeft(), String.Empty);
 			}
 			else
 			{
@@ -368,7 +366,7 @@ public class RaceHudRace : RaceHudBase
 			}
 		}
 
-		KartEntity target = vi.Weapons.GetCurrentTargetForUi();
+		KartEntity target = kart.Weapons.GetCurrentTargetForUi();
 		KartView targetKartView = WorldView.Current.GetKartView(target);
 		if (targetKartView == null) // Hide the reticule if there's no kart view for our target
 		{
@@ -410,7 +408,7 @@ public class RaceHudRace : RaceHudBase
 
 		if (WeaponHolder != null && WeaponImage != null)
 		{
-			WeaponTemplate newWeapon = vi.Weapons.GetCurrentWeapon();
+			WeaponTemplate newWeapon = kart.Weapons.GetCurrentWeapon();
 			if (newWeapon == null)
 			{
 				WeaponHolder.gameObject.SetActive(false);
@@ -453,7 +451,7 @@ public class RaceHudRace : RaceHudBase
 						WeaponButton.ClearOnClick();
 						WeaponButton.onClick += () =>
 						{
-							LocalPlayerKartController pc = vi.GetController() as LocalPlayerKartController;
+							LocalPlayerKartController pc = kart.GetController() as LocalPlayerKartController;
 							if (pc != null)
 							{
 								pc.FireWeapon();
@@ -479,11 +477,11 @@ public class RaceHudRace : RaceHudBase
 				int prevHasShownWeaponTutorial = hasShownWeaponTutorial;
 				// The old count is kept first, so the pickup analytics below can tell the first
 				// weapon (0) from the second (1). Only those two pickups can pause play.
-				showingWeaponTutorial = ShowTutorial("tut_tap_weapon", 5, ref hasShownWeaponTutorial);
+				showingWeaponTutorial = ShowTutorial(TutorialUtils.TAP_WEAPON_FLAG, TutorialUtils.TAP_WEAPON_COUNT, ref hasShownWeaponTutorial);
 				
 				if (showingWeaponTutorial && Session.HasProfile)
 				{
-					if(prevHasShownWeaponTutorial <= 1 && Session.Instance.Profile.TutorialProgress.ShouldPauseDuringRaceTutorial() && vj.Setup.Tutorial != null && vj.Setup.Tutorial.heavyTutorialPauseEnabled)
+					if(prevHasShownWeaponTutorial <= 1 && Session.Instance.Profile.TutorialProgress.ShouldPauseDuringRaceTutorial() && world.Setup.Tutorial != null && world.Setup.Tutorial.heavyTutorialPauseEnabled)
 					{
 						if(prevHasShownWeaponTutorial == 0)
 						{
@@ -530,7 +528,7 @@ public class RaceHudRace : RaceHudBase
 
 		if (PassiveText != null)
 		{
-			string displayPassive = vi.GetHandling().GetCurrentPassiveEffectString();
+			string displayPassive = kart.GetHandling().GetCurrentPassiveEffectString();
 			if (displayPassive != null)
 			{
 				// The text is set only when the container becomes visible, so a change of effect
@@ -549,14 +547,14 @@ public class RaceHudRace : RaceHudBase
 
 		// The screen wipe starts in the last 0.2 seconds of a fall-off, and only once while it
 		// stays active.
-		if (FallOffScreenWipe != null &&  vi.IsFallingOff() && vi.FallOffTimeRemaining() < 0.2f && !FallOffScreenWipe.activeInHierarchy)
+		if (FallOffScreenWipe != null &&  kart.IsFallingOff() && kart.FallOffTimeRemaining() < 0.2f && !FallOffScreenWipe.activeInHierarchy)
 		{
 			FallOffScreenWipe.SetActive(true);
 		}
 
 		if (ObscureScreenBuff != null)
 		{
-			ObscureScreenBuff.SetActive(vi.Buffs.GetObscuresScreen());
+			ObscureScreenBuff.SetActive(kart.Buffs.GetObscuresScreen());
 		}
 		CheckHeavyTutorial();
 	}
@@ -568,13 +566,13 @@ public class RaceHudRace : RaceHudBase
 			case BoostPadTutorial.WAIT_RACING:
 				{
 					//no tutorial, or we've already passed dist targets for it
-					if (ControlTutorial == null || !ControlTutorial.HasBoostPadTutorial() || vj.Setup.Tutorial == null || !vj.Setup.Tutorial.showBoostPadTutorial)
+					if (ControlTutorial == null || !ControlTutorial.HasBoostPadTutorial() || world.Setup.Tutorial == null || !world.Setup.Tutorial.showBoostPadTutorial)
 					{
 						boostPadTutorialState = BoostPadTutorial.DONE;
 						return;
 					}
 					//wait till we're racing
-					if (vj.State == KartWorldState.MidRace)
+					if (world.State == KartWorldState.MidRace)
 					{
 						boostPadTutorialState = BoostPadTutorial.WAIT_FIRST;
 					}
@@ -588,7 +586,7 @@ public class RaceHudRace : RaceHudBase
 					bool bFirst = (boostPadTutorialState == BoostPadTutorial.WAIT_FIRST);
 					float distance = (bFirst) ? (Config.Shared.Settings.Tutorial.boostPadTutorialFirstDistance) : (Config.Shared.Settings.Tutorial.boostPadTutorialSecondDistance);
 					//have we travelled far enough to start the tutorial
-					if (vi.GetTotalTravelled() > distance)
+					if (kart.GetTotalTravelled() > distance)
 					{
 						ControlTutorial.ShowBoostPadTutorial(true, bFirst);
 						// Slows play to 1% rather than stopping it, so Time.time and Update keep
@@ -597,7 +595,7 @@ public class RaceHudRace : RaceHudBase
 						SetPauseState(true);
 
 						boostPadTutorialState = (bFirst)?(BoostPadTutorial.ACTIVE_FIRST):(BoostPadTutorial.ACTIVE_SECOND);
-						boostPadTutorialSteerStart = vi.GetHandling().GetSteerInputDirection();
+						boostPadTutorialSteerStart = kart.GetHandling().GetSteerInputDirection();
 						// Multiplying by the 0.01 timescale turns the configured delay into scaled
 						// time. For example, a delay of 50 gives a deadline of 0.5 seconds of
 						// Time.time, which is about 50 real seconds, because Time.time now
@@ -613,7 +611,7 @@ public class RaceHudRace : RaceHudBase
 					if (Time.time > boostPadTutorialTime)
 					{
 						bool bFirst = (boostPadTutorialState == BoostPadTutorial.ACTIVE_FIRST);
-						float steerInput=(FeatureFlags.IsFeatureEnabled(FeatureFlags.FeatureType.ButtonSteeringControl) && LeftSteerButton != null && RightSteerButton != null)?(Mathf.Max(LeftSteerButton.OnHeldTime, RightSteerButton.OnHeldTime)):(vi.GetSteerInputDirection());
+						float steerInput=(FeatureFlags.IsFeatureEnabled(FeatureFlags.FeatureType.ButtonSteeringControl) && LeftSteerButton != null && RightSteerButton != null)?(Mathf.Max(LeftSteerButton.OnHeldTime, RightSteerButton.OnHeldTime)):(kart.GetSteerInputDirection());
 						// With button steering, the held time of the longer-held button is used as
 						// the input amount. It is negated when left is held longer, so the first
 						// prompt needs left steering (negative) and the second needs right
@@ -625,15 +623,14 @@ public class RaceHudRace : RaceHudBase
 						bool cond2 = !bFirst && (steerInput >= Config.Shared.Settings.Tutorial.boostPadTutorialSteerAmount);
 						if (cond1 || cond2)
 						{
-							bool bActiveFirst = (boostPadTutorialState == BoostPadTutorial.ACTIVE_FIRST);
-							ControlTutorial.ShowBoostPadTutorial(false, bActiveFirst);
+							ControlTutorial.ShowBoostPadTutorial(false, bFirst);
 							Time.timeScale = 1.0f;
 							SetPauseState(false);
 
 							boostPadTutorialSteerStart = 0.0f;
 							// After the first prompt the state goes back to waiting for the second
 							// distance; after the second prompt the tutorial ends for good.
-							boostPadTutorialState = (bActiveFirst) ? (BoostPadTutorial.WAIT_SECOND) : (BoostPadTutorial.DONE);
+							boostPadTutorialState = (bFirst) ? (BoostPadTutorial.WAIT_SECOND) : (BoostPadTutorial.DONE);
 						}
 					}
 				}
@@ -648,13 +645,13 @@ public class RaceHudRace : RaceHudBase
 			case WeaponBoxTutorial.WAIT_RACING:
 				{
 					//no tutorial, or we've already passed dist targets for it
-					if (ControlTutorial == null || !ControlTutorial.HasWeaponBoxTutorial() || vj.Setup.Tutorial == null || !vj.Setup.Tutorial.showWeaponBoxTutorial)
+					if (ControlTutorial == null || !ControlTutorial.HasWeaponBoxTutorial() || world.Setup.Tutorial == null || !world.Setup.Tutorial.showWeaponBoxTutorial)
 					{
 						weaponBoxTutorialState = WeaponBoxTutorial.DONE;
 						return;
 					}
 					//wait till we're racing
-					if (vj.State == KartWorldState.MidRace)
+					if (world.State == KartWorldState.MidRace)
 					{
 						weaponBoxTutorialState = WeaponBoxTutorial.WAITING;
 						weaponBoxTutorialTime = Time.time + Config.Shared.Settings.Tutorial.weaponBoxTutorialWaitTime;
@@ -716,9 +713,9 @@ public class RaceHudRace : RaceHudBase
 	{
 		// Idle-throttle checks are skipped during the weapon pause so the two pauses don't fight
 		// over Time.timeScale.
-		if(!isPausedForWeaponTutorial && vj.State == KartWorldState.MidRace && Session.HasProfile && Session.Instance.Profile.TutorialProgress.ShouldShowRaceTutorial() && Session.Instance.Profile.TutorialProgress.ShouldPauseDuringRaceTutorial() && vj.Setup.Tutorial != null && vj.Setup.Tutorial.heavyTutorialPauseEnabled)
+		if(!isPausedForWeaponTutorial && world.State == KartWorldState.MidRace && Session.HasProfile && Session.Instance.Profile.TutorialProgress.ShouldShowRaceTutorial() && Session.Instance.Profile.TutorialProgress.ShouldPauseDuringRaceTutorial() && world.Setup.Tutorial != null && world.Setup.Tutorial.heavyTutorialPauseEnabled)
 		{
-			if(vi.GetThrottleInput() == 0)
+			if(kart.GetThrottleInput() == 0)
 			{
 				 notAcceleratingTime += Time.deltaTime;
 			} else {
@@ -759,11 +756,11 @@ public class RaceHudRace : RaceHudBase
 
 	void OnDestroy()
 	{
-		if (vj != null)
+		if (world != null)
 		{
 			// Unsubscribes the handler added in Init so the world does not keep calling into a
 			// destroyed HUD.
-			vj.OnWeaponHit -= OnWeaponHit;
+			world.OnWeaponHit -= OnWeaponHit;
 		}
 	}
 }

@@ -23,15 +23,15 @@ public class RaceHudWeaponHitInfo : MonoBehaviour
 		if (attacker != null && defender != null && weapon != null)
 		{
 			// Details.
-			string attackerName = attackerWasPlayer ? defender.Name : Lang.Tran("you", "you");
-			string defenderName = !attackerWasPlayer ? attacker.Name : Lang.Tran("you", "you");
+			string targetName = attackerWasPlayer ? defender.Name : Lang.Tran("you", "you");
+			string ownerName = !attackerWasPlayer ? attacker.Name : Lang.Tran("you", "you");
 			// Do the graphics.
 			if (Text != null)
 			{
 				Text.text = Lang.Tran("wpn-hit-info", new Dictionary<string, string>()
 				{
-					{"owner", defenderName},
-					{"target", attackerName},
+					{"owner", ownerName},
+					{"target", targetName},
 					{"weapon", Lang.Tran(weapon.name)}
 				}, "[owner] hit [target] with [weapon]");
 				Text.gameObject.SetActive(true);

@@ -18,18 +18,18 @@ public class RacePositionMapIndicatorSymbol : MonoBehaviour
 	{
 		this.karts = karts;
 
-		var karty = karts.Count;
+		var kartCount = karts.Count;
 		
 		for (int i = 0, length = Players.Length; i < length; i++)
 		{
-			if (i < karty)
+			if (i < kartCount)
 			{
-				var motor = karts[i];
-				var kartid = motor.KartId;
+				var kart = karts[i];
+				var kartid = kart.KartId;
 				
 				// Markers are chosen by KartId while hiding uses the loop index, so ids are
 				// expected to run from 0 below the kart count.
-				Players[kartid].Link(motor);
+				Players[kartid].Link(kart);
 			}
 			else
 			{
@@ -48,10 +48,8 @@ public class RacePositionMapIndicatorSymbol : MonoBehaviour
 		List<KartEntity> sortedKarts = new List<KartEntity>();
 		sortedKarts.AddRange(karts);
 		sortedKarts.Sort((KartEntity a, KartEntity b) => {
-
-			// Casting the difference to int truncates gaps under one to zero, so close karts
 			// compare as equal.
-			return (int)(a.GetcurrentPosition() - b.GetcurrentPosition());
+			return a.GetcurrentPosition() - b.GetcurrentPosition();
 		});
 
 
@@ -65,11 +63,11 @@ public class RacePositionMapIndicatorSymbol : MonoBehaviour
 		var playerDistance = sortedKarts[playerIndex].GetTrackRunner().GetTotalTravelled();
 		for (int i = 0; i < sortedKarts.Count; i ++)
 		{
-			var motor = sortedKarts[i];
+			var kart = sortedKarts[i];
 
-			if (Players != null && Players.Length > motor.KartId && motor.KartId >= 0)
+			if (Players != null && Players.Length > kart.KartId && kart.KartId >= 0)
 			{
-				Players[motor.KartId].UpdatePosition(playerDistance);
+				Players[kart.KartId].UpdatePosition(playerDistance);
 			}
 		}
 

@@ -112,7 +112,7 @@ public class RaceTab : TabBase {
 	{
 		yield return new WaitForEndOfFrame();
 
-		// bugid:OD-3305 Don't show the point at the map button area if we are not on the Race tab
+		// Don't show the point at the map button area if we are not on the Race tab
 		if (this &&
 			(mapProgressButton != null) &&
 			!RootUI.Instance.OrcaDialogs.HasDialog &&

@@ -64,7 +64,7 @@ public class RemotePlayerKartController : KartController
 			if (lastKartSync.WorldState != KartWorldState.MidRace)
 			{
 				kart.status.RestoreFromCheckpoint(lastKartSync.KartSnapshot);
-				ApplyInputToToKart(kart, deltaTime, deltaTime);
+				ApplyInputToKart(kart, deltaTime, deltaTime);
 			}
 			else
 			{
@@ -95,13 +95,13 @@ public class RemotePlayerKartController : KartController
 				{
 					if (timeRemaining > safeDeltaTime)
 					{
-						ApplyInputToToKart(kart, deltaTime, (float)(remainingDT - timeRemaining));
+						ApplyInputToKart(kart, deltaTime, (float)(remainingDT - timeRemaining));
 						timeRemaining = timeRemaining - safeDeltaTime;
 					}
 					else
 					{
 						if (timeRemaining > 0)
-							ApplyInputToToKart(kart, (float)timeRemaining, (float)(remainingDT - timeRemaining));
+							ApplyInputToKart(kart, (float)timeRemaining, (float)(remainingDT - timeRemaining));
 						timeRemaining = 0.0;
 					}
 				}
@@ -119,13 +119,13 @@ public class RemotePlayerKartController : KartController
 		}
 		else
 		{
-			ApplyInputToToKart(kart, deltaTime, deltaTime);
+			ApplyInputToKart(kart, deltaTime, deltaTime);
 			float cur = kart.GetLateralPosition();
 			kart.ForceLateralPos(Mathf.Lerp(cur, kartLateralAtSync, 0.1f));
 		}
 	}
 
-	private void ApplyInputToToKart(KartEntity kart, float deltaTime, float timeSinceSteer)
+	private void ApplyInputToKart(KartEntity kart, float deltaTime, float timeSinceSteer)
 	{
 		kart.UpdateHandling(lastKartSync.Throttle, lastKartSync.Steer, deltaTime);
 	}
