@@ -357,8 +357,7 @@ public class KartEntity : ICheckpointable
                 {
                     foreach (BuffTemplate weaponBuff in weaponTemplate.buffs)
                     {
-                        // anyShieldableBuffs is set when a shieldable buff is present; it gates
-                        // clearing the handling state below.
+                        // A shieldable buff gates clearing the handling state below.
                         bool buffCanBeShielded = OrcaConfigUtils.BuffCanBuffBeShielded(weaponBuff);
                         
                         if (buffCanBeShielded)
