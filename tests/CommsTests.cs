@@ -73,7 +73,7 @@ public class CommsTests : IDisposable
     }
 
     [Fact]
-    public void SilentServerTimesOutAsAnError()
+    public void SilentServerTimesOutAsAnErrorAndALoginToItEndsFailed()
     {
         var silent = new TcpListener(IPAddress.Loopback, 0);
         silent.Start();
@@ -81,13 +81,18 @@ public class CommsTests : IDisposable
         var quiet = RpcServices.Create(config, handler, new GameObject("Quiet"));
         var cms = new CMSService();
         quiet.Register(cms);
+        var users = new UserService();
+        quiet.Register(users);
         var cmd = new GetAbTestsCommand();
         cms.Execute(cmd);
-        RunUntil(() => cmd.IsDone);
+        AuthResult auth = null;
+        quiet.StartCoroutine(new Authenticator(users).Login(LoginBy.CINTA, result => auth = result));
+        RunUntil(() => cmd.IsDone && auth != null);
         silent.Stop();
         Assert.Equal(NetworkCallStatus.CALL_STATUS_TIMEOUT, cmd.CallStatus.Status);
         Assert.Equal(CommsErrorCodes.NetworkError, cmd.Error.code);
         Assert.Contains(NetworkErrorType.ResponseTimeout, handler.NetworkErrors);
+        Assert.Equal(AuthResult.Code.Failed, auth.code);
     }
 
     /// <summary>

@@ -44,12 +44,11 @@ namespace com.torvinex.rpc {
         public abstract void HandleResponse(BaseResp response);
 
         /// <summary>
-        /// Yields once per frame until the call is received. It never ends on maintenance, upgrade
-        /// or a failed call.
+        /// Yields once per frame until the call is answered, failed or timed out.
         /// </summary>
         public virtual IEnumerator CoroutineExecution(Action<AbstractUserServiceCommand> executeMethod) {
             executeMethod(this);
-            while (!this.HasReceived) {
+            while (CallStatus == null || CallStatus.Status == NetworkCallStatus.CALL_STATUS_PENDING || CallStatus.Status == NetworkCallStatus.CALL_STATUS_SENT) {
                 yield return null;
             }
         }
