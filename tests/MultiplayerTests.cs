@@ -190,6 +190,14 @@ public class MultiplayerTests : System.IDisposable
     }
 
     [Fact]
+    public void NextPartyTrackIsTheLastOneAgainWhenTheArenasOtherTrackIsHidden()
+    {
+        var shown = Config.Shared.GetTrackDatabaseById("track_harbour");
+        var arena = new ArenaTemplate { tracks = new[] { shown, new TrackTemplate { id = "hidden", visible = false } } };
+        Assert.Same(shown, MultiplayerRoom.PickNextTrack(shown, arena));
+    }
+
+    [Fact]
     public void PartyWhoseNameIsTakenShowsTheRoomExistsDialog()
     {
         var session = OnlineSession();

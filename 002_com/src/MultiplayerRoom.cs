@@ -297,15 +297,14 @@ public class MultiplayerRoom
 		{
 			list.AddRange(arena.tracks);
 		}
+		if (!DeviceSettings.ShowHiddenContent)
+		{
+			list.RemoveAll((TrackTemplate t) => !t.visible);
+		}
 		// Drops the last track only when other tracks remain, so a one-track list can repeat.
 		if (lastTrack != null && list.Count > 1 && list.Contains(lastTrack))
 		{
 			list.Remove(lastTrack);
-		}
-		// Hidden tracks are filtered after the repeat check, so the result may hold no tracks.
-		if (!DeviceSettings.ShowHiddenContent)
-		{
-			list.RemoveAll((TrackTemplate t) => !t.visible);
 		}
 		if (MultiplayerRoom.trackRandom == null)
 		{
