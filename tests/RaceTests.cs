@@ -144,13 +144,20 @@ public class RaceTests : IDisposable
         Assert.True(onTrack >= top * 0.99f);
     }
 
+    /// <summary>
+    /// A one-lap track with a box across the whole track holding only the missile.
+    /// </summary>
+    private static TrackTemplate MissileBoxTrack()
+    {
+        var box = new WeaponBoxTemplate { id = "box", size = 20f, respawnTime = 0f, weapons = new[] { Config.Shared.GetWeightedWeaponDatabaseById("ww_missile") } };
+        var entities = new TrackEntityListTemplate { id = "entities", weaponBoxes = new[] { new TrackEntityWeaponBoxTemplate { id = "box_1", splineNodeId = 2, weaponBox = box } } };
+        return new TrackTemplate { id = "track", numLaps = 1, trackEntityList = entities };
+    }
+
     [Fact]
     public void WeaponPickedFromABoxIsFiredAndHitsTheKartAhead()
     {
-        // A box across the whole track holding only the missile.
-        var box = new WeaponBoxTemplate { id = "box", size = 20f, respawnTime = 0f, weapons = new[] { Config.Shared.GetWeightedWeaponDatabaseById("ww_missile") } };
-        var entities = new TrackEntityListTemplate { id = "entities", weaponBoxes = new[] { new TrackEntityWeaponBoxTemplate { id = "box_1", splineNodeId = 2, weaponBox = box } } };
-        var track = new TrackTemplate { id = "track", numLaps = 1, trackEntityList = entities };
+        var track = MissileBoxTrack();
         var world = WorldFactory.CreateWorld(Setup(track, Competitor(CompetitorType.localPlayer, 1), Competitor(CompetitorType.ai, 0, 1.2f)), BuildRing(12, 60f));
         var player = world.GetPlayerKart();
         var ahead = world.Karts.Karts.Find(k => k != player);
@@ -173,6 +180,24 @@ public class RaceTests : IDisposable
         Assert.Same(ahead, hitKart);
         Assert.Equal(1, player.Weapons.GetNumWeaponsUsed());
         Assert.Null(player.Weapons.GetCurrentWeapon());
+    }
+
+    [Fact]
+    public void AiWithNoChanceToFireKeepsTheWeaponItPicksUp()
+    {
+        var track = MissileBoxTrack();
+        var competitor = Competitor(CompetitorType.localPlayer, 0);
+        competitor.AiAbility = AiUtils.GenerateFallbackAbilityTemplate();
+        competitor.AiAbility.weaponFireChance = 0f;
+        var world = WorldFactory.CreateWorld(Setup(track, competitor), BuildRing(12, 60f));
+        var kart = world.GetPlayerKart();
+        WeaponTemplate picked = null;
+        world.Weapons.WeaponPickup += (by, from, weapon) => picked = weapon;
+        Run(world, () => picked != null, 30f);
+        float held = 0f;
+        Run(world, () => (held += Time.deltaTime) > 2f, 5f);
+        Assert.Equal(0, kart.Weapons.GetNumWeaponsUsed());
+        Assert.Same(picked, kart.Weapons.GetCurrentWeapon());
     }
 
     [Fact]

@@ -552,9 +552,8 @@ public class AiPlayerKartController : LocalKartController
 
         if (myKart.Weapons != null)
         {
-            // A fresh roll every tick; firing happens when the roll is at or above
-            // weaponFireChance.
-            if (myKart.World.Random.Range(0f, 1f) >= AiAbility.weaponFireChance)
+            // A fresh roll every tick; firing happens when the roll is below weaponFireChance.
+            if (myKart.World.Random.Range(0f, 1f) < AiAbility.weaponFireChance)
             {
                 firedWeapon = true;
             }
