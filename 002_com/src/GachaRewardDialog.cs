@@ -47,8 +47,6 @@ public class GachaRewardDialog : OrcaDialog
             {
                 RewardTO reward = rewards[i];
 
-                // Characters, skins and tints are only read when resources is non-null, so a
-                // reward with null resources shows nothing at all.
                 if (reward.resources != null)
                 {
                     foreach (Resource resource in reward.resources)
@@ -75,64 +73,64 @@ public class GachaRewardDialog : OrcaDialog
                             }
                         }
                     }
-    
-                    if (reward.characterIds != null)
+                }
+
+                if (reward.characterIds != null)
+                {
+                    foreach (string characterId in reward.characterIds)
                     {
-                        foreach (string characterId in reward.characterIds)
+                        // Ids that do not resolve to a template are skipped without a tab.
+                        CharacterTemplate character = Config.Shared.GetCharacterDatabaseById(characterId);
+
+                        if (character != null)
                         {
-                            // Ids that do not resolve to a template are skipped without a tab.
-                            CharacterTemplate character = Config.Shared.GetCharacterDatabaseById(characterId);
-    
-                            if (character != null)
+                            GameObject tabObj = Scroller.AddTab(RewardPrefab);
+
+                            if (tabObj != null)
                             {
-                                GameObject tabObj = Scroller.AddTab(RewardPrefab);
-    
-                                if (tabObj != null)
-                                {
-                                    RewardTabItem tabItem = tabObj.GetComponent<RewardTabItem>();
-    
-                                    tabItem.SetCharacter(character);
-                                }
+                                RewardTabItem tabItem = tabObj.GetComponent<RewardTabItem>();
+
+                                tabItem.SetCharacter(character);
                             }
                         }
                     }
-    
-                    if (reward.kartSkinIds != null)
+                }
+
+                if (reward.kartSkinIds != null)
+                {
+                    foreach (uint kartSkinId in reward.kartSkinIds)
                     {
-                        foreach (uint kartSkinId in reward.kartSkinIds)
+                        KartSkinTemplate kartSkin = Config.Shared.GetKartSkinById(kartSkinId);
+
+                        if (kartSkin != null)
                         {
-                            KartSkinTemplate kartSkin = Config.Shared.GetKartSkinById(kartSkinId);
-    
-                            if (kartSkin != null)
+                            GameObject tabObj = Scroller.AddTab(RewardPrefab);
+
+                            if (tabObj != null)
                             {
-                                GameObject tabObj = Scroller.AddTab(RewardPrefab);
-    
-                                if (tabObj != null)
-                                {
-                                    RewardTabItem tabItem = tabObj.GetComponent<RewardTabItem>();
-    
-                                    tabItem.SetKartSkin(kartSkin);
-                                }
+                                RewardTabItem tabItem = tabObj.GetComponent<RewardTabItem>();
+
+                                tabItem.SetKartSkin(kartSkin);
                             }
                         }
                     }
-    
-                    if (reward.kartTintIds != null)
+                }
+
+                if (reward.kartTintIds != null)
+                {
+                    foreach (uint kartTintId in reward.kartTintIds)
                     {
-                        foreach (uint kartTintId in reward.kartTintIds)
+                        KartTintTemplate kartTint = Config.Shared.GetKartTintById(kartTintId);
+
+                        if (kartTint != null)
                         {
-                            KartTintTemplate kartTint = Config.Shared.GetKartTintById(kartTintId);
-    
-                            if (kartTint != null)
+                            GameObject tabObj = Scroller.AddTab(RewardPrefab);
+
+                            if (tabObj != null)
                             {
-                                GameObject tabObj = Scroller.AddTab(RewardPrefab);
-    
-                                if (tabObj != null)
-                                {
-                                    RewardTabItem tabItem = tabObj.GetComponent<RewardTabItem>();
-    
-                                    tabItem.SetKartTint(kartTint);
-                                }
+                                RewardTabItem tabItem = tabObj.GetComponent<RewardTabItem>();
+
+                                tabItem.SetKartTint(kartTint);
                             }
                         }
                     }
