@@ -57,8 +57,8 @@ namespace com.torvinex.rpc {
             // The header is built before the mock check, but in mocked mode it is never sent.
             var header = Parent.CreateClientServerHeader();
             PopulateClientServerHeader(header);
-            // Mocked commands never set HasReceived unless MockedNetworkCall reports received, so
-            // ExecuteCoroutine could wait forever.
+            // ExecuteCoroutine waits while the call is pending or sent; a mocked call counts as
+            // received, so it ends at once.
             if (Parent.Config.Mocked) {
                 cmd.CallStatus = new MockedNetworkCall();
                 cmd.HandleMocked();
