@@ -144,6 +144,20 @@ public class RaceTests : IDisposable
         Assert.True(onTrack >= top * 0.99f);
     }
 
+    [Fact]
+    public void AiSteersOntoALoneBoostPadOffItsLine()
+    {
+        var pad = new SpeedBoostTemplate { id = "pad", width = 4f, length = 10f };
+        var entities = new TrackEntityListTemplate { id = "entities", speedBoosts = new[] { new TrackEntitySpeedBoostTemplate { id = "pad_1", splineNodeId = 3, splinePos = 20f, splineLatPercentage = 0.5f, speedBoost = pad } } };
+        var track = new TrackTemplate { id = "track", numLaps = 1, trackEntityList = entities };
+        var world = WorldFactory.CreateWorld(Setup(track, Competitor(CompetitorType.localPlayer, 0)), BuildRing(12, 120f));
+        var kart = world.GetPlayerKart();
+
+        Run(world, () => kart.GetCurrentSurfaceType() == TrackEntitySurfaceType.BoostPad || kart.GetLap() == 2, 60f);
+
+        Assert.Equal(TrackEntitySurfaceType.BoostPad, kart.GetCurrentSurfaceType());
+    }
+
     /// <summary>
     /// A one-lap track with a box across the whole track holding only the missile.
     /// </summary>

@@ -266,8 +266,8 @@ public class AiPlayerKartController : LocalKartController
             }
 
             // Weight falls with distance share: distances 2 and 6 (total 8) give weights 0.75 and
-            // 0.25; a single obstacle always gets weight 0.
-            var weight = 1f - (distance / totalDistance);
+            // 0.25; a single obstacle gets the full weight 1.
+            var weight = numObsToLook == 1 ? 1f : 1f - (distance / totalDistance);
             finalLateralOffset += (weight * lateral);
         }
 
